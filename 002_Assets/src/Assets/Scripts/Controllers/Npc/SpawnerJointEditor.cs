@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.Npc
+{
+    public class SpawnerJointEditor
+    {
+     
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.Npc
+{
+    public class SpawnerNpcEditor
+    {
+
+
+    }
+}

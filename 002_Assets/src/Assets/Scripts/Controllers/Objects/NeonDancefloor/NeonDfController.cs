@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Core.GameObjectManager;
+using Assets.Scripts.Npc;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
+{
+    public class NeonDfController : MonoBehaviour
+    {
+        private static int _secPerAnim = 200; // время между анимациями
+        private static List<NeonDfAnim> _animAllList = new List<NeonDfAnim>(); // активные анимации, которые будут меняться
+        private static bool _pauseAnim;
+        private static NeonDfAnim _preferAnim;
+        private static NeonDfAnim _currAnim;
+        private static int _frame;
+        private static bool _animFinish = false;
+        private static List<TimerCustom> _timerList = new List<TimerCustom>();
+        private static bool _completed;
+
+        public void Start()
+        {
+            GameObject assetRoot = GameObject.Find("AssetRoot");
+            GameObject level = GOManager.GetChildByName(assetRoot, "Level");
+            GameObject uObjectsContainer = GOManager.GetChildByName(level, "UObjectsContainer");
+            GameObject dancefloor = GOManager.GetChildByName(GOManager.GetChildByName(uObjectsContainer, "StaticZ"), "Dancefloor")
+                ?? GOManager.GetChildByName(GOManager.GetChildByName(uObjectsContainer, "DynamicZ"), "Dancefloor");
+            if (dancefloor == null)
+                return;
+
+            NeonDfBox.Init(dancefloor);
+            _animAllList = NeonDfData.AllAnims();
+            Animate();
+        }
+
+        public static void SetAnimNext(NeonDfAnim anim)
+        {
+            Debug.Log("SetAnimNext");
+            _preferAnim = anim;
+        }
+
+        public static void StopAnim(int frame, bool clear = true)
+        {
+            Debug.Log("StopAnim " + frame);
+            _pauseAnim = true;
+            if (clear) NeonDfBox.Clear();
+
+            AddTimer(frame, FinishPause);
+        }
+
+        private static void FinishPause()
+        {
+            Debug.Log("FinishPause");
+            _pauseAnim = false;
+            RunAnimation();
+        }
+
+        public static void TurnOff(bool act)
+        {
+            NeonDfBox.TurnOff();
+            _pauseAnim = act;
+        }
+
+        private static void Animate() // выбор и подготовка анимаций
+        {
+            if (_animAllList.Count == 0)
+                return;
+
+            if (_preferAnim == null)
+            {
+                GetRandomAnim();
+            }
+            else
+            {
+                _currAnim = _preferAnim;
+                _preferAnim = null;
+            }
+
+            RunAnimation();
+        }
+
+        private static void GetRandomAnim()
+        {
+            var cIndex = Random.Range(0, 4);
+            _currAnim = _animAllList[Random.Range(0, _animAllList.Count)].SwithColors(cIndex);
+        }
+
+        private static void RunAnimation()
+        {
+            var pattern = NeonDfData.Clear[0];
+            if (!_pauseAnim)
+            {
+                if (_frame >= _currAnim.FramesCount())
+                {
+                    // если кадры закончились, пауза и меняем анимацию
+
+                    _frame = 0;
+                    _animFinish = true;
+                    NeonDfBox.Clear();
+                    AddTimer(_secPerAnim, Animate);
+                }
+                else
+                {
+                    pattern = _currAnim[_frame];
+                    _frame++;
+                    _animFinish = false;
+                }
+
+                if (!_animFinish)
+                {
+                    NeonDfBox.ShowPattern(pattern);
+                    AddTimer(_currAnim.Rate, RunAnimation); // устанавливает время кадров
+
+                }
+            }
+        }
+
+        private static void AddTimer(int cnt, Action onComplete, bool nullAfterComplete = true)
+        {
+            var tc = new TimerCustom();
+            tc.InitTimer(cnt, () =>
+            {
+                if (onComplete != null)
+                    onComplete();
+                _completed = true;
+            }, nullAfterComplete);
+
+            _timerList.Add(tc);
+        }
+
+        public void FixedUpdate()
+        {
+            for (int i = 0; i < _timerList.Count; i++)
+            {
+                _timerList[i].ProcessTimer();
+            }
+        }
+    }
+}

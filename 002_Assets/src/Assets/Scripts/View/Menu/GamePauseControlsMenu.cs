@@ -1,0 +1,63 @@
+using System;
+using UnityEngine;
+using App.View.Interface;
+using App.Core.ButtonsManager;
+using App.View.Gui;
+using Assets.Scripts.Core.GameObjectManager;
+using Assets.Scripts.Core.Localization;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Audio;
+
+namespace Assets.Scripts.View.Menu
+{
+    /// <summary>
+    /// Controls screen opened from the pause screen. Its only button is Back, which returns through
+    /// GamePauseScrn.HideControls.
+    /// </summary>
+    public class GamePauseControlsMenu : MenuContext
+    {
+        public GamePauseControlsMenu()
+        {
+        }
+
+        public override void PreInit()
+        {
+            SetBundlPrefab("menu", "ControlsMenu");
+        }
+        
+        protected override void OnShow()
+        {
+            if (!buttonsCreated)
+            {
+                // The flag is set before the buttons are created, so a later show never adds a
+                // second Back button.
+                buttonsCreated = true;
+
+                CreateButtons();
+            }
+
+            UpdateMenu(false);
+            MenuInputManager.Instance.SetMenuContext(this);
+
+            SelectFirstActive();
+        }
+
+        /// <summary>
+        /// This private method hides the base virtual. InitChilds does not call it, so the buttons
+        /// are created only from OnShow.
+        /// </summary>
+        private void CreateButtons()
+        {
+            GestureButton backButton = new GestureButton(_menuButtonsGO[0], OnClickBack);
+            backButton.SetLabel(Lang.Transl("Back").ToUpper());
+            backButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
+            _menuButtons.Add(backButton);
+            _backButton = backButton;
+        }
+
+        private void OnClickBack()
+        {
+            GamePauseScrn.HideControls();
+        }
+    }
+}
