@@ -1,4 +1,4 @@
-using Assets.Scripts.Controllers.Game.LevelManager;
+using static Assets.Scripts.Controllers.Game.LevelManager;
 using UnityEngine;
 
 /// <summary>

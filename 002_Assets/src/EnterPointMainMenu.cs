@@ -1,6 +1,6 @@
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.AchievementController;
-using Assets.Scripts.Controllers.Game.LevelManager;
+using static Assets.Scripts.Controllers.Game.LevelManager;
 using UnityEngine;
 
 /// <summary>

@@ -11,7 +11,6 @@ using Assets.Scripts.Core.RayCaster;
 using Assets.Scripts.Core.TaskManager;
 using Assets.Scripts.Item;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Npc.NpcActions;
 using Assets.Scripts.SceneObjects;
 using BehaviorDesigner.Runtime;
 using Holoville.HOTween;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Steamworks;
 using Assets.Scripts.Controllers.Game.AchievementController;
-using Assets.Scripts.IO;
 
 internal class SpaceWarClient : MonoBehaviour
 {

@@ -4,6 +4,7 @@ using Assets.Scripts.Core.TaskManager;
 using Assets.Scripts.View.Menu;
 using Assets.Scripts.View.Screens;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 #pragma warning disable 1591
 
@@ -204,7 +205,7 @@ namespace App.View
         /// screen in history. onlyHideCurrent hides without exit, so going back later uses
         /// ShowWithOutExit.
         /// </summary>
-        public static void ShowScreen(ScreenType nextType, object data, bool shadow = true, bool closeCurrent = false, bool onlyHideCurrent = false)
+        public static void ShowScreen(ScreenType nextType, object data = null, bool shadow = true, bool closeCurrent = false, bool onlyHideCurrent = false)
         {
             if (shadow)
             {

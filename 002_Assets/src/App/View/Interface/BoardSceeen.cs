@@ -1,21 +1,20 @@
 using System;
 using System.Collections.Generic;
 using App.View.Screens;
-using Assets.Scripts.Controllers.Data;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Debugger;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
-using Assets.Scripts.Core.MessengerSystem;
 using Assets.Scripts.Core.TaskManager;
 using Assets.Scripts.View.Menu;
 using Holoville.HOTween;
 using UnityEngine;
 using Input = UnityEngine.Input;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
+using FrameManager = Assets.Scripts.Core.FrameManager;
 
 namespace App.View.Interface
 {

@@ -1,5 +1,6 @@
 using Assets.Scripts.Core.GameObjectManager;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace App.View.Interface
 {

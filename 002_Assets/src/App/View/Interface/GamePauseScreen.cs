@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using App.View.Screens;
-using Assets.Scripts.Core.DataManager;
-using Assets.Scripts.Core.Debugger;
 using Assets.Scripts.Core.Effects;
-using App.View.FX;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
-using Assets.Scripts.Core.Perk;
 using Assets.Scripts.View.Menu;
 using Assets.Scripts.View.Windows;
 using UnityEngine;
@@ -15,6 +11,7 @@ using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.InputButton;
 using Vectrosity;
 using InControl;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace App.View.Interface
 {

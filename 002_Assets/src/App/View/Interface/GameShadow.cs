@@ -1,10 +1,10 @@
 using System;
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Debugger;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.TaskManager;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace App.View.Interface
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using App.View.Screens;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Core.ProfileManager;
 using Assets.Scripts.View.Menu;
 using App.Core.ButtonsManager;
 
@@ -81,7 +80,7 @@ namespace App.View.Interface
         /// <summary>
         /// Every found button object is set active, whatever showAll is.
         /// </summary>
-        protected void UpdateMenu(bool showAll) 
+        protected void UpdateMenu(bool showAll = false) 
         {
             List<bool> activeGOs = new List<bool>();
             for (int i = 0; i < _menuButtonsCount; i++)

@@ -1,37 +1,15 @@
 using UnityEngine;
 using Assets.Scripts.Core.Localization;
-using Assets.Scripts.Core.Text;
-using Assets.Scripts.Core.SceneManagement;
 using App.Core.ButtonsManager;
 using HOTween = Holoville.HOTween.HOTween;
-using Assets.Scripts.Core.Sound;
 using Holoville.HOTween;
-using Assets.Scripts.Core.Sound.Type;
 using System.Collections.Generic;
-using App.View.Main;
 using Assets.Scripts.View.Windows;
-using App.Controllers.Game;
-using Assets.Scripts.Core.Input;
-using Assets.Scripts.Controllers.Game.GameStats;
 using GameObjectManager = Assets.Scripts.Core.GameObjectManager.GOManager;
-using Assets.Scripts.Controllers.Game.AssetsLoader;
-using Assets.Scripts.Core.Timeline;
-using Assets.Scripts.Core.Tweener.TweenPosition;
-using Assets.Scripts.Core.Tweener.TweenAlpha;
-using Assets.Scripts.Core.Tweener.TweenX;
-using Assets.Scripts.Core.FrameCounter;
-using Assets.Scripts.Core.Grid;
-using Assets.Scripts.View.Windows.Providers;
-using Assets.Scripts.Core.Settings;
 using Assets.Scripts.View.Menu;
 using App.View.Screens;
-using Assets.Scripts.Common;
 using System;
-using App.Anim;
-using Assets.Scripts.Core.Loader;
-using Assets.Scripts.Core.Signals;
 using Assets.Scripts.Controllers.InputButton;
-using Assets.Scripts.Core.Configuration;
 
 namespace App.View.Interface
 {

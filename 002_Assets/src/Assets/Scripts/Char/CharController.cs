@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Npc;
-using Assets.Scripts.Npc.BodyPart;
 using Assets.Scripts.Npc;
 using UnityEngine;
 using InControl;

@@ -1,7 +1,5 @@
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Core.GameController;
 using Assets.Scripts.Core.SpriteManager;
-using Assets.Scripts.Core.Helpers;
 using BehaviorDesigner.Runtime;
 using UnityEngine;
 

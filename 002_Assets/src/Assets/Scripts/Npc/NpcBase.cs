@@ -255,10 +255,10 @@ namespace Assets.Scripts.Npc
             }
         }
 
-        public void AddTimer(int cnt, Action onComplete, bool nullAfterComplete = true)
+        public void AddTimer(int cnt, Action onComplete, bool closeIfStopped = true)
         {
             TimerCustom t = new TimerCustom();
-            t.InitTimer(cnt, onComplete, nullAfterComplete);
+            t.InitTimer(cnt, onComplete, closeIfStopped);
             _timerList.Add(t);
         }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Weapons;
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Compatible;
 using UnityEngine;
 
 namespace Assets.Scripts.Npc

@@ -2,7 +2,6 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Npc;
-using Assets.Scripts.UObjects;
 using Holoville.HOTween;
 using UnityEngine;
 using UnityEngine.UI;

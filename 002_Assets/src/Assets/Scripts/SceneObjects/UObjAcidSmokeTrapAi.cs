@@ -4,7 +4,6 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.ParticlesSystem;
 using Assets.Scripts.Level;
-using Assets.Scripts.SceneObjects.Vision;
 using Assets.Scripts.Weapons;
 using UnityEngine;
 

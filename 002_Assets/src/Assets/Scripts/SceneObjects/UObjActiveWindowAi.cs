@@ -1,6 +1,5 @@
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Npc;
-using Assets.Scripts.Controllers.Story.Scenario;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;

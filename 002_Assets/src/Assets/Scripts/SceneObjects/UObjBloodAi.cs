@@ -3,8 +3,6 @@ using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Level;
 using Assets.Scripts.Npc;
-using Assets.Scripts.SceneObjects.ObjectsParts;
-using Assets.Scripts.SceneObjects.Vision;
 using UnityEngine;
 
 namespace Assets.Scripts.SceneObjects

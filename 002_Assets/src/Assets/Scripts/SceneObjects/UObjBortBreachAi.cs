@@ -1,11 +1,8 @@
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Npc;
-using Assets.Scripts.Controllers.Story.Scenario;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Level;
-using Assets.Scripts.Player;
-using Assets.Scripts.Utils;
 using Assets.Scripts.Weapons;
 using UnityEngine;
 

@@ -2,6 +2,7 @@ using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
+using Assets.Scripts.Weapons;
 using UnityEngine;
 
 namespace Assets.Scripts.SceneObjects

@@ -3,8 +3,6 @@ using UnityEngine;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.GameObjectManager;
 using Pathfinding;
-using Assets.Scripts.Controllers.Player;
-using Assets.Scripts.Npc.AI;
 using Assets.Scripts.Weapons;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Audio;

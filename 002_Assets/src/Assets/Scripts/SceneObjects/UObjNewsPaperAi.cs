@@ -1,13 +1,9 @@
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Controllers.Game.NewspaperMessage;
+using static Assets.Scripts.Controllers.Game.NewspaperMessage;
 using Assets.Scripts.Controllers.Npc;
-using Assets.Scripts.Controllers.TipTrigger;
-using Assets.Scripts.Controllers.UI;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
-using Assets.Scripts.Core.MainCore;
-using Assets.Scripts.Core.Prefabs;
 using UnityEngine;
 using System.Collections.Generic;
 using System;

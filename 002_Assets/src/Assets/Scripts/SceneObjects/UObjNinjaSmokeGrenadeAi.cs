@@ -1,6 +1,5 @@
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.ParticlesSystem;
-using Assets.Scripts.Core.Prefabs;
 using Assets.Scripts.Weapons;
 using UnityEngine;
 

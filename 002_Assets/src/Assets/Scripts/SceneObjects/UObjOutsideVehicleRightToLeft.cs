@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Controllers.Npc;
-using Assets.Scripts.Controllers.Player;
 using Assets.Scripts.Core.GameObjectManager;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;

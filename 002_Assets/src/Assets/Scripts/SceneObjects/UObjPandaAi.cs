@@ -1,10 +1,8 @@
 using Assets.Scripts.Controllers.Audio;
-using Assets.Scripts.Controllers.CrimeController;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Npc.Domain;
 using Assets.Scripts.Weapons;
 using Pathfinding;
 using UnityEngine;

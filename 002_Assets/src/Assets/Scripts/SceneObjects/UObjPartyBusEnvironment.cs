@@ -1,6 +1,4 @@
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Controllers.Player;
-using Assets.Scripts.Controllers.Player.Domain;
 using Assets.Scripts.Core.GameObjectManager;
 using UnityEngine;
 

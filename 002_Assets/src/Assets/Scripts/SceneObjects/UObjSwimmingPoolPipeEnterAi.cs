@@ -9,7 +9,6 @@ using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.TriggerController;
 using Assets.Scripts.Controllers.Npc;
-using Assets.Scripts.Controllers.Scene;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;

@@ -7,7 +7,6 @@
  * or more are there. DestroyTank then deletes all timers, which ends both checks.
  */
 using Assets.Scripts.Controllers.Npc;
-using Assets.Scripts.Controllers.Score;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Weapons;

@@ -11,7 +11,6 @@ using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using UnityEngine;
-using Assets.Scripts.Controllers.Score;
 
 namespace Assets.Scripts.SceneObjects
 {

@@ -6,7 +6,6 @@
  * stops the sound and deletes the timers, which also ends the spawning.
  */
 using Assets.Scripts.Controllers.Audio;
-using Assets.Scripts.Controllers.Game.SceneController;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Core.GameObjectManager;

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Weapons
         /// The melee hit resolves before leftovers are spawned. npc may be null, as when the
         /// electric pool fires; reach then falls back to the positional check.
         /// </summary>
-        public static void PlayDamageInPosition(Vector3 position, Weapon damage, NpcBase npc)
+        public static void PlayDamageInPosition(Vector3 position, Weapon damage, NpcBase npc = null)
         {
             if (npc != null)
             {
@@ -200,7 +200,7 @@ namespace Assets.Scripts.Weapons
                 }
                 return result;
             }
-            else if (weapon.DamageType == Weapon.DamageTypeE.None)
+            else if (weapon.DamageType == Weapon.DamageTypeE.No)
             {
                 // DamageType None leaves the npc untouched and only fires the kill callbacks. It
                 // always reports success.

@@ -5,7 +5,7 @@ namespace Assets.Scripts.Weapons
     using Assets.Scripts.Controllers.UObjects;
     using Assets.Scripts.Core.GameObjectManager;
     using Assets.Scripts.Core.ParticlesSystem;
-    using Assets.Scripts.Item.ItemTemplate;
+    using Assets.Scripts.Item;
     using Assets.Scripts.Npc;
     using Assets.Scripts.SceneObjects;
     using System;

@@ -92,7 +92,7 @@ namespace Assets.Scripts.Workshop
 			select e).ToList<WorkshopEditItem>());
 		}
 
-		public static void HideWindow(WindowsController.WindowTidE windowE, Action act)
+		public static void HideWindow(WindowsController.WindowTidE windowE, Action act = null)
 		{
 			WindowBase windowByType = WindowsController.GetWindowByType(windowE);
 			windowByType.HideOutWindow(act);

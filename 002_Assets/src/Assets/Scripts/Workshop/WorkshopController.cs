@@ -108,7 +108,7 @@ namespace Assets.Scripts.Workshop
 		public static void SetCurrentBackTid(LevelManager.Levels levelTid)
 		{
 			WorkshopController.Instance._currLevelTid = levelTid;
-			AppLoaderMainMenu.enterPoint.Level = new LevelManager.Levels?(levelTid);
+			AppLoaderMainMenu.enterPoint.Level = levelTid;
 		}
 
 		public static void AddToLastSpawnedCache(ScrollItemBase item)

@@ -2,15 +2,14 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.Controllers.Decorations;
 using Assets.Scripts.Npc;
 
-using Assets.Scripts.Utils;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
-using Assets.Scripts.Controllers.UObjects.Configs;
 using Assets.Scripts.SceneObjects;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
+using FrameManager = Assets.Scripts.Core.FrameManager;
 
 namespace Assets.Scripts.Workshop
 {

@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.Scripts.Core;
 using Assets.Scripts.Controllers.Game;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.Workshop
 {

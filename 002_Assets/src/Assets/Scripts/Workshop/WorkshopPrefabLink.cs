@@ -3,7 +3,6 @@ using Assets.Scripts.SceneObjects;
 using Assets.Scripts.Core;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
-using Assets.Scripts.Controllers.Npc.AbstractComponents;
 using Assets.Scripts.Npc;
 
 namespace Assets.Scripts.Workshop

@@ -1,13 +1,9 @@
 using System.Linq;
-using Assets.Scripts.Controllers.Decorations;
-using Assets.Scripts.Controllers.Levels;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Core;
-using Assets.Scripts.Utils;
 using Assets.Scripts.SceneObjects;
-using Assets.Scripts.Weapon;
 using UnityEngine;
 
 namespace Assets.Scripts.Workshop

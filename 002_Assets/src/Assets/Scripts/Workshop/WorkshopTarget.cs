@@ -4,6 +4,7 @@ using Assets.Scripts.Npc;
 using Random = UnityEngine.Random;
 using Assets.Scripts.Controllers.Game;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
 
 namespace Assets.Scripts.Workshop
 {

@@ -1,4 +1,4 @@
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;

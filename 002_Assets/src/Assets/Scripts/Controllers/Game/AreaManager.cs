@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Controllers.Data;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Requirements;
 using Assets.Scripts.SceneObjects;
-using Assets.Scripts.UI.Panels;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.TaskManager;

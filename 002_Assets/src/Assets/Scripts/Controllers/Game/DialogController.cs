@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using UnityEngine;

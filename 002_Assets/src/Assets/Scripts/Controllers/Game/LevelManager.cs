@@ -4,11 +4,9 @@ using System.Linq;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.AlignManager;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Settings;
 using Assets.Scripts.Workshop;
 using Assets.Scripts.Workshop.LevelManagement;
 
-using Assets.Scripts.Settings.Settings;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Game {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Core.GameObjectManager;
 using UnityEngine;
-using Assets.Scripts.Game.GameConfig;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Utilites.Addons;
 

@@ -3,7 +3,6 @@ using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.TaskManager;
-using Assets.Scripts.Core.Timers;
 using Assets.Scripts.Npc;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;

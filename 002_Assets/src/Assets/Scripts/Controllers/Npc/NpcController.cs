@@ -1,7 +1,6 @@
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Core.RayCaster;
-using Assets.Scripts.Npc.Pathfinding;
 using Assets.Scripts.Workshop.LevelManagement;
 using BehaviorDesigner.Runtime;
 using Pathfinding;
@@ -9,10 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Assets.Scripts.Controllers.Game.AreaManager;
+using static Assets.Scripts.Controllers.Game.AreaManager;
 using Assets.Scripts.Npc;
-using Assets.Scripts.Controllers.Game.Stats;
-using Assets.Scripts.Controllers.Game.Achievements;
 
 namespace Assets.Scripts.Controllers.Npc
 {
@@ -459,7 +456,7 @@ namespace Assets.Scripts.Controllers.Npc
             return false;
         }
 
-        public static void PlayCharDialog(NpcBase npc, string text, bool isFlood, int filterDelay = 0)
+        public static void PlayCharDialog(NpcBase npc, string text, bool isFlood = false, int filterDelay = 0)
         {
             if (npc == null)
             {
@@ -663,7 +660,7 @@ namespace Assets.Scripts.Controllers.Npc
         }
 
         public static List<NpcBase> GetNearbyNpcList(NpcBase fromNpc, float radius,
-                NpcStatusDataController.StatusE compareStatus, bool rayCast, bool processSpot, int layerIndexData = 512)
+                NpcStatusDataController.StatusE compareStatus, bool rayCast = false, bool processSpot = false, int layerIndexData = 512)
         {
             List<NpcBase> rezult = new List<NpcBase>();
 

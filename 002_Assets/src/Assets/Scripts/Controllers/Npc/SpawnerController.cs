@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Controllers.Debug;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Objects;
 using Assets.Scripts.Controllers.UObjects;

@@ -8,6 +8,8 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Workshop.LevelManagement;
 using UnityEngine;
+using GameObjectManager = Assets.Scripts.Core.GameObjectManager;
+using FrameManager = Assets.Scripts.Core.FrameManager;
 
 namespace Assets.Scripts.Controllers.Npc {
 	public class TargetController {

@@ -158,7 +158,7 @@ namespace Assets.Scripts.Core.Effects
 			}
 		}
 
-		public void FadeOut(double finishAlpha, int frames, int delay = 0)
+		public void FadeOut(double finishAlpha = 0, int frames = 20, int delay = 0)
 		{
 			if (finishAlpha == _alpha)
 			{

@@ -4,7 +4,6 @@ using System.Linq;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts._Map_Scripts.Game;
 using UnityEngine;
 using Assets.Scripts.Core.Effects;
 using Assets.Scripts.Core.SpriteManager;

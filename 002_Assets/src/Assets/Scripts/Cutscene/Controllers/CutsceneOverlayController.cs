@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.SpriteManager;
 using Assets.Scripts.Core.Effects;
-using Assets.Scripts.Core.Helpers;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene.Controllers

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Core.Helpers;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene.Controllers

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Scripts.Core.Helpers;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene.Controllers

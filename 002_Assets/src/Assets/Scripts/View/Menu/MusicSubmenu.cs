@@ -2,7 +2,7 @@ using UnityEngine;
 using App.Core.ButtonsManager;
 using Assets.Scripts.View.Menu;
 using App.View;
-using App.View.Gui;
+using static App.View.Gui;
 using System;
 using App.Core;
 using Assets.Scripts.Controllers.Engine;

@@ -2,13 +2,12 @@ using System;
 using UnityEngine;
 using App.View.Interface;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Engine;
-using Assets.Scripts.Core.ProfileManager;
 using App.View.Screens;
 
 namespace Assets.Scripts.View.Menu

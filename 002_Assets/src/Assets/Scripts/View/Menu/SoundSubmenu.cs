@@ -1,7 +1,7 @@
 using UnityEngine;
 using App.View.Interface;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Game;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using App.View.Interface;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Core.Localization;

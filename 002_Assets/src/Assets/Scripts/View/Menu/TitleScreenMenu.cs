@@ -1,5 +1,6 @@
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using App.View;
+using static App.View.Gui;
 using App.View.Interface;
 using UnityEngine;
 using Assets.Scripts.Core.Localization;

@@ -2,7 +2,8 @@ using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Core.Localization;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using App.View;
+using static App.View.Gui;
 using App.View.Interface;
 using UnityEngine;
 

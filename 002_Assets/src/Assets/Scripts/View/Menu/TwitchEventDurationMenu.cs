@@ -1,9 +1,8 @@
-using Assets.Scripts.Core.Collections;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Engine;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using static App.View.Gui;
 using App.View.Interface;
 using System;
 using UnityEngine;

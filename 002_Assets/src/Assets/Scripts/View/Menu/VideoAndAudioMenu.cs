@@ -1,16 +1,14 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Collections;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.InputButton;
 using App.Core.ButtonsManager;
-using App.View.Gui;
+using App.View;
+using static App.View.Gui;
 using App.View.Interface;
 using System;
 using UnityEngine;
-using App.Core.Logger;
-using Assets.Scripts.Core.Debug;
 using tk2dRuntime.TileMap;
 
 namespace Assets.Scripts.View.Menu

@@ -4,7 +4,7 @@ using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.View.Menu;
 using App.View.Screens;
-using App.View.Gui;
+using static App.View.Gui;
 using Assets.Scripts.View.Screens;
 using UnityEngine;
 

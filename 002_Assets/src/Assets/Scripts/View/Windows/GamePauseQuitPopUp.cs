@@ -5,7 +5,7 @@ using Assets.Scripts.Core.Localization;
 using Assets.Scripts.View.Menu;
 using Assets.Scripts.View.Screens;
 using App.View.Screens;
-using App.View.Gui;
+using static App.View.Gui;
 using UnityEngine;
 
 

@@ -1,13 +1,11 @@
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Controllers.LocalData;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;
-using Assets.Utils.Stores;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.View.Menu;
 using App.View.Screens;
-using App.View.Gui;
+using static App.View.Gui;
 using UnityEngine;
 
 namespace Assets.Scripts.View.Windows

@@ -7,7 +7,7 @@ using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Core.Localization;
 using Pathfinding.Serialization.JsonFx;
 using App.View.Screens;
-using App.View.Gui;
+using static App.View.Gui;
 
 
 namespace Assets.Scripts.View.Windows

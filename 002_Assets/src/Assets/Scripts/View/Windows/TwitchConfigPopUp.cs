@@ -6,7 +6,7 @@ using Assets.Scripts.Core.Localization;
 using Assets.Scripts.View.Menu;
 using App.View.Screens;
 using Assets.Scripts.View.Screens;
-using App.View.Gui;
+using static App.View.Gui;
 using UnityEngine;
 using UnityEngine.UI;
 

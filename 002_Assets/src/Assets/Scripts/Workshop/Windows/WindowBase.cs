@@ -58,7 +58,7 @@ namespace Assets.Scripts.Workshop.Windows
 			this.UpdatePhase();
 		}
 
-		public virtual void ShowInWindow(Action onShow)
+		public virtual void ShowInWindow(Action onShow = null)
 		{
 			this.SetPhase(WindowBase.ShowPhaseE.ShowIn, onShow, false);
 		}
