@@ -65,7 +65,7 @@ namespace Assets.Scripts.SceneObjects
         {
             Normal.SetActive(true);
             Used.SetActive(false);
-            Reload();
+            Reset();
         }
 
         private void OnDestroy()

@@ -80,7 +80,7 @@ namespace Assets.Scripts.Cutscene.Controllers
 				Alpha alpha = new Alpha(_overlay.gameObject);
 				alpha.SetAlpha(0);
 
-				if (_overlay != null || _overlay.gameObject != null) {
+				if (_overlay != null && _overlay.gameObject != null) {
 					_overlay.gameObject.SetActive(true);
 				}
 
