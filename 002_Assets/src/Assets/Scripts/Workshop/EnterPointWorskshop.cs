@@ -53,6 +53,11 @@ namespace Assets.Scripts.Workshop
                 Loclisation = Localisator.LocalisationE.Deuche;
                 Localisator.Localisation = Loclisation;
             }
+            else if (language.Equals("ro"))
+            {
+                Loclisation = Localisator.LocalisationE.Romanian;
+                Localisator.Localisation = Loclisation;
+            }
         }
     }
 }

@@ -108,7 +108,8 @@ namespace Assets.Scripts.Workshop
 		public static void SetCurrentBackTid(LevelManager.Levels levelTid)
 		{
 			WorkshopController.Instance._currLevelTid = levelTid;
-			AppLoaderMainMenu.enterPoint.Level = levelTid;
+			if (AppLoaderMainMenu.enterPoint != null)
+				AppLoaderMainMenu.enterPoint.Level = levelTid;
 		}
 
 		public static void AddToLastSpawnedCache(ScrollItemBase item)

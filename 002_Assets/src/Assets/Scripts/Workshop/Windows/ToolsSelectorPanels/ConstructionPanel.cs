@@ -25,7 +25,7 @@ namespace Assets.Scripts.Workshop.Windows.ToolsSelectorPanels
         private CurrentbookmarksE _currentBookmark = CurrentbookmarksE.No;
 
         public
-        public ConstructionPanel(GameObject clip, WindowBase window) : base(clip, window)
+        ConstructionPanel(GameObject clip, WindowBase window) : base(clip, window)
         {
             _wallsButton =  AddButton(GOManager.GetChildByName(Clip.gameObject, "Walls").GetComponent<UIButton>(), WallsButtonClick);
             _outdoorButton =  AddButton(GOManager.GetChildByName(Clip.gameObject, "Outdoor").GetComponent<UIButton>(), OutdoorButtonClick);

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Workshop.Windows.ToolsSelectorPanels
         private CurrentbookmarksE _currentBookmark = CurrentbookmarksE.No;
 
         public
-        public FurniturePanel(GameObject clip, WindowBase window) : base(clip, window)
+        FurniturePanel(GameObject clip, WindowBase window) : base(clip, window)
         {
             _allButton = AddButton(GOManager.GetChildByName(Clip.gameObject, "All").GetComponent<UIButton>(), AllButtonClick);
             _backyardButton = AddButton(GOManager.GetChildByName(Clip.gameObject, "Backyard").GetComponent<UIButton>(), BackyardButtonClick);

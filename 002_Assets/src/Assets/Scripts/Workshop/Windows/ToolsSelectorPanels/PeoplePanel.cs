@@ -19,7 +19,7 @@ namespace Assets.Scripts.Workshop.Windows.ToolsSelectorPanels
         private CurrentbookmarksE _currentBookmark = CurrentbookmarksE.No;
 
         public
-        public PeoplePanel(GameObject clip, WindowBase window) : base(clip, window)
+        PeoplePanel(GameObject clip, WindowBase window) : base(clip, window)
         {
             _special = AddButton(GOManager.GetChildByName(Clip.gameObject, "Special").GetComponent<UIButton>(), SpecialButtonClick);
             _crowd = AddButton(GOManager.GetChildByName(Clip.gameObject, "Crowd").GetComponent<UIButton>(), CrowdButtonClick);

@@ -8,7 +8,7 @@ namespace Assets.Scripts.Workshop.Windows.ToolsSelectorPanels
         private UIInput _inpputLabel;
 
         public
-        public SearchFilterPanel(GameObject clip, WindowBase window) : base(clip, window)
+        SearchFilterPanel(GameObject clip, WindowBase window) : base(clip, window)
         {
             _inpputLabel = Clip.GetComponent<UIInput>();
             EventDelegate.Add(_inpputLabel.onChange, OnchangeText);
