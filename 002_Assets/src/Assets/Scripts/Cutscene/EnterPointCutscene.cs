@@ -62,11 +62,11 @@ namespace Assets.Scripts.Cutscene
 
 		void Update()
 		{
-			if (_isFinished || _isSkipped)
+			if (_isFinished)
 			{
 				return;
 			}
-			if (_cutscene != null && Input.anyKeyDown)
+			if (!_isSkipped && _cutscene != null && Input.anyKeyDown)
 			{
 				_isSkipped = true;
 				CutsceneOverlayController.OverlayOnSkip(Finish);
