@@ -81,7 +81,9 @@ namespace App.View
             _textMesh.maxChars = chars;
             _textMesh.text = text;
 
-            SetColor(new Color(50, 50, 50, 255));
+            // A colour left at its default keeps the text's current colour.
+            if (color != new Color())
+                SetColor(color);
 
             _textMesh.Commit();
 

@@ -44,7 +44,7 @@ namespace App.Core.InputManager
 		
 		public override void FinishTouch (int finger, int fingersCount, Vector3 position, GameObject target)
 		{
-			base.StartTouch (finger, fingersCount, position, target);
+			base.FinishTouch (finger, fingersCount, position, target);
 			
 			GestureEvent evt = new GestureEvent();
 

@@ -177,10 +177,18 @@ namespace App.View.Interface
 
         public void ShowControls()
         {
+            controlsHelp.SetActive(false);
+
+            controlsMenu.Show();
         }
 
         public void HideControls()
         {
+            controlsHelp.SetActive(true);
+
+            controlsMenu.Hide();
+            controlsMenu.DeselectButtons();
+            MenuInputManager.Instance.SetMenuContext(gamePauseMenu);
         }
 
         public void Continue()

@@ -188,7 +188,7 @@ namespace App.View.Interface
         /// Clears the highlight on this menu and every submenu, and detaches the submenu input
         /// context.
         /// </summary>
-        public void DeselectButtons()
+        public virtual void DeselectButtons()
         {
 			_menuButtons.ForEach(delegate (GestureButton e) { e.MouseOut(); });
             _submenuList.ForEach(delegate(SubmenuContext e) { e.DeselectButtons(); });

@@ -463,8 +463,8 @@ namespace App.View.Interface
             double t = (time / 60f);
 
             double hours = System.Math.Floor(t / 3600);
-            double min = System.Math.Floor((t - (hours * 60)) / 60);
-            double sec = t - ((hours * 60) + (min * 60));
+            double min = System.Math.Floor((t - (hours * 3600)) / 60);
+            double sec = t - ((hours * 3600) + (min * 60));
 
             int h = (int)hours;
             int m = (int)min;

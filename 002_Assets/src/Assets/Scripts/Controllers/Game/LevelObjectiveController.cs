@@ -45,7 +45,7 @@ namespace Assets.Scripts.Controllers.Game
 			_bg.SetActive(true);
             ShowObjectiveText("Objective: kill them all!");
 
-            _clip.SetParent(GameController.Instance.GuiContainer, false);
+            GameController.Instance.GuiContainer.SetParent(_clip, false);
 			_clip.SetZ(0);
 
 		    transform.localScale = Vector3.one;

@@ -148,11 +148,11 @@ namespace Assets.Scripts.Controllers.Game
             }
             if (all > 0)
             {
-                var str = count.ToString();
+                var str = all.ToString();
                 switch (all.ToString().Length)
                 {
                     case 1:
-                        countDigits[4].SetSprite((int)count.ToString()[0]);
+                        countDigits[4].SetSprite((int)str[0]);
                         break;
                     case 2:
                         countDigits[3].SetSprite((int)str[0]);

@@ -30,13 +30,14 @@ namespace Assets.Scripts.View.Menu
             SelectFirstActive();
         }
 
-        private void CreateButtons()
+        protected override void CreateButtons()
         {
             GestureButton button = new GestureButton(_menuButtonsGO[0], OnClickBack);
             button.SetLabel(Lang.Transl("Back").ToUpper());
             button.SetLabelColors(Gui.GuiTextGreen, Gui.GuiTextBlue);
             _menuButtons.Add(button);
             _backButton = button;
+            buttonsCreated = true;
         }
 
         private void OnClickBack()

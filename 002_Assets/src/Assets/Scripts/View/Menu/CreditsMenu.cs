@@ -29,13 +29,14 @@ namespace Assets.Scripts.View.Menu
 			SelectFirstActive();
 		}
 
-		private void CreateButtons()
+		protected override void CreateButtons()
 		{
 			var backButton = new GestureButton(_menuButtonsGO[0], OnClickBack);
 			backButton.SetLabel(Lang.Transl("Back").ToUpper());
 			backButton.SetLabelColors(Gui.GuiTextGreen, Gui.GuiTextBlue);
 			_menuButtons.Add(backButton);
 			_backButton = backButton;
+			buttonsCreated = true;
 		}
 
 		private void OnClickBack()

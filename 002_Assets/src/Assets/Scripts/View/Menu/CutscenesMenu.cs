@@ -196,8 +196,9 @@ namespace Assets.Scripts.View.Menu
 	    }
 
 			
-		private void DeselectButtons()
+		public override void DeselectButtons()
 		{
+			base.DeselectButtons();
 			_submenuList.ForEach(delegate(SubmenuContext e)
 			{
 				e.DeselectButtons();

@@ -43,16 +43,17 @@ namespace Assets.Scripts.View.Menu
         }
 
         /// <summary>
-        /// This private method hides the base virtual. InitChilds does not call it, so the buttons
-        /// are created only from OnShow.
+        /// InitChilds creates the buttons through this override; OnShow does it only if that has
+        /// not happened.
         /// </summary>
-        private void CreateButtons()
+        protected override void CreateButtons()
         {
             GestureButton backButton = new GestureButton(_menuButtonsGO[0], OnClickBack);
             backButton.SetLabel(Lang.Transl("Back").ToUpper());
             backButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
             _menuButtons.Add(backButton);
             _backButton = backButton;
+            buttonsCreated = true;
         }
 
         private void OnClickBack()

@@ -97,8 +97,9 @@ namespace Assets.Scripts.View.Menu
 			Gui.GamePauseScrn.HideOptions();
 		}
 
-		private void DeselectButtons()
+		public override void DeselectButtons()
 		{
+			base.DeselectButtons();
 			_submenuList.ForEach(delegate(SubmenuContext e)
 			{
 				e.DeselectButtons();

@@ -35,7 +35,12 @@ namespace Assets.Scripts.View.Menu
 			gestureButton3.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
 			gestureButton3.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
 			_menuButtons.Add(gestureButton3);
-			GestureButton gestureButton4 = new GestureButton(_menuButtonsGO[3], OnClickQuit, null, null);
+			GestureButton controlsButton = new GestureButton(_menuButtonsGO[3], OnClickControls, null, null);
+			controlsButton.SetLabel(Lang.Transl("Controls").ToUpper());
+			controlsButton.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
+			controlsButton.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);
+			_menuButtons.Add(controlsButton);
+			GestureButton gestureButton4 = new GestureButton(_menuButtonsGO[4], OnClickQuit, null, null);
 			gestureButton4.SetLabel(Lang.Transl("Quit").ToUpper());
 			gestureButton4.SetLabelColors(Gui.GuiGamePauseMenu, Gui.GuiGamePauseMenuShadow);
 			gestureButton4.SetActiveLabelColors(Gui.GuiPupUpRedShadow, Gui.GuiGamePauseMenuActiveShadow);

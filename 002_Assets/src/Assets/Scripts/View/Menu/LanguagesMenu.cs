@@ -99,8 +99,9 @@ namespace Assets.Scripts.View.Menu
             TitleScrn.optionsMenu.Show();
         }
 
-        private void DeselectButtons()
+        public override void DeselectButtons()
         {
+            base.DeselectButtons();
             _submenuList.ForEach(
                 delegate(SubmenuContext e)
                 {

@@ -42,7 +42,7 @@ namespace Assets.Scripts.View.Menu
         }
         
         /// <summary>
-        /// Six buttons bound to Button0..Button5 in this order. Back is last and is stored as
+        /// Eight buttons bound to Button0..Button7 in this order. Back is last and is stored as
         /// _backButton.
         /// </summary>
         protected override void CreateButtons()
@@ -72,7 +72,17 @@ namespace Assets.Scripts.View.Menu
             cutsceneButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
             _menuButtons.Add(cutsceneButton);
 
-            GestureButton backButton = new GestureButton(_menuButtonsGO[5], OnClickBack);
+            GestureButton achievementsButton = new GestureButton(_menuButtonsGO[5], OnClickAchievements);
+            achievementsButton.SetLabel(Lang.Transl("Achievements").ToUpper());
+            achievementsButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
+            _menuButtons.Add(achievementsButton);
+
+            GestureButton twitchButton = new GestureButton(_menuButtonsGO[6], OnClickTwitchConfig);
+            twitchButton.SetLabel(Lang.Transl("Twitch config").ToUpper());
+            twitchButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
+            _menuButtons.Add(twitchButton);
+
+            GestureButton backButton = new GestureButton(_menuButtonsGO[7], OnClickBack);
             backButton.SetLabel(Lang.Transl("Back").ToUpper());
             backButton.SetLabelColors(GuiTextGreen, GuiTextBlue);
             _menuButtons.Add(backButton);
@@ -116,8 +126,8 @@ namespace Assets.Scripts.View.Menu
 
         private void OnClickAchievements()
         {
-            MenuInputManager.Instance.SetSubmenuContext(language);
-            language.SelectButtons();
+            TitleScrn.achievementsMenu.Show();
+            TitleScrn.optionsMenu.Hide();
         }
 
         private void OnClickTwitchConfig()
@@ -153,11 +163,11 @@ namespace Assets.Scripts.View.Menu
         }
 
         /// <summary>
-        /// This private method hides the base DeselectButtons. Calls inside this class use it and
-        /// clear only submenus, leaving the main buttons highlighted.
+        /// Clears the highlight on this menu and its submenus, also when the base class calls it.
         /// </summary>
-        private void DeselectButtons()
+        public override void DeselectButtons()
         {
+            base.DeselectButtons();
             _submenuList.ForEach(
                 delegate(SubmenuContext e)
                 {

@@ -41,7 +41,7 @@ namespace Assets.Scripts.View.Menu
             SelectFirstActive();
         }
 
-        private void CreateButtons()
+        protected override void CreateButtons()
         {
             GestureButton skipButton = new GestureButton(_menuButtonsGO[0], OnClickBack);
             skipButton.SetLabel(Lang.Transl("").ToUpper());
@@ -51,6 +51,7 @@ namespace Assets.Scripts.View.Menu
             // highlighted.
             skipButton.SetVisible(false);
             _forvardButton = skipButton;
+            buttonsCreated = true;
         }
 
         private void OnClickBack()

@@ -58,8 +58,9 @@ namespace Assets.Scripts.View.Menu
         
         }
 
-        private void DeselectButtons()
+        public override void DeselectButtons()
         {
+            base.DeselectButtons();
             _submenuList.ForEach(e => e.DeselectButtons());
         }
 

@@ -149,8 +149,9 @@ namespace Assets.Scripts.View.Menu
 
         #region Submenus
 
-        private void DeselectButtons()
+        public override void DeselectButtons()
         {
+            base.DeselectButtons();
             _submenuList.ForEach(e => e.DeselectButtons());
         }
 
