@@ -52,26 +52,29 @@ namespace Assets.Scripts.Core.FrameManager
 
 		public static void InvokeFixed()
 		{
-			Instance._actionListFixed.ForEach(act => 
+			// An index loop: an action may add or remove actions while the list runs.
+			for (int i = 0; i < Instance._actionListFixed.Count; i++)
 			{
-				act();
-			});
+				Instance._actionListFixed[i]();
+			}
 		}
 
 		public static void InvokeNormal()
 		{
-			Instance._actionListNormal.ForEach(act => 
+			// An index loop: an action may add or remove actions while the list runs.
+			for (int i = 0; i < Instance._actionListNormal.Count; i++)
 			{
-				act();
-			});
+				Instance._actionListNormal[i]();
+			}
 		}
 
 		public static void InvokeLateUpdate()
 		{
-			Instance._actionListLateUpdate.ForEach(act => 
+			// An index loop: an action may add or remove actions while the list runs.
+			for (int i = 0; i < Instance._actionListLateUpdate.Count; i++)
 			{
-				act();
-			});
+				Instance._actionListLateUpdate[i]();
+			}
 		}
 
 		public static void AddFixed(System.Action act)
