@@ -8,6 +8,7 @@ using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Core.Localization;
+using Assets.Scripts.Logic.TriggerActions;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

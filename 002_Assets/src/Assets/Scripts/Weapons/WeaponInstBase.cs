@@ -43,7 +43,7 @@ namespace Assets.Scripts.Weapons
 
         public virtual void AddMaskToWeapon(List<int> maskList)
         {
-            WeaponDamage.MaskId = maskList;
+            WeaponDamage.MaskId.AddRange(maskList);
         }
 
         void UpdateClipObject()

@@ -302,8 +302,6 @@ namespace Assets.Scripts.Controllers.Game {
                 return true;
             if (stat == LevelStatusE.ShowCredits)
                 return levelNum==13;
-            if (stat == LevelStatusE.ShowCredits)
-                return levelNum==13;
             if (stat == LevelStatusE.ZoomFactor2x)
                 return levelNum == 7;
             if (stat == LevelStatusE.TwitchIntegration)

@@ -174,7 +174,7 @@ namespace Assets.Scripts.Controllers.UObjects
 
             clip.transform.parent = _instance._staticZContainer.transform;
 
-            GOManager.SetScale(veh.Clip, Vector3.one);
+            GOManager.SetScale(clip, Vector3.one);
             // Rotate takes data.Angle in degrees around Z; for example 90 turns the object a
             // quarter turn.
             clip.transform.Rotate(new Vector3(0, 0, data.Angle));

@@ -3,7 +3,7 @@
  * UObjTreeAi is highlighted, or for good once the tree is used, and it flies back when the
  * highlight ends. Update starts a clip only while none is running, and the AnimationCompleted
  * callback set in BirdInit ends each clip. For FlyAway, that callback clears the busy flag only
- * after a delay run by a static timer list, which FixedUpdate advances.
+ * after a delay run by the tree's own timer list, which FixedUpdate advances.
  */
 using Assets.Scripts.Core.GameObjectManager;
 using Assets.Scripts.Npc;
@@ -41,7 +41,7 @@ namespace Assets.Scripts.Controllers.UObjects
         /// </summary>
         private bool _birdDisable;
 
-        private static List<TimerCustom> _timerList = new List<TimerCustom>();
+        private List<TimerCustom> _timerList = new List<TimerCustom>();
         private static bool _completed = false;
 
         // Use this for initialization
@@ -167,7 +167,7 @@ namespace Assets.Scripts.Controllers.UObjects
             }
         }
 
-        private static void AddTimer(int cnt, Action onComplete, bool nullAfterComplete = true)
+        private void AddTimer(int cnt, Action onComplete, bool nullAfterComplete = true)
         {
             var timer = new TimerCustom();
             timer.InitTimer(cnt, () =>

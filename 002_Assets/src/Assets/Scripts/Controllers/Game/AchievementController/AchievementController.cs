@@ -31,6 +31,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 			Debug.Log("AchievementController::Init SteamManager.Initialized=" + SteamManager.Initialized);
 
             CreateAchievementList();
+            SetInitAchievements = true;
         }
 
         public void CreateAchievementList()
@@ -117,7 +118,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 
 			achievement = new Achievement(SteamStatsAndAchievements.EClientGameState.CompleteGame, Achievement.TypeE.Instant, () =>
 			{
-				GPServicesController.ProcessAchievement("ACHIEVEMENT_ID_IN_A_ROW_5", 100d);
+				GPServicesController.ProcessAchievement("ACHIEVEMENT_ID_COMPLETE_GAME", 100d);
 			}, false, 0, 1);
 			achievementList.Add(achievement);
 

@@ -56,7 +56,8 @@ namespace Assets.Scripts.Controllers.Game.SaveGame
 
         public SaveGameData()
         {
-            ResetSaveGameToDefault();
+            levelPool = new List<SaveGameLevelData>();
+            GenerateLevelPool();
             completedLevels = new List<int>();
 
             itemPool = new List<SaveGameItemData>();
@@ -232,6 +233,7 @@ namespace Assets.Scripts.Controllers.Game.SaveGame
         {
             switch (currentVersion)
             {
+                case SaveVersionList.def:
                 case SaveVersionList.v1:
                     {
                         UpdateToVersion2();

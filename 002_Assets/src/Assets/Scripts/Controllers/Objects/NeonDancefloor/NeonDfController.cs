@@ -18,6 +18,7 @@ namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
         private static bool _animFinish = false;
         private static List<TimerCustom> _timerList = new List<TimerCustom>();
         private static bool _completed;
+        private static NeonDfController _ticker; // the one instance that advances the shared timers
 
         public void Start()
         {
@@ -29,6 +30,12 @@ namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
             if (dancefloor == null)
                 return;
 
+            // A new floor (a level loaded again) starts afresh: the timers and pause of the last
+            // one are dropped.
+            _ticker = this;
+            _timerList.Clear();
+            _pauseAnim = false;
+            _frame = 0;
             NeonDfBox.Init(dancefloor);
             _animAllList = NeonDfData.AllAnims();
             Animate();
@@ -131,6 +138,8 @@ namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
 
         public void FixedUpdate()
         {
+            if (_ticker != this)
+                return;
             for (int i = 0; i < _timerList.Count; i++)
             {
                 _timerList[i].ProcessTimer();
