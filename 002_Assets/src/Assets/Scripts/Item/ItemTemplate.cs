@@ -101,7 +101,7 @@ namespace Assets.Scripts.Item
 
         public bool ShowInStatusBar()
         {
-            return !IsUsed() && !IsLocked() && CheckUseCount() && _statusBarText.Length > 0;
+            return !IsUsed() && !IsLocked() && CheckUseCount();
         }
 
         public string GetStatusBarText()
