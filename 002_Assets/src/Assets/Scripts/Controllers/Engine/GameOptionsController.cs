@@ -171,7 +171,7 @@ namespace Assets.Scripts.Controllers.Engine
             string s = sec + string.Empty;
             if (sec < 10)
                 s = "0" + sec;
-            return "0" + minute + ":" + s;
+            return minute.ToString("00") + ":" + s;
         }
 
         public int GetTwitchVoteDurationInt()
@@ -186,7 +186,7 @@ namespace Assets.Scripts.Controllers.Engine
             string s = sec + string.Empty;
             if (sec < 10)
                 s = "0" + sec;
-            return "0" + minute + ":" + s;
+            return minute.ToString("00") + ":" + s;
         }
 
         public int GetTwitchPauseDurationInt()
@@ -196,6 +196,26 @@ namespace Assets.Scripts.Controllers.Engine
 
         public void LoadGameOptions()
         {
+            //resolution
+            resolution = PlayerPrefs.GetString(RESOLUTION_KEY, resolution);
+            //fullscreen
+            fullscreen = PlayerPrefs.GetString(FULLSCREEN_KEY, fullscreen);
+
+            //music, sounds, voiceover
+            musicVolume = PlayerPrefs.GetInt(MUSIC_VOLUME_KEY, musicVolume);
+            soundVolume = PlayerPrefs.GetInt(SOUND_VOLUME_KEY, soundVolume);
+            voiceoverVolume = PlayerPrefs.GetInt(VOICEOVER_VOLUME_KEY, voiceoverVolume);
+
+            //surtitles language
+            language = PlayerPrefs.GetString(LANGUAGE_KEY, language);
+
+            //twitch settings
+            twitch = PlayerPrefs.GetString(TWITCH_KEY, twitch);
+            twitchOauth = PlayerPrefs.GetString(TWITCH_OAUTH_KEY, twitchOauth);
+            twitchNickname = PlayerPrefs.GetString(TWITCH_NICKNAME_KEY, twitchNickname);
+            twitch_chat = PlayerPrefs.GetString(TWITCH_CHAT_KEY, twitch_chat);
+            twitch_vote_duration = PlayerPrefs.GetInt(TWITCH_VOTE_DURATION_KEY, twitch_vote_duration);
+            twitch_pause_duration = PlayerPrefs.GetInt(TWITCH_PAUSE_DURATION_KEY, twitch_pause_duration);
         }
 
         public void SaveGameOptions()

@@ -61,7 +61,7 @@ namespace Assets.Scripts.View.Menu
         {
             int index = 0;
             // The int cast drops any fractional part, so 70.9 matches "70".
-            int tmpValue = (int)GameOptionsController.Instance.GetVoiceoverVolume();
+            int tmpValue = (int)GameOptionsController.Instance.GetSoundVolume();
             foreach (string item in availableValueList)
             {
                 if (item.Equals(tmpValue.ToString()))
