@@ -204,7 +204,10 @@ namespace Assets.Scripts.Npc
         
         void UpdateClipObject()
         {
-            _timerList.ForEach(e => e.ProcessTimer());   
+            for (int i = 0; i < _timerList.Count; i++)
+            {
+                _timerList[i].ProcessTimer();
+            }
 
             if (_npcCompsData.Clip == null)
             {

@@ -32,7 +32,7 @@ namespace Assets.Scripts.SceneObjects
             base.Init(clip);
             animationNormal = GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
 
-            weapon = new Weapon(Weapon.WeaponTypeE.KillingHorse, Vector2.zero);
+            weapon = _weapon = new Weapon(Weapon.WeaponTypeE.KillingHorse, Vector2.zero);
             weapon.Radius = WEAPON_RADIUS;
             SearchMask = 6656;
 
@@ -86,8 +86,8 @@ namespace Assets.Scripts.SceneObjects
         private void OnDestroy()
         {
             Destruct();
-            // The tentacle keeps its own weapon field, separate from the base _weapon, so that
-            // weapon is destroyed here as well.
+            // The tentacle's weapon is also the base _weapon, which holds its kill score; the base
+            // Destruct leaves it, so it is destroyed here.
             weapon.Destruct();
         }
     }

@@ -413,6 +413,10 @@ namespace Assets.Scripts.Weapons
             for (int i = 0; i < colliders.Length; i++)
             {
                 NpcBase npc = NpcController.GetNpcFromObject(colliders[i].gameObject);
+                if (npc == null)
+                {
+                    continue;
+                }
                 reach = CanReachNpc(npc, weapon, attackerPos);
                 float distFromNpcToPlayer = Vector3.Distance(npc.GetReyCastPosition(), NpcController.GetPlayer().GetReyCastPosition());
                 if (distFromNpcToPlayer > 10)

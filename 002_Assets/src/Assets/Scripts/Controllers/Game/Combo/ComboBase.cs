@@ -174,27 +174,27 @@ namespace Assets.Scripts.Controllers.Game.Combo
 				if (killCount >= 5 && !shownComboPlate.Contains(5))
 				{
 					GameController.Instance.ComboTableController.ShowComboTableAnimation(ComboTableController.ComboTableE.Combo);
+					AchievementController.AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.Kill5PeopleInRow);
 					shownComboPlate.Add(5);
 				}
 
 				if (killCount >= 10 && !shownComboPlate.Contains(10))
 				{
 					GameController.Instance.ComboTableController.ShowComboTableAnimation(ComboTableController.ComboTableE.Combo);
-					AchievementController.AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.Kill5PeopleInRow);
+					AchievementController.AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.Kill10PeopleInRow);
 					shownComboPlate.Add(10);
 				}
 
 				if (killCount >= 15 && !shownComboPlate.Contains(15))
 				{
 					GameController.Instance.ComboTableController.ShowComboTableAnimation(ComboTableController.ComboTableE.Danger);
-					AchievementController.AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.Kill10PeopleInRow);
+					AchievementController.AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.Kill15PeopleInRow);
 					shownComboPlate.Add(15);
 				}
 
 				if (killCount >= 20 && !shownComboPlate.Contains(20))
 				{
 					GameController.Instance.ComboTableController.ShowComboTableAnimation(ComboTableController.ComboTableE.Danger);
-					AchievementController.AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.Kill15PeopleInRow);
 					shownComboPlate.Add(20);
 				}
 			}
