@@ -278,6 +278,13 @@ namespace UnityEngine
 
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
+        /// <summary>Unity 4: the game object's activeInHierarchy; setting it activates the object.</summary>
+        public bool active
+        {
+            get { return _gameObject != null && _gameObject.activeInHierarchy; }
+            set { if (_gameObject != null) _gameObject.SetActive(value); }
+        }
+
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -329,13 +336,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public MonoBehaviour() { }
-
-        /// <summary>Unity 4: the game object's activeInHierarchy.</summary>
-        public bool active
-        {
-            get { return gameObject != null && gameObject.activeInHierarchy; }
-            set { if (gameObject != null) gameObject.SetActive(value); }
-        }
 
         public bool useGUILayout { get; set; }
 
