@@ -22,6 +22,10 @@ namespace Game.Tests
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             Engine.Reset();
+            // A fresh start: no save game in memory, the title menu opens (the game keeps both in statics).
+            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
+            typeof(Assets.Scripts.Controllers.Game.SaveGame.SaveGameController).GetField("saveGame", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(Assets.Scripts.Controllers.Game.SaveGame.SaveGameController.Instance, null);
             Debug.Listener = (text, type) => Log.Add(text);
             Engine.ExceptionHandler = e => { Errors.Add(e); Log.Add("Exception: " + e); };
         }

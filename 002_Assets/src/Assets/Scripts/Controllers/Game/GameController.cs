@@ -926,7 +926,7 @@ namespace Assets.Scripts.Controllers.Game
                 _instance.PlayerCanUse = true;
                 _instance.PlayerCanControll = true;
                 _instance.PoliceArrestNpc = null;
-                NpcController.GetPlayer().GetInventory().Clear();
+                if (NpcController.GetPlayer() != null) NpcController.GetPlayer().GetInventory().Clear();
                 NpcController.DestroyAllNpc();
                 DamageController.DestroyAllWeaponInst();
                 TargetController.DestroyAllTarget();

@@ -116,6 +116,7 @@ namespace Assets.Scripts.Cutscene.Controllers
 		{
 			if (_showMess)
 			{
+				_showMess = false;
 				ShowMessage();
 			}
 		}
