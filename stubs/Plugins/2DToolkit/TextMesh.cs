@@ -1,6 +1,8 @@
 // Stand-in for 2D Toolkit's text mesh (tk2dTextMesh), not the library: it keeps its values and
 // Commit() shows the text by printing `text <object path>: <text>` (path = the names from the root
-// joined by '/') through Debug.Log while the object is active in the hierarchy. Only Commit prints.
+// joined by '/') through Debug.Log while the object is active in the hierarchy. As in tk2d 2.x, a
+// text set without Commit is committed at the end of the frame; a text committed while hidden is
+// printed when its object is shown.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,8 +18,10 @@ public class tk2dTextMesh : MonoBehaviour
     public string text
     {
         get { return _text; }
-        set { _text = value ?? string.Empty; }
+        set { _text = value ?? string.Empty; _pending = true; }
     }
+
+    private bool _pending;
 
     public int maxChars
     {
@@ -46,9 +50,14 @@ public class tk2dTextMesh : MonoBehaviour
 
     public void Commit()
     {
-        if (gameObject == null || !gameObject.activeInHierarchy) return;
+        _pending = gameObject == null || !gameObject.activeInHierarchy;
+        if (_pending) return;
         var names = new List<string>();
         for (var t = transform; t != null; t = t.parent) names.Insert(0, t.name);
         Debug.Log("text " + string.Join("/", names) + ": " + _text);
     }
+
+    private void OnEnable() { if (_pending) Commit(); }
+
+    private void LateUpdate() { if (_pending) Commit(); }
 }
