@@ -411,7 +411,9 @@ namespace UnityEngine
 
     public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
-    /// <summary>State only: what plays, looped or not, at what volume; a clip ends after its length.</summary>
+    /// <summary>State only: what plays, looped or not, at what volume; a clip ends after its length.
+    /// Play prints `audio PATH: CLIP volume V[ loop]` (PATH: the object names from the root), so
+    /// that a run shows what it plays.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -445,7 +447,14 @@ namespace UnityEngine
             set { _startedAt = Time.unscaledTime - value; }
         }
 
-        public void Play() { _startedAt = Time.unscaledTime; }
+        public void Play()
+        {
+            _startedAt = Time.unscaledTime;
+            var names = new List<string>();
+            for (var t = transform; t != null; t = t.parent) names.Insert(0, t.name);
+            Debug.Log("audio " + string.Join("/", names) + ": " + (clip != null ? clip.name : "-") + " volume "
+                      + volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + (loop ? " loop" : ""));
+        }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { _startedAt = Time.unscaledTime + delay; }
         public void Stop() { _startedAt = -1f; }
