@@ -22,8 +22,18 @@ namespace Game.Tests
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             Engine.Reset();
+            // As a fresh process: no save loaded, options not yet read, the title menu first.
+            Fresh(typeof(Assets.Scripts.Controllers.Game.SaveGame.SaveGameController));
+            Fresh(typeof(Assets.Scripts.Controllers.Engine.GameOptionsController));
+            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
             Debug.Listener = (text, type) => Log.Add(text);
             Engine.ExceptionHandler = e => { Errors.Add(e); Log.Add("Exception: " + e); };
+        }
+
+        private static void Fresh(Type singleton)
+        {
+            singleton.GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .SetValue(null, Activator.CreateInstance(singleton));
         }
 
         public Play Scene(string name, int frames = 120)
