@@ -26,6 +26,11 @@ namespace Game.Tests
             Fresh(typeof(Assets.Scripts.Controllers.Game.SaveGame.SaveGameController));
             Fresh(typeof(Assets.Scripts.Controllers.Engine.GameOptionsController));
             AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
+            Assets.Scripts.Core.FrameManager.FrameCreator.CleanFixed();
+            Assets.Scripts.Core.FrameManager.FrameCreator.CleanNormal();
+            Assets.Scripts.Core.FrameManager.FrameCreator.CleanLateUpdate();
+            Assets.Scripts.Controllers.Game.MenuInputManager.Instance.SetMenuContext(null);
+            Assets.Scripts.Controllers.Game.MenuInputManager.Instance.SetSubmenuContext(null);
             Debug.Listener = (text, type) => Log.Add(text);
             Engine.ExceptionHandler = e => { Errors.Add(e); Log.Add("Exception: " + e); };
         }
