@@ -1,11 +1,15 @@
 // The start: does the engine's part and no more. Loads the scene named on the command line and runs
 // frames, one command a line from standard input:
-//   <KeyCode> [frames]   press that key (held for that many frames, 1 by default) and run a frame
+//   <KeyCode>... [frames] press those keys together (held for that many frames, 1 by default) and
+//                        run those frames, e.g. `LeftControl H`
+//   down <KeyCode>...    hold those keys (or mouse buttons, Mouse0..2) until `up`, and run a frame
+//   up <KeyCode>...      let them go and run a frame
 //   wait N               run N frames
 //   mouse X Y [0|1|2]    move the mouse (and click that button) and run a frame
 //   quit                 stop
 // At the end of its input it runs 300 more frames and exits 0.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -37,15 +41,29 @@ public static class Program
                     if (words.Length > 3) Input.Press(KeyCode.Mouse0 + int.Parse(words[3]), 1);
                     Engine.Step();
                     break;
+                case "down":
+                case "up":
+                    foreach (var name in words.Skip(1))
+                    {
+                        KeyCode held;
+                        if (!Enum.TryParse(name, out held)) Console.Error.WriteLine("unknown key: " + name);
+                        else if (words[0] == "down") Input.Press(held, int.MaxValue);
+                        else Input.Release(held);
+                    }
+                    Engine.Step();
+                    break;
                 default:
+                    int frames;
+                    var keys = words;
+                    if (words.Length > 1 && int.TryParse(words[words.Length - 1], out frames)) keys = words.Take(words.Length - 1).ToArray();
+                    else frames = 1;
                     KeyCode key;
-                    if (!Enum.TryParse(words[0], out key))
+                    if (!keys.All(k => Enum.TryParse(k, out key)))
                     {
                         Console.Error.WriteLine("unknown command: " + line);
                         break;
                     }
-                    int frames = words.Length > 1 ? int.Parse(words[1]) : 1;
-                    Input.Press(key, frames);
+                    foreach (var k in keys) Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), k), frames);
                     Engine.Run(frames);
                     break;
             }

@@ -73,6 +73,12 @@ namespace UnityEngine
             _hold[key] = Math.Max(left, frames);
         }
 
+        /// <summary>Lets a held key (or mouse button) go from the next frame on.</summary>
+        public static void Release(KeyCode key)
+        {
+            _hold.Remove(key);
+        }
+
         internal static void BeginFrame()
         {
             var now = new HashSet<KeyCode>(_hold.Where(p => p.Value > 0).Select(p => p.Key));
@@ -102,7 +108,24 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
         public static bool anyKey { get { return _held.Count > 0; } }
         public static bool anyKeyDown { get { return _down.Count > 0; } }
-        public static string inputString { get { return string.Empty; } }
+        /// <summary>The characters typed this frame: letters (capitals with Shift), digits, space, '\b' for Backspace, '\n' for Return.</summary>
+        public static string inputString
+        {
+            get
+            {
+                var typed = new System.Text.StringBuilder();
+                bool shift = GetKey(KeyCode.LeftShift) || GetKey(KeyCode.RightShift);
+                foreach (var k in _down.OrderBy(k => k))
+                {
+                    if (k >= KeyCode.A && k <= KeyCode.Z) typed.Append((char)((shift ? 'A' : 'a') + (k - KeyCode.A)));
+                    else if (k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) typed.Append((char)('0' + (k - KeyCode.Alpha0)));
+                    else if (k == KeyCode.Space) typed.Append(' ');
+                    else if (k == KeyCode.Backspace) typed.Append('\b');
+                    else if (k == KeyCode.Return) typed.Append('\n');
+                }
+                return typed.ToString();
+            }
+        }
 
         private static KeyCode Parse(string name)
         {
@@ -252,7 +275,8 @@ namespace UnityEngine
         public static void LoadLevel(string name) { Engine.RequestLoad(name); }
         public static void Quit() { Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-        public static void CaptureScreenshot(string file) { }
+        /// <summary>Nothing is drawn headless: writes an empty image file.</summary>
+        public static void CaptureScreenshot(string file) { System.IO.File.WriteAllBytes(file, new byte[0]); }
     }
 
     /// <summary>Kept in a file in Application.persistentDataPath, written on each change.</summary>
