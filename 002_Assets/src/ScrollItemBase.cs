@@ -124,6 +124,12 @@ public class ScrollItemBase
             return;
         }
 
+        if (SpawnerObjComp != null && SpawnerObjComp.Name == "_publish")
+        {
+            WorkshopFileController.PublishXmlLevel("test2");
+            return;
+        }
+
 
         editItems.AddRange(Spawnchilds());
         

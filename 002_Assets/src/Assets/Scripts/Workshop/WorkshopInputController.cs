@@ -111,6 +111,13 @@ namespace Assets.Scripts.Workshop
 
         static void UpdateControll()
         {
+            // The editor's scene has ended (its cursor went with it): the loop ends too.
+            if (_cursorZoneSprite == null)
+            {
+                FrameManager.FrameCreator.RemoveNormal(UpdateControll);
+                return;
+            }
+
             // Set by DragNewObject, so the frame that starts a drag is not also read as a click.
             if(_skipUpdate)
             {

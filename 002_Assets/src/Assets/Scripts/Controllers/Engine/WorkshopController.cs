@@ -27,6 +27,11 @@ namespace Assets.Scripts.Controllers.Engine
             instance.workshopCreateItem.UpdateItem();
         }
 
+        public static PublishedFileId_t GetCreatedItemId()
+        {
+            return instance.workshopCreateItem.GetPublishedFileId();
+        }
+
         public static void LoadWorkshopUGC()
         {
             instance.workshopUgc.Load();

@@ -24,6 +24,11 @@ namespace Assets.Scripts.Controllers.Engine
             OnCreateItemResultCallResult.Set(hSteamAPICall);
         }
 
+        public PublishedFileId_t GetPublishedFileId()
+        {
+            return m_PublishedFileId;
+        }
+
         public void OnCreateItemResult(CreateItemResult_t pCallback, bool bIOFailure)
         {
             m_PublishedFileId = pCallback.m_nPublishedFileId;
@@ -33,7 +38,8 @@ namespace Assets.Scripts.Controllers.Engine
         public void UpdateItem()
         {
 
-            m_PublishedFileId = (PublishedFileId_t)551132093ul;
+            if (m_PublishedFileId.m_PublishedFileId == 0)
+                m_PublishedFileId = (PublishedFileId_t)551132093ul;
 
             m_UGCUpdateHandle = SteamUGC.StartItemUpdate(SteamUtils.GetAppID(), m_PublishedFileId);
 

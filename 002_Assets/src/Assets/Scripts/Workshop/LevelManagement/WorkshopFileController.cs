@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
+using Assets.Scripts.Core.TaskManager;
 using UnityEngine;
+using EngineWorkshop = Assets.Scripts.Controllers.Engine.WorkshopController;
 
 namespace Assets.Scripts.Workshop.LevelManagement
 {
@@ -58,6 +60,34 @@ namespace Assets.Scripts.Workshop.LevelManagement
             {
                 Debug.LogError("Workshop level not saved: " + path + ": " + e.Message);
             }
+        }
+
+        /// <summary>
+        /// Publishes the saved level to the Steam Workshop: creates an item, then (once Steam has
+        /// answered with its id) puts the level as the file "level" in the item's content folder
+        /// and a screenshot as its preview, where WorkshopCreateItem.UpdateItem takes them, submits
+        /// the update and queries the Workshop again.
+        /// </summary>
+        public static void PublishXmlLevel(string name)
+        {
+            SavelXmlLevel(name);
+            string level = GetFilePath(name);
+            if (!File.Exists(level))
+                return;
+            ulong before = EngineWorkshop.GetCreatedItemId().m_PublishedFileId;
+            TaskExecutor tasks = ApploaderWorkshop.taskManager;
+            tasks.AddInstantTask(new TaskAction(EngineWorkshop.CreateItem), false);
+            tasks.AddTask(new TaskFunction(() => EngineWorkshop.GetCreatedItemId().m_PublishedFileId != before), false);
+            tasks.AddInstantTask(new TaskAction(() =>
+            {
+                string folder = Application.persistentDataPath + "/workshop/" + EngineWorkshop.GetCreatedItemId();
+                Directory.CreateDirectory(folder + "/level");
+                File.Copy(level, folder + "/level/level", true);
+                Application.CaptureScreenshot(folder + "/preview.jpg");
+                EngineWorkshop.UpdateItem();
+            }), false);
+            tasks.Pause(1);
+            tasks.AddInstantTask(new TaskAction(EngineWorkshop.LoadWorkshopUGC), false);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Assets.Scripts.Controllers.Engine.SteamWorkshop
         {
             if (path!=null)
                 itemPath = path;
-            bool failed = !File.Exists(itemPath + "\\level");
+            bool failed = !File.Exists(Path.Combine(itemPath, "level"));
 
             currentState = WorkshopItemStateE.NeedDownload;
             SubscribeItem();
