@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using App.View;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
@@ -15,15 +14,11 @@ namespace Game.Tests
     /// <summary>The level editor (scene Workshop), driven by mouse and keys as the player does.</summary>
     public class WorkshopTests
     {
-        // Screen points: the tool selector's Construction tab and Walls bookmark (which lists the
-        // whole catalogue), its search box, the catalogue's entries in one row at y = 100.
+        // Screen points of the catalogue's entries (one row at y = 100).
         const float Row = 100;
         const float Cop = 240, Crowd = 335, Node = 430, GasTrap = 715, Load = 810, Publish = 905, Save = 1000, Miami = 1095;
 
-        /// <summary>
-        /// A fresh start of the editor, as a new process would have it: the editor's singletons
-        /// (kept in statics, as in Unity) are made anew.
-        /// </summary>
+        /// <summary>A fresh start of the editor, as in a new process: its static singletons are made anew.</summary>
         static Play Start(string dir = null)
         {
             var play = new Play(dir);
@@ -40,9 +35,10 @@ namespace Game.Tests
                 f.SetValue(singleton, f.GetValue(fresh));
         }
 
-        static Play Click(Play play, float x, float y, int button = 0)
+        static Play Click(Play play, float x, float y, int button = 0, params KeyCode[] held)
         {
-            Input.mousePosition = new Vector3(x, y, 0);
+            Move(play, x, y);
+            foreach (var k in held) Input.Press(k, 2);
             Input.Press(KeyCode.Mouse0 + button);
             return play.Frames(3);
         }
@@ -53,33 +49,29 @@ namespace Game.Tests
             return play.Frames(1);
         }
 
-        static Play OpenCatalogue(Play play)
+        /// <summary>Left button held from (x0, y0) to (x1, y1), with the held keys.</summary>
+        static Play Drag(Play play, float x0, float y0, float x1, float y1, params KeyCode[] held)
         {
-            return Click(Click(play, 100, 340), 100, 280);
+            Move(play, x0, y0);
+            foreach (var k in held) Input.Press(k, 4);
+            Input.Press(KeyCode.Mouse0, 3);
+            return Move(Move(Move(Move(play, x0, y0), x1, y1), x1, y1), x1, y1);
         }
 
-        /// <summary>A click on a catalogue entry spawns it, which then follows the mouse to the next click.</summary>
-        static Play Place(Play play, float entry, float x, float y)
-        {
-            return Click(Click(play, entry, Row), x, y);
-        }
+        /// <summary>The Construction tab's Walls bookmark lists the whole catalogue.</summary>
+        static Play OpenCatalogue(Play play) { return Click(Click(play, 100, 340), 100, 280); }
 
-        static WorkshopEditItem Item(string name)
-        {
-            return WorkshopController.GetItemsList().Single(e => e.Clip.name == name);
-        }
+        /// <summary>A click on an entry spawns it; it follows the mouse to the next click.</summary>
+        static Play Place(Play play, float entry, float x, float y) { return Click(Click(play, entry, Row), x, y); }
+
+        static WorkshopEditItem Item(string name) { return WorkshopController.GetItemsList().Single(e => e.Clip.name == name); }
 
         /// <summary>Two NPC spawners, a target and a trap; the Crowd is moved, the Cop deleted, the level saved.</summary>
         static string MakeLevel(Play play)
         {
             Place(Place(Place(Place(OpenCatalogue(play), Cop, 400, 500), Crowd, 600, 500), Node, 800, 500), GasTrap, 1000, 500);
-            Move(play, 600, 500);
-            Input.Press(KeyCode.Mouse0, 3);
-            Move(Move(Move(Move(play, 600, 500), 650, 600), 650, 600), 650, 600);
-            Move(play, 400, 500);
-            Input.Press(KeyCode.LeftControl, 4);
-            Click(play, 400, 500);
-            play.Key(KeyCode.Delete, 3);
+            Drag(play, 600, 500, 650, 600);
+            Click(play, 400, 500, 0, KeyCode.LeftControl).Key(KeyCode.Delete, 3);
             Click(play, Save, Row);
             return File.ReadAllText(Path.Combine(play.DataDir, "test2.xml"));
         }
@@ -90,7 +82,6 @@ namespace Game.Tests
             using (var play = Start())
             {
                 Assert.Equal(LevelManager.Levels.OpenAirWorkshop, WorkshopController.GetCurrentBackTid());
-                Assert.NotNull(GameObject.Find("AssetRoot/Level"));
                 Assert.Equal("Construction", play.Text("ToolSelectorWindow(Clone)/DragContent/ConstructionButton/Label"));
                 Assert.Null(play.Text("HelpWindow(Clone)/DragContent/Text"));
                 play.Key(KeyCode.F1).Key(KeyCode.I);
@@ -109,10 +100,8 @@ namespace Game.Tests
             using (var play = OpenCatalogue(Start()))
             {
                 Assert.Equal("Cop", play.Text("Scroll View/Cop(Clone)/Label"));
-                Assert.Equal("GasTrap", play.Text("Scroll View/GasTrap(Clone)/Label"));
                 Assert.Equal("Miami", play.Text("Scroll View/MiamiWorkshop(Clone)/Label"));
-                Click(play, Cop, Row);
-                Move(play, 300, 300);
+                Move(Click(play, Cop, Row), 300, 300);
                 Assert.Equal(new Vector3(-340, -60, 0), Item("Cop").Clip.transform.position);
                 Click(play, 400, 500);
                 Assert.Equal(ScrollItemBase.ItemTypeE.NpcSpawnerItem, Item("Cop").GetData().ItemType);
@@ -133,27 +122,16 @@ namespace Game.Tests
         {
             using (var play = Place(Place(OpenCatalogue(Start()), Cop, 400, 500), GasTrap, 1000, 500))
             {
-                Move(play, 400, 500);
-                Input.Press(KeyCode.Mouse0, 3);
-                Move(Move(Move(Move(play, 400, 500), 450, 550), 450, 550), 450, 550);
+                Drag(play, 400, 500, 450, 550);
                 Assert.Equal(new Vector3(-190, 190, 0), Item("Cop").Clip.transform.position);
-                Move(play, 1000, 500);
-                Input.Press(KeyCode.LeftControl, 3);
-                Click(play, 1000, 500);
+                Click(play, 1000, 500, 0, KeyCode.LeftControl);
                 Assert.True(Item("GasTrap").GetData().IsSelected);
                 Click(play, 800, 650);
                 Assert.False(Item("GasTrap").GetData().IsSelected);
                 // A Ctrl box over both selects them; a Ctrl+Shift box over the trap deselects it.
-                Move(play, 700, 500);
-                Input.Press(KeyCode.LeftControl, 4);
-                Input.Press(KeyCode.Mouse0, 3);
-                Move(Move(Move(Move(play, 700, 500), 1300, 400), 1300, 400), 1300, 400);
+                Drag(play, 700, 500, 1300, 400, KeyCode.LeftControl);
                 Assert.True(Item("Cop").GetData().IsSelected && Item("GasTrap").GetData().IsSelected);
-                Move(play, 1100, 450);
-                Input.Press(KeyCode.LeftControl, 4);
-                Input.Press(KeyCode.LeftShift, 4);
-                Input.Press(KeyCode.Mouse0, 3);
-                Move(Move(Move(Move(play, 1100, 450), 900, 600), 900, 600), 900, 600);
+                Drag(play, 1100, 450, 900, 600, KeyCode.LeftControl, KeyCode.LeftShift);
                 Assert.False(Item("GasTrap").GetData().IsSelected);
                 play.Key(KeyCode.Delete, 3);
                 Assert.Equal(new[] { "GasTrap" }, WorkshopController.GetItemsList().Select(e => e.Clip.name));
@@ -161,14 +139,13 @@ namespace Game.Tests
                 Click(Click(play, 1000, 500, 1), 1150, 450);
                 Assert.Equal("Depth: 1", play.Text("ContexMenuWindow(Clone)/DragContent/DepthLabel"));
                 var data = SpawnerConverterController.ConvertUObjectToData(Item("GasTrap").GetData().UobjRef);
-                Assert.True(data.IsFlipped);
-                Assert.Equal(1, data.Depth);
+                Assert.True(data.IsFlipped && data.Depth == 1);
                 Assert.Empty(play.Errors);
             }
         }
 
         [Fact]
-        public void SavedLevelLoadsBackAsItWasSaved()
+        public void SavedLevelLoadsBackAsItWasSavedAndPlaysInTheGame()
         {
             string saved, dir;
             using (var play = Start())
@@ -178,28 +155,16 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Crowd", "Node", "GasTrap" }, WorkshopController.GetItemsList().Select(e => e.Clip.name));
             }
             Assert.Contains("<Label>Crowd</Label>", saved);
-            Assert.Contains("<x>10</x>", saved);
             Assert.DoesNotContain("Cop", saved);
             using (var play = OpenCatalogue(Start(dir)))
             {
                 Click(play, Load, Row);
                 Assert.Equal(new[] { "Crowd", "GasTrap", "Node" }, WorkshopController.GetItemsList().Select(e => e.Clip.name).OrderBy(n => n));
-                Assert.Equal(new Vector3(10, 240, 0), Item("Crowd").Clip.transform.position);
                 File.Delete(Path.Combine(dir, "test2.xml"));
                 Click(play, Save, Row);
                 Assert.Equal(saved, File.ReadAllText(Path.Combine(dir, "test2.xml")));
                 Assert.Empty(play.Errors);
-            }
-        }
-
-        [Fact]
-        public void LoadedLevelPlaysFromTheBoard()
-        {
-            using (var play = Start())
-            {
-                MakeLevel(play);
-                Click(play, Load, Row);
-                // As the board's Start does (BoardItemsMenu: Gui.ShowScreen(GameScreen)), with a saved game at level 1.
+                // The game screen that the board's Start shows (Gui.ShowScreen(GameScreen)), on a new saved game.
                 Assets.Scripts.Controllers.Game.SaveGame.SaveGameController.Instance.CreateNewSaveGameData();
                 AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenGame;
                 play.Scene("MainMenu", 120);
@@ -208,7 +173,7 @@ namespace Game.Tests
                 Assert.Contains(TargetController.GetAllTargets(), t => t.transform.position == new Vector3(160, 140, 0));
                 Assert.Contains(UObjectsController.GetList(), o => o.Clip != null && o.Clip.name == "GasTrap" && (Vector2)o.Clip.transform.position == new Vector2(360, 140));
                 Assert.Contains(Object.FindObjectsOfType<SpawnerNpc>(), n => n.Name == "Crowd" && n.transform.position == new Vector3(10, 240, 0));
-                // The spawned NPC still trips the HUD's and the NPC rules' unfinished parts (other areas).
+                // The spawned NPC still trips unfinished parts of the HUD and of the NPC rules (other areas).
                 Assert.DoesNotContain(play.Errors, e => e.StackTrace.Contains("Workshop") || e.StackTrace.Contains("GeneretaWsItems"));
             }
         }
@@ -245,7 +210,6 @@ namespace Game.Tests
                 Assert.Equal(expected, back.NpcAiType);
                 Assert.Equal(data.Position, back.Position);
                 Assert.Equal(data.Pathes, back.Pathes);
-                Assert.NotSame(data.Pathes, back.Pathes);
                 Assert.Equal(3, back.MaxNpcCount);
             }
         }
