@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Controllers.Engine;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Npc;
+using Assets.Scripts.Controllers.UObjects;
+using Assets.Scripts.Item;
+using Assets.Scripts.Npc;
+using Assets.Scripts.SceneObjects;
+using UnityEngine;
+using Xunit;
+using Type = Assets.Scripts.SceneObjects.UObjectBase.ObjectAiTypeE;
+
+namespace Game.Tests
+{
+    /// <summary>Objects and vehicles in level 0 (New game), with the player beside them: one test a pattern.</summary>
+    public sealed class ObjectsTests : IDisposable
+    {
+        private readonly Play _play;
+        private readonly NpcBase _player, _guest;
+
+        public ObjectsTests()
+        {
+            Clean();
+            // New game (as its title-menu button does once a save exists): intro cutscene, then level 0.
+            _play = new Play().Scene("MainMenu", 60);
+            GameStartController.Instance.CreateSaveGameAndStartNewGame();
+            _play.Frames(600);
+            _player = Npc("Player", NpcAiController.NpcAiTypeE.Player, 0);
+            _guest = Npc("Guy", NpcAiController.NpcAiTypeE.Normal, 15);
+        }
+
+        // What the game does when it leaves a level (GameController.QuitLevel): its controllers are
+        // static; and the next start of MainMenu opens the title menu, as at the game's start.
+        private static void Clean()
+        {
+            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
+            NpcController.DestroyAllNpc();
+            UObjectsController.DestroyAllUObject();
+            NpcVehicleController.Instance.DestroyAllUObject();
+        }
+
+        public void Dispose()
+        {
+            // Back to the title menu as the pause menu's Exit does.
+            GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu);
+            _play.Frames(120);
+            Clean();
+            _play.Dispose();
+        }
+
+        private static NpcBase Npc(string path, NpcAiController.NpcAiTypeE type, float x)
+        {
+            return NpcController.CreateNpc(new Vector2(x, 0), Resources.Load<GameObject>("Npc/" + path), type, null, null);
+        }
+
+        private UObjectBase Use(string path, Type type, int frames = 400, ItemTemplate.ItemTidE item = ItemTemplate.ItemTidE.no)
+        {
+            var obj = UObjectsController.CreateUObj(new Vector2(5, 0), path, type, ItemTemplate.ItemTidE.no, item, true, 0, null);
+            _play.Frames(30).Key(KeyCode.Space, frames);
+            return obj;
+        }
+
+        [Fact]
+        public void GasKillsTheGuestAfterItsDelay()
+        {
+            var gas = Use("GasTrap", Type.GasTrap);
+            Assert.IsType<UObjGasAi>(gas);
+            Assert.Empty(_play.Errors);
+            Assert.Equal("OPEN GAS", _play.Text("StatusBarContainer/InteractionSign"));
+            Assert.True(_guest.StatusData.IsDead);
+            Assert.Equal("01", _play.Text("KillsContainer/Score/ScoreText"));
+        }
+
+        [Fact]
+        public void DoorTakesThePlayerThrough()
+        {
+            var door = Use("DoorsNormal", Type.DoorsNormal, 60);
+            Assert.IsType<UObjDoorsAi>(door);
+            Assert.Empty(_play.Errors);
+            Assert.Equal("GO THROUGH THE DOOR", _play.Text("StatusBarContainer/InteractionSign"));
+            Assert.Equal(45f, _player.GetNpcCompsData().Clip.transform.position.x);
+        }
+
+        [Fact]
+        public void ItemSpawnerGivesItsItem()
+        {
+            var spawner = Use("ItemSpawner", Type.ItemSpawner, 60, ItemTemplate.ItemTidE.Baton);
+            Assert.IsType<UObjItemSpawnerAi>(spawner);
+            Assert.Empty(_play.Errors);
+            Assert.Contains(_player.GetInventory().GetInventoryList(), i => i.GetItemTid() == ItemTemplate.ItemTidE.Baton);
+        }
+
+        [Fact]
+        public void CarRunsOverTheGuestInItsWay()
+        {
+            _guest.SetPostion(new Vector3(-60, 0, 90));
+            var car = Use("CarHorisontal", Type.CarHorisontal, 300);
+            Assert.IsType<CarHorisontalAi>(car);
+            Assert.Empty(_play.Errors);
+            Assert.True(_guest.StatusData.IsDead);
+        }
+
+        [Fact]
+        public void SmokeBlindsTheGuest()
+        {
+            var smoke = Use("SmokeTrap", Type.SmokeGranade, 30);
+            Assert.IsType<UObjSmokeTrapAi>(smoke);
+            Assert.Empty(_play.Errors);
+            Assert.True(_guest.StatusData.IsBlinded);
+        }
+
+        [Fact]
+        public void DecorationIsLockedAndNotUsed()
+        {
+            var light = Use("SpotLightLeft", Type.SpotLightLeft, 30);
+            Assert.IsType<SpotLightLeftAi>(light);
+            Assert.Empty(_play.Errors);
+            Assert.False(light.CanBeUsed());
+            Assert.Null(_play.Text("StatusBarContainer/InteractionSign"));
+        }
+
+        [Fact]
+        public void PoliceCarDrivesItsCrewInAndOut()
+        {
+            var points = new GameObject("Way");
+            var start = new GameObject("Start"); start.transform.position = new Vector3(500, 0, 0);
+            var arrival = new GameObject("Arrival"); arrival.transform.position = new Vector3(100, 0, 0);
+            var leave = new GameObject("Leave"); leave.transform.position = new Vector3(-500, 0, 0);
+            var data = new NpcVehicleData
+            {
+                ObjPath = "PoliceCar", NpcVehicleAiType = NpcVehicleBaseAi.VehicleAiTypeE.PoliceCar, Parent = points,
+                NpcVehicleAiSubTypeList = new List<NpcVehicleBaseAi.VehicleAiSubTypeE> { NpcVehicleBaseAi.VehicleAiSubTypeE.Police },
+                VehicleWaypointList = new List<NpcVehicleWaypoint> { new NpcVehicleWaypoint { StartPoint = start, ArrivalPoint = arrival, LeavePoint = leave } },
+            };
+            NpcVehicleController.Instance.CreateNpcVehicle(data);
+            var car = NpcVehicleController.Instance.DriveInNpcVehicleSub(NpcVehicleBaseAi.VehicleAiSubTypeE.Police,
+                new List<NpcAiController.NpcAiTypeE> { NpcAiController.NpcAiTypeE.Cop });
+            Assert.IsType<PoliceVehicleCarAi>(car);
+            _play.Frames(200);
+            Assert.Equal(NpcVehicleBaseAi.DrivePhaseE.Spawned, car.VehiclePhase);
+            Assert.Equal(100f, car.transform.position.x);
+            Assert.NotNull(NpcController.GetCop());
+            NpcVehicleController.Instance.DriveOutBySubVehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Police);
+            _play.Frames(90);
+            Assert.Empty(_play.Errors);
+            Assert.Equal(NpcVehicleBaseAi.DrivePhaseE.Reseted, car.VehiclePhase);
+        }
+    }
+}
