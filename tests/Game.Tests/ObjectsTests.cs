@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Npc;
@@ -7,6 +9,7 @@ using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Item;
 using Assets.Scripts.Npc;
 using Assets.Scripts.SceneObjects;
+using Assets.Scripts.Workshop.LevelManagement;
 using UnityEngine;
 using Xunit;
 using Type = Assets.Scripts.SceneObjects.UObjectBase.ObjectAiTypeE;
@@ -17,15 +20,24 @@ namespace Game.Tests
     public sealed class ObjectsTests : IDisposable
     {
         private readonly Play _play;
-        private readonly NpcBase _player, _guest;
+        private NpcBase _player, _guest;
 
         public ObjectsTests()
         {
             Clean();
-            // New game (as its title-menu button does once a save exists): intro cutscene, then level 0.
             _play = new Play().Scene("MainMenu", 60);
+        }
+
+        // New game (as its title-menu button does once a save exists): intro cutscene, then level 0.
+        private void NewGame()
+        {
             GameStartController.Instance.CreateSaveGameAndStartNewGame();
             _play.Frames(600);
+        }
+
+        private void NewGameWithPlayerAndGuest()
+        {
+            NewGame();
             _player = Npc("Player", NpcAiController.NpcAiTypeE.Player, 0);
             _guest = Npc("Guy", NpcAiController.NpcAiTypeE.Normal, 15);
         }
@@ -62,19 +74,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GasKillsTheGuestAfterItsDelay()
+        public void GasInALevelSavedByTheEditorKillsTheGuestAfterItsDelay()
         {
-            var gas = Use("GasTrap", Type.GasTrap);
+            var level = new WorkshopLevelData { BackGroundName = "DevLv08Tutorial" };
+            level.NpcSpawnerList.Add(new NpcSpawnerData { NpcAiType = "Player", Pathes = new[] { "Player" }, SpawnArea = Vector2.zero });
+            level.NpcSpawnerList.Add(new NpcSpawnerData { Pathes = new[] { "Guy" }, Position = new Vector3(15, 0, 0), SpawnArea = Vector2.zero });
+            level.UobjSpawnerList.Add(new UObjectSpawnerData { Name = "Gas", Pathes = new[] { "GasTrap" }, AiType = Type.GasTrap, Position = new Vector3(5, 0, 0), SpawnArea = Vector2.zero });
+            using (var file = File.Create(Path.Combine(_play.DataDir, "test2.xml")))
+                new XmlSerializer(typeof(WorkshopLevelData)).Serialize(file, level);
+            LevelManager.LoadWorkshopXmlObjects("test2");
+            NewGame();
+            LevelManager.LastLoadedData = null;
+            var gas = UObjectsController.GetUObjFromListByType(Type.GasTrap);
+            var guest = NpcController.GetNpcFromObject(GameObject.Find("Guy(Clone)0"));
+            _play.Key(KeyCode.Space, 400);
             Assert.IsType<UObjGasAi>(gas);
             Assert.Empty(_play.Errors);
             Assert.Equal("OPEN GAS", _play.Text("StatusBarContainer/InteractionSign"));
-            Assert.True(_guest.StatusData.IsDead);
+            Assert.True(guest.StatusData.IsDead);
             Assert.Equal("01", _play.Text("KillsContainer/Score/ScoreText"));
         }
 
         [Fact]
         public void DoorTakesThePlayerThrough()
         {
+            NewGameWithPlayerAndGuest();
             var door = Use("DoorsNormal", Type.DoorsNormal, 60);
             Assert.IsType<UObjDoorsAi>(door);
             Assert.Empty(_play.Errors);
@@ -85,6 +109,7 @@ namespace Game.Tests
         [Fact]
         public void ItemSpawnerGivesItsItem()
         {
+            NewGameWithPlayerAndGuest();
             var spawner = Use("ItemSpawner", Type.ItemSpawner, 60, ItemTemplate.ItemTidE.Baton);
             Assert.IsType<UObjItemSpawnerAi>(spawner);
             Assert.Empty(_play.Errors);
@@ -94,6 +119,7 @@ namespace Game.Tests
         [Fact]
         public void CarRunsOverTheGuestInItsWay()
         {
+            NewGameWithPlayerAndGuest();
             _guest.SetPostion(new Vector3(-60, 0, 90));
             var car = Use("CarHorisontal", Type.CarHorisontal, 300);
             Assert.IsType<CarHorisontalAi>(car);
@@ -104,6 +130,7 @@ namespace Game.Tests
         [Fact]
         public void SmokeBlindsTheGuest()
         {
+            NewGameWithPlayerAndGuest();
             var smoke = Use("SmokeTrap", Type.SmokeGranade, 30);
             Assert.IsType<UObjSmokeTrapAi>(smoke);
             Assert.Empty(_play.Errors);
@@ -113,6 +140,7 @@ namespace Game.Tests
         [Fact]
         public void DecorationIsLockedAndNotUsed()
         {
+            NewGameWithPlayerAndGuest();
             var light = Use("SpotLightLeft", Type.SpotLightLeft, 30);
             Assert.IsType<SpotLightLeftAi>(light);
             Assert.Empty(_play.Errors);
@@ -123,6 +151,7 @@ namespace Game.Tests
         [Fact]
         public void PoliceCarDrivesItsCrewInAndOut()
         {
+            NewGameWithPlayerAndGuest();
             var points = new GameObject("Way");
             var start = new GameObject("Start"); start.transform.position = new Vector3(500, 0, 0);
             var arrival = new GameObject("Arrival"); arrival.transform.position = new Vector3(100, 0, 0);
