@@ -149,6 +149,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HideBodyHidesTheCarriedBody()
+        {
+            NewGameWithPlayerAndGuest();
+            Npc("Guy", NpcAiController.NpcAiTypeE.Normal, 300); // one left alive: the level goes on
+            _guest.SetPostion(new Vector3(3, 0, 90));
+            NpcController.KillNpc(_guest);
+            var hide = UObjectsController.CreateUObj(new Vector2(5, 0), "HideBody", Type.HideBody, ItemTemplate.ItemTidE.no, ItemTemplate.ItemTidE.no, true, 0, null);
+            _play.Frames(30).Key(KeyCode.R, 60);
+            Assert.Same(_guest, _player.StatusData.CarriedBody);
+            _play.Key(KeyCode.R, 60);
+            Assert.IsType<UObjHideBodyAi>(hide);
+            Assert.Empty(_play.Errors);
+            Assert.Null(_player.StatusData.CarriedBody);
+            Assert.True(_guest.StatusData.IsCovered);
+        }
+
+        [Fact]
         public void PoliceCarDrivesItsCrewInAndOut()
         {
             NewGameWithPlayerAndGuest();
