@@ -138,6 +138,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SummonerLaunchesItsTreeOnTheGuestsNearby()
+        {
+            NewGameWithPlayerAndGuest();
+            var summoner = Use("Summoner", Type.Summoner, 30);
+            Assert.IsType<UObjSummonerAi>(summoner);
+            Assert.Empty(_play.Errors);
+            Assert.Equal("UndeadBeh", _guest.BaseAiComp.BehaviourTree.ExternalBehavior.name);
+        }
+
+        [Fact]
+        public void BarrierFallsOnTheGuestAndBlocksThePathNodeUnderIt()
+        {
+            NewGameWithPlayerAndGuest();
+            var node = TargetController.CreateTarget(new TargetSpawnerData { Position = new Vector3(10, 0, 80) });
+            var barrier = Use("DestructableBarrier", Type.DestructableBarrier, 60);
+            Assert.IsType<UObjDestructableBarrier>(barrier);
+            Assert.Empty(_play.Errors);
+            Assert.True(_guest.StatusData.IsDead);
+            Assert.True(node.Locked);
+        }
+
+        [Fact]
         public void DecorationIsLockedAndNotUsed()
         {
             NewGameWithPlayerAndGuest();
