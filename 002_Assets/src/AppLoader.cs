@@ -1,4 +1,5 @@
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.InputButton;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
@@ -24,6 +25,9 @@ public static class AppLoader
     InputButtonSignController.Instance.Init();
     DisplayController.Init(enterPoint.Override, (int)enterPoint.ScreenOverride.x, (int)enterPoint.ScreenOverride.y, 1.0f);
     ItemTemplateList.Instance.Create();
+    // Started directly, the level still needs the save that the main menu would have loaded.
+    SaveGameController.Instance.Load();
+    if (!SaveGameController.Instance.SaveGameDataExists()) SaveGameController.Instance.CreateNewSaveGameData();
     LevelManager.LoadLevel(enterPoint.Level);
     AlignerController.UpdateEditorScene();
     AreaManager.Init();       

@@ -1,6 +1,7 @@
 // Stand-in for 2D Toolkit's text mesh (tk2dTextMesh), not the library: it keeps its values and
 // Commit() shows the text by printing `text <object path>: <text>` (path = the names from the root
-// joined by '/') through Debug.Log while the object is active in the hierarchy. Only Commit prints.
+// joined by '/') through Debug.Log while the object is active in the hierarchy; a text committed
+// while hidden is printed when its object becomes active (it is drawn then).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,11 +45,24 @@ public class tk2dTextMesh : MonoBehaviour
         set { _scale = value; }
     }
 
+    private string _committed;
+
+    private void OnEnable()
+    {
+        if (_committed != null) Print(_committed);
+    }
+
     public void Commit()
     {
+        _committed = _text;
         if (gameObject == null || !gameObject.activeInHierarchy) return;
+        Print(_text);
+    }
+
+    private void Print(string shown)
+    {
         var names = new List<string>();
         for (var t = transform; t != null; t = t.parent) names.Insert(0, t.name);
-        Debug.Log("text " + string.Join("/", names) + ": " + _text);
+        Debug.Log("text " + string.Join("/", names) + ": " + shown);
     }
 }

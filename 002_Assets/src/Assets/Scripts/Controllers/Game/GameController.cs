@@ -415,7 +415,7 @@ namespace Assets.Scripts.Controllers.Game
         {
             _instance.timeCounter++;
 
-            if (_instance.IgnorePauseCheck || _instance.Paused || !_instance._cantTriggerPause || App.View.Gui.Shadow.IsShow())
+            if (_instance.IgnorePauseCheck || _instance.Paused || !_instance._cantTriggerPause || (App.View.Gui.Shadow != null && App.View.Gui.Shadow.IsShow()))
             {
                 _instance.IgnorePauseCheck = false;
                 return;
@@ -855,7 +855,7 @@ namespace Assets.Scripts.Controllers.Game
             _instance.GameMessageTriggered = true;
             SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = _instance.currentLevelNum;
             SaveGameController.Instance.GetSaveGameData().PlayedLevelNum = _instance.currentLevelNum;
-            AppLoaderMainMenu.enterPoint.Level = SaveGameController.Instance.GetSaveGameData().GetLevel();
+            if (AppLoaderMainMenu.enterPoint != null) AppLoaderMainMenu.enterPoint.Level = SaveGameController.Instance.GetSaveGameData().GetLevel();
             SaveGameController.Instance.Save();
 
             ScoreGui.ResetCounter();
