@@ -1,5 +1,14 @@
+using System;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
+using Assets.Scripts.Controllers.Npc;
+using Assets.Scripts.Controllers.Objects.NeonDancefloor;
+using Assets.Scripts.Controllers.UObjects;
+using Assets.Scripts.Item;
+using Assets.Scripts.SceneObjects;
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.TriggerController;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using UnityEngine;
 using Xunit;
@@ -95,6 +104,166 @@ namespace Game.Tests
                 Assert.Equal("OBJECTIVE: KILL THEM ALL!", play.Text("LevelObjective(Clone)/ObjectiveText"));
                 Assert.Empty(play.Errors);
             }
+        }
+
+        [Fact]
+        public void AnItemTakenShowsInTheInventoryAndOpensTheObjectThatNeedsIt()
+        {
+            using (var play = NewGame(new Play()))
+            {
+                var none = ItemTemplate.ItemTidE.no;
+                var baton = ItemTemplate.ItemTidE.Baton;
+                var spawner = UObjectsController.CreateUObj(Vector2.zero, "ItemSpawnerBaton", UObjectBase.ObjectAiTypeE.ItemSpawner, none, baton, true, 0, null);
+                var door = UObjectsController.CreateUObj(Vector2.one, "DoorWithColiderLocked", UObjectBase.ObjectAiTypeE.DoorWithColiderLocked, baton, none, true, 0, null);
+                Assert.False(door.RequiredItemStatus());
+                spawner.Use();
+                play.Frames(150);
+                Assert.True(NpcController.GetPlayer().GetInventory().ItemExists(baton));
+                var shown = GameObject.Find("AssetRoot/Gui/ScreenInventory").transform;
+                Assert.True(shown.childCount == 1 && shown.GetChild(0).name.StartsWith("Baton"));
+                Assert.Equal("BATON", play.Text("FoundItem(Clone)/ItemTitle"));
+                Assert.True(door.RequiredItemStatus());
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TheNeonDanceFloorScrollsItsText()
+        {
+            using (var play = NewGame(new Play()))
+            {
+                SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = 4; // the neon roof
+                SaveGameController.Instance.Save();
+                NeonDfController.SetAnimNext(new NeonDfAnim("DANCE", 10));
+                AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenGame;
+                play.Scene("MainMenu", 60);
+                Assert.Equal(LevelManager.Levels.Lvl02Neon, LevelManager.Level);
+                var floor = GameObject.Find("AssetRoot/Level/UObjectsContainer/StaticZ/Dancefloor");
+                Func<Color[,]> look = () =>
+                {
+                    var c = new Color[7, 7];
+                    for (int r = 0; r < 7; r++)
+                        for (int k = 0; k < 7; k++)
+                            c[r, k] = floor.transform.Find("Box" + r + "_" + k).GetComponent<tk2dSprite>().color;
+                    return c;
+                };
+                int shifts = 0;
+                var before = look();
+                for (int f = 0; f < 60; f++)
+                {
+                    play.Frames(1);
+                    var now = look();
+                    bool moved = false, left = true;
+                    for (int r = 0; r < 7; r++)
+                        for (int k = 0; k < 7; k++)
+                        {
+                            moved |= now[r, k] != before[r, k];
+                            if (k < 6) left &= now[r, k] == before[r, k + 1];
+                        }
+                    if (moved) { Assert.True(left); shifts++; }
+                    before = now;
+                }
+                Assert.True(shifts >= 4);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        private static void Set(SaveGameData save, string field, object value)
+        {
+            typeof(SaveGameData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(save, value);
+        }
+
+        private static SaveGameData WriteAndLoad(SaveGameData save)
+        {
+            using (var file = File.Create(Path.Combine(Application.persistentDataPath, "savedGames.gd")))
+                new BinaryFormatter().Serialize(file, save);
+            SaveGameController.Instance.Load();
+            return SaveGameController.Instance.GetSaveGameData();
+        }
+
+        [Fact]
+        public void ASaveOfAnotherBuildStartsAfreshAndAVersion1SaveGetsTheBonusLevels()
+        {
+            using (new Play())
+            {
+                var old = new SaveGameData();
+                old.CompleteLevel(1);
+                Set(old, "currentAssembleVesion", 9);
+                Assert.False(WriteAndLoad(old).IsLevelOpen(1));
+
+                var v1 = new SaveGameData();
+                v1.CompleteLevel(1);
+                v1.GetLevelPool().RemoveAll(e => e.LevelNumber >= 14);
+                Set(v1, "currentVersion", SaveGameData.SaveVersionList.v1);
+                var loaded = WriteAndLoad(v1);
+                Assert.True(loaded.IsLevelOpen(1));
+                Assert.Equal(21, loaded.GetLevelPool().Count);
+                Assert.Equal(LevelManager.Levels.DevLv09HalloweenBonus, loaded.FindLevelData(20).Level);
+            }
+        }
+
+        [Fact]
+        public void WinningOpensTheNextLevelAndTheLastPartyOpensTheAfterParty()
+        {
+            using (new Play())
+            {
+                var save = new SaveGameData();
+                save.CurrentLevelNum = 3;
+                save.NextLevel();
+                Assert.True(save.IsLevelOpen(3) && save.IsLevelOpen(4) && !save.IsLevelOpen(5));
+                Assert.Equal(LevelManager.Levels.Lvl02Neon, save.GetLevel());
+
+                save.CompleteLevel(12);
+                WriteAndLoad(save);
+                SaveGameController.Instance.CheckOpenAfterPartyLevels();
+                var after = SaveGameController.Instance.GetSaveGameData();
+                Assert.True(after.IsLevelOpen(13) && after.IsLevelOpen(14) && !after.IsLevelOpen(15));
+            }
+        }
+
+        [Fact]
+        public void ARoomFireSetByThePlayerCallsTheFiremen()
+        {
+            using (var play = NewGame(new Play()))
+            {
+                var spawners = GameObject.Find("AssetRoot/Level/Spawners");
+                var truck = new GameObject("FireTruckSpawner").AddComponent<SpawnerNpcVehicle>();
+                truck.transform.SetParent(spawners.transform, false);
+                truck.Path = "FireTruck";
+                truck.npcVehicleAiType = NpcVehicleBaseAi.VehicleAiTypeE.FireTruck;
+                truck.npcVehicleAiSubType.Add(NpcVehicleBaseAi.VehicleAiSubTypeE.Fireman);
+                var way = new NpcVehicleWaypoint { StartPoint = new GameObject("Start"), ArrivalPoint = new GameObject("Arrival"), LeavePoint = new GameObject("Leave") };
+                way.ArrivalPoint.transform.position = new Vector3(100, 0, 0);
+                truck.VehicleWaypointList.Add(way);
+                truck.CreateNpcVehicle();
+                TriggerController.Instance.CreateTriggerListenersAccordinglyToLevel();
+                var vehicle = GameObject.FindObjectOfType<FireTruckAi>();
+                Assert.Equal(NpcVehicleBaseAi.DrivePhaseE.Reseted, vehicle.VehiclePhase);
+
+                var fire = UObjectsController.CreateUObj(Vector2.zero, "RoomFire", UObjectBase.ObjectAiTypeE.RoomFire, ItemTemplate.ItemTidE.no, ItemTemplate.ItemTidE.no, true, 0, null);
+                fire.Use();
+                play.Frames(400); // the fire starts 360 frames after it is set
+                Assert.NotEqual(NpcVehicleBaseAi.DrivePhaseE.Reseted, vehicle.VehiclePhase);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void ATriggerListenerRunsItsActionOnceAtItsCountForItsValueOnly()
+        {
+            int runs = 0;
+            var listener = new TriggerListener("Bikers", "hippy_bus", "Left", 2, () => runs++, true);
+            listener.Process("hippy_bus", "Right", 1);
+            listener.Process("kill", "Left", 1);
+            listener.Process("hippy_bus", "Left", 1);
+            Assert.Equal(0, runs);
+            listener.Process("hippy_bus", "Left", 1);
+            listener.Process("hippy_bus", "Left", 5);
+            Assert.Equal(1, runs);
+            Assert.True(listener.Completed);
+            listener.ClearCompleted();
+            listener.Process("hippy_bus", "Left", 2);
+            Assert.Equal(2, runs);
         }
     }
 }
