@@ -21,7 +21,30 @@ namespace Game.Tests
         private static Play NewGame(Play play)
         {
             AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
+            // As in a fresh process: no save in memory from an earlier test.
+            typeof(SaveGameController).GetField("saveGame", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SaveGameController.Instance, null);
             return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
+        }
+
+        /// <summary>Ends the level as the game does (QuitLevel), so that the next test starts clean.</summary>
+        private sealed class Leaving : IDisposable
+        {
+            private readonly Play _play;
+            public Leaving(Play play) { _play = play; }
+            public void Dispose()
+            {
+                if (GameController.Instance.PauseWindow) // still in the level
+                {
+                    GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu);
+                    _play.Frames(60);
+                }
+                AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu; // as at a start
+            }
+        }
+
+        private static IDisposable Leave(Play play)
+        {
+            return new Leaving(play);
         }
 
         [Fact]
@@ -30,6 +53,7 @@ namespace Game.Tests
             string dir;
             SaveGameData first;
             using (var play = NewGame(new Play()))
+            using (Leave(play))
             {
                 dir = play.DataDir;
                 GameController.Instance.WinGame(); // kills are not in yet: the game's own win path
@@ -52,6 +76,7 @@ namespace Game.Tests
         public void EveryLevelOnTheBoardLoadsFromItsStart()
         {
             using (var play = NewGame(new Play()))
+            using (Leave(play))
             {
                 foreach (var data in SaveGameController.Instance.GetSaveGameData().GetLevelPool())
                 {
@@ -70,6 +95,7 @@ namespace Game.Tests
         public void EscapeInALevelShowsThePauseMenuAndResumeGoesOn()
         {
             using (var play = NewGame(new Play()).Key(KeyCode.Escape, 30))
+            using (Leave(play))
             {
                 Assert.Equal("RESUME", play.Text("GamePauseScreenMenu/Menu/Buttons/Button0/Label"));
                 Assert.True(GameController.Instance.Paused);
@@ -84,6 +110,7 @@ namespace Game.Tests
         public void PauseQuitToMainMenuOpensTheTitle()
         {
             using (var play = NewGame(new Play()).Key(KeyCode.Escape, 30))
+            using (Leave(play))
             {
                 for (int i = 0; i < 4; i++) play.Key(KeyCode.DownArrow, 5);
                 play.Key(KeyCode.Return, 30);
@@ -99,6 +126,7 @@ namespace Game.Tests
         public void Test2SceneStartsItsLevel()
         {
             using (var play = new Play().Scene("test2", 200))
+            using (Leave(play))
             {
                 Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
                 Assert.Equal("OBJECTIVE: KILL THEM ALL!", play.Text("LevelObjective(Clone)/ObjectiveText"));
@@ -110,6 +138,7 @@ namespace Game.Tests
         public void AnItemTakenShowsInTheInventoryAndOpensTheObjectThatNeedsIt()
         {
             using (var play = NewGame(new Play()))
+            using (Leave(play))
             {
                 var none = ItemTemplate.ItemTidE.no;
                 var baton = ItemTemplate.ItemTidE.Baton;
@@ -131,6 +160,7 @@ namespace Game.Tests
         public void TheNeonDanceFloorScrollsItsText()
         {
             using (var play = NewGame(new Play()))
+            using (Leave(play))
             {
                 SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = 4; // the neon roof
                 SaveGameController.Instance.Save();
@@ -225,6 +255,7 @@ namespace Game.Tests
         public void ARoomFireSetByThePlayerCallsTheFiremen()
         {
             using (var play = NewGame(new Play()))
+            using (Leave(play))
             {
                 var spawners = GameObject.Find("AssetRoot/Level/Spawners");
                 var truck = new GameObject("FireTruckSpawner").AddComponent<SpawnerNpcVehicle>();
