@@ -6,6 +6,7 @@ using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.Objects.NeonDancefloor;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Item;
+using Assets.Scripts.Npc;
 using Assets.Scripts.SceneObjects;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.TriggerController;
@@ -24,6 +25,15 @@ namespace Game.Tests
             // As in a fresh process: no save in memory from an earlier test.
             typeof(SaveGameController).GetField("saveGame", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SaveGameController.Instance, null);
             return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
+        }
+
+        /// <summary>Starts a level as the board does: the save's current level, then the game screen.</summary>
+        private static void StartLevel(Play play, int num)
+        {
+            SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = num;
+            SaveGameController.Instance.Save();
+            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenGame;
+            play.Scene("MainMenu", 60);
         }
 
         /// <summary>Ends the level as the game does (QuitLevel), so that the next test starts clean.</summary>
@@ -80,10 +90,7 @@ namespace Game.Tests
             {
                 foreach (var data in SaveGameController.Instance.GetSaveGameData().GetLevelPool())
                 {
-                    SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = data.LevelNumber;
-                    SaveGameController.Instance.Save();
-                    AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenGame;
-                    play.Scene("MainMenu", 60);
+                    StartLevel(play, data.LevelNumber);
                     Assert.True(play.Errors.Count == 0, data.Level + ": " + (play.Errors.Count > 0 ? play.Errors[0].ToString() : ""));
                     Assert.Equal(data.Level, LevelManager.Level);
                     Assert.True(GameController.Instance.UObjectsDynamicContainer != null && GameController.Instance.NpcContainer != null, data.Level.ToString());
@@ -162,11 +169,8 @@ namespace Game.Tests
             using (var play = NewGame(new Play()))
             using (Leave(play))
             {
-                SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = 4; // the neon roof
-                SaveGameController.Instance.Save();
                 NeonDfController.SetAnimNext(new NeonDfAnim("DANCE", 10));
-                AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenGame;
-                play.Scene("MainMenu", 60);
+                StartLevel(play, 4); // the neon roof
                 Assert.Equal(LevelManager.Levels.Lvl02Neon, LevelManager.Level);
                 var floor = GameObject.Find("AssetRoot/Level/UObjectsContainer/StaticZ/Dancefloor");
                 Func<Color[,]> look = () =>
@@ -295,6 +299,66 @@ namespace Game.Tests
             listener.ClearCompleted();
             listener.Process("hippy_bus", "Left", 2);
             Assert.Equal(2, runs);
+        }
+
+        [Fact]
+        public void DeadShowsItsMessageAndAKeyRestartsTheLevel()
+        {
+            using (var play = NewGame(new Play()))
+            using (Leave(play))
+            {
+                GameController.Instance.LooseGame(); // what the player's death calls
+                play.Frames(200);
+                Assert.Equal("PRESS ANY KEY TO RESTART", play.Text("Gui/Dead(Clone)/ContinueText"));
+                play.Log.Clear();
+                play.Key(KeyCode.Return, 200);
+                Assert.True(play.Logged("GeneretaWsItems")); // the level started again
+                Assert.Equal(LevelManager.Levels.DevLv08Tutorial, LevelManager.Level);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void WinScreenShowsTheTallyAndContinueOpensTheBoard()
+        {
+            using (var play = NewGame(new Play()))
+            using (Leave(play))
+            {
+                // The player's win dance (a behaviour tree, not run by the stand-in) ends in the score message.
+                GameController.Instance.WinGame();
+                GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
+                play.Frames(300); // level 0 won: its cutscene, then level 1
+                Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
+                GameController.Instance.WinGame();
+                GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
+                play.Frames(300);
+                Assert.Equal("OVERALL", play.Text("WinScreen/ScoreContainer/Line5/Title/Label"));
+                Assert.Equal("2997", play.Text("WinScreen/ScoreContainer/Line5/Score/Label")); // the time bonus alone
+                play.Key(KeyCode.Return, 200);
+                Assert.Equal("SCORE", play.Text("BoardScreen/ScoreContainer/ScoreTextContainer/Title"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TheBoardStartsTheChosenLevelWithTheChosenCharacter()
+        {
+            using (var play = NewGame(new Play()))
+            using (Leave(play))
+            {
+                GameController.Instance.WinGame(); // opens level 1 on the board
+                GameController.Instance.QuitLevel(); // to the board, as the win screen's Continue does
+                play.Frames(200);
+                Assert.Equal("SELECT LEVEL", play.Text("BoardScreen/InfoSigns/InfoSignChange/Title"));
+                play.Key(KeyCode.Return, 120); // level 1, the one open
+                Assert.Equal("SELECT SKIN", play.Text("BoardScreen/InfoSigns/InfoSignChange/Title"));
+                play.Log.Clear();
+                play.Key(KeyCode.Return, 200); // the first character
+                Assert.True(play.Logged("GeneretaWsItems"));
+                Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
+                Assert.Equal(NpcStatusData.PlayerTypeE.Common, NpcController.GetPlayer().StatusData.PlayerType);
+                Assert.Empty(play.Errors);
+            }
         }
     }
 }
