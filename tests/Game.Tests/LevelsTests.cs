@@ -360,5 +360,23 @@ namespace Game.Tests
                 Assert.Empty(play.Errors);
             }
         }
+
+        [Fact]
+        public void TheHudShowsScoreGuestsObjectiveAndNewspaperTip()
+        {
+            using (var play = NewGame(new Play()))
+            using (Leave(play))
+            {
+                Assert.Equal("02", play.Text("KillsContainer/Score/MaxText")); // the two guests
+                Assert.Equal("OBJECTIVE: KILL THEM ALL!", play.Text("LevelObjective(Clone)/ObjectiveText"));
+                GameController.Instance.AddScore(150, "kill");
+                GameController.Instance.SetNewsPaperTip(NewspaperMessage.NewsTipE.news_agents);
+                GameController.Instance.ShowNewsPaperTip();
+                play.Frames(60);
+                Assert.Equal("0150", play.Text("PointsContainer/Score/ScoreText"));
+                Assert.StartsWith("KILLING COPS", play.Text("NewspaperWindow/TitleText"));
+                Assert.Empty(play.Errors);
+            }
+        }
     }
 }

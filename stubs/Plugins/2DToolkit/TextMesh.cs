@@ -1,7 +1,8 @@
 // Stand-in for 2D Toolkit's text mesh (tk2dTextMesh), not the library: it keeps its values and
 // Commit() shows the text by printing `text <object path>: <text>` (path = the names from the root
 // joined by '/') through Debug.Log while the object is active in the hierarchy; a text committed
-// while hidden is printed when its object becomes active (it is drawn then).
+// while hidden is printed when its object becomes active (it is drawn then). As in 2D Toolkit, a
+// text set without Commit is committed at the end of the frame.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,7 +18,7 @@ public class tk2dTextMesh : MonoBehaviour
     public string text
     {
         get { return _text; }
-        set { _text = value ?? string.Empty; }
+        set { _text = value ?? string.Empty; _dirty = true; }
     }
 
     public int maxChars
@@ -46,6 +47,12 @@ public class tk2dTextMesh : MonoBehaviour
     }
 
     private string _committed;
+    private bool _dirty;
+
+    private void LateUpdate()
+    {
+        if (_dirty) Commit();
+    }
 
     private void OnEnable()
     {
@@ -55,6 +62,7 @@ public class tk2dTextMesh : MonoBehaviour
     public void Commit()
     {
         _committed = _text;
+        _dirty = false;
         if (gameObject == null || !gameObject.activeInHierarchy) return;
         Print(_text);
     }
