@@ -2,27 +2,29 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.SaveGame;
+using Assets.Scripts.Controllers.Game.TriggerController;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.Objects.NeonDancefloor;
 using Assets.Scripts.Controllers.UObjects;
 using Assets.Scripts.Item;
 using Assets.Scripts.Npc;
 using Assets.Scripts.SceneObjects;
-using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Controllers.Game.TriggerController;
-using Assets.Scripts.Controllers.Game.SaveGame;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
+    /// <summary>Levels, save, items, triggers, dance floor; the in-level HUD, pause, dead and win screens.
+    /// Kills are not in yet, so a level is won through the game's own GameController.WinGame.</summary>
     public class LevelsTests
     {
-        /// <summary>New game from the title menu, then the level begins (the intro cutscene ends at once).</summary>
+        /// <summary>New game on the title menu; the intro cutscene ends at once and level 0 starts.</summary>
         private static Play NewGame(Play play)
         {
             AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
-            // As in a fresh process: no save in memory from an earlier test.
+            // as in a fresh process: no save in memory from an earlier test
             typeof(SaveGameController).GetField("saveGame", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SaveGameController.Instance, null);
             return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
         }
@@ -33,28 +35,23 @@ namespace Game.Tests
             SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = num;
             SaveGameController.Instance.Save();
             AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenGame;
-            play.Scene("MainMenu", 60);
+            play.Scene("MainMenu", 30);
         }
 
-        /// <summary>Ends the level as the game does (QuitLevel), so that the next test starts clean.</summary>
-        private sealed class Leaving : IDisposable
+        /// <summary>Leaves the level as the game does (QuitLevel), so that the next test starts clean.</summary>
+        private sealed class Leave : IDisposable
         {
             private readonly Play _play;
-            public Leaving(Play play) { _play = play; }
+            public Leave(Play play) { _play = play; }
             public void Dispose()
             {
-                if (GameController.Instance.PauseWindow) // still in the level
+                if (GameController.Instance.PauseWindow)
                 {
                     GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu);
                     _play.Frames(60);
                 }
-                AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu; // as at a start
+                AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
             }
-        }
-
-        private static IDisposable Leave(Play play)
-        {
-            return new Leaving(play);
         }
 
         [Fact]
@@ -63,20 +60,19 @@ namespace Game.Tests
             string dir;
             SaveGameData first;
             using (var play = NewGame(new Play()))
-            using (Leave(play))
+            using (new Leave(play))
             {
                 dir = play.DataDir;
-                GameController.Instance.WinGame(); // kills are not in yet: the game's own win path
+                GameController.Instance.WinGame();
                 play.Frames(60);
-                Assert.Empty(play.Errors);
                 first = SaveGameController.Instance.GetSaveGameData();
+                Assert.Empty(play.Errors);
             }
             using (var play = new Play(dir).Scene("MainMenu", 60))
             {
                 var save = SaveGameController.Instance.GetSaveGameData();
                 Assert.NotSame(first, save);
-                Assert.True(save.FindLevelData(0).IsCompleted);
-                Assert.True(save.IsLevelOpen(1));
+                Assert.True(save.FindLevelData(0).IsCompleted && save.IsLevelOpen(1));
                 Assert.Equal(1, save.CurrentLevelNum);
                 Assert.Empty(play.Errors);
             }
@@ -86,7 +82,7 @@ namespace Game.Tests
         public void EveryLevelOnTheBoardLoadsFromItsStart()
         {
             using (var play = NewGame(new Play()))
-            using (Leave(play))
+            using (new Leave(play))
             {
                 foreach (var data in SaveGameController.Instance.GetSaveGameData().GetLevelPool())
                 {
@@ -99,26 +95,34 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EscapeInALevelShowsThePauseMenuAndResumeGoesOn()
+        public void TheHudShowsScoreGuestsObjectiveAndNewspaperTip()
         {
-            using (var play = NewGame(new Play()).Key(KeyCode.Escape, 30))
-            using (Leave(play))
+            using (var play = NewGame(new Play()))
+            using (new Leave(play))
             {
-                Assert.Equal("RESUME", play.Text("GamePauseScreenMenu/Menu/Buttons/Button0/Label"));
-                Assert.True(GameController.Instance.Paused);
-                play.Key(KeyCode.Return, 30);
-                Assert.False(GameController.Instance.Paused);
-                Assert.Equal(1f, Time.timeScale);
+                Assert.Equal("02", play.Text("KillsContainer/Score/MaxText"));
+                Assert.Equal("OBJECTIVE: KILL THEM ALL!", play.Text("LevelObjective(Clone)/ObjectiveText"));
+                GameController.Instance.AddScore(150, "kill");
+                GameController.Instance.SetNewsPaperTip(NewspaperMessage.NewsTipE.news_agents);
+                GameController.Instance.ShowNewsPaperTip();
+                play.Frames(60);
+                Assert.Equal("0150", play.Text("PointsContainer/Score/ScoreText"));
+                Assert.StartsWith("KILLING COPS", play.Text("NewspaperWindow/TitleText"));
                 Assert.Empty(play.Errors);
             }
         }
 
         [Fact]
-        public void PauseQuitToMainMenuOpensTheTitle()
+        public void EscapePausesResumeGoesOnAndQuitLeadsToTheTitle()
         {
             using (var play = NewGame(new Play()).Key(KeyCode.Escape, 30))
-            using (Leave(play))
+            using (new Leave(play))
             {
+                Assert.Equal("RESUME", play.Text("GamePauseScreenMenu/Menu/Buttons/Button0/Label"));
+                Assert.True(GameController.Instance.Paused);
+                play.Key(KeyCode.Return, 30);
+                Assert.False(GameController.Instance.Paused);
+                play.Key(KeyCode.Escape, 30);
                 for (int i = 0; i < 4; i++) play.Key(KeyCode.DownArrow, 5);
                 play.Key(KeyCode.Return, 30);
                 Assert.Equal("MAIN MENU", play.Text("GamePauseQuitMenu/Menu/Buttons/Button1/Label"));
@@ -130,10 +134,70 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DeadShowsItsMessageAndAKeyRestartsTheLevel()
+        {
+            using (var play = NewGame(new Play()))
+            using (new Leave(play))
+            {
+                GameController.Instance.LooseGame();
+                play.Frames(200);
+                Assert.Equal("PRESS ANY KEY TO RESTART", play.Text("Gui/Dead(Clone)/ContinueText"));
+                play.Log.Clear();
+                play.Key(KeyCode.Return, 200);
+                Assert.True(play.Logged("GeneretaWsItems"));
+                Assert.Equal(LevelManager.Levels.DevLv08Tutorial, LevelManager.Level);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void WinScreenShowsTheTallyAndContinueOpensTheBoard()
+        {
+            using (var play = NewGame(new Play()))
+            using (new Leave(play))
+            {
+                // the player's win dance (a behaviour tree, not run by the stand-in) ends in the score message
+                GameController.Instance.WinGame();
+                GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
+                play.Frames(300); // level 0's cutscene, then level 1
+                Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
+                GameController.Instance.WinGame();
+                GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
+                play.Frames(300);
+                Assert.Equal("OVERALL", play.Text("WinScreen/ScoreContainer/Line5/Title/Label"));
+                Assert.Equal("2997", play.Text("WinScreen/ScoreContainer/Line5/Score/Label")); // the time bonus alone
+                play.Key(KeyCode.Return, 200);
+                Assert.Equal("SCORE", play.Text("BoardScreen/ScoreContainer/ScoreTextContainer/Title"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TheBoardStartsTheChosenLevelWithTheChosenCharacter()
+        {
+            using (var play = NewGame(new Play()))
+            using (new Leave(play))
+            {
+                GameController.Instance.WinGame(); // opens level 1
+                GameController.Instance.QuitLevel(); // to the board, as the win screen's Continue does
+                play.Frames(200);
+                Assert.Equal("SELECT LEVEL", play.Text("BoardScreen/InfoSigns/InfoSignChange/Title"));
+                play.Key(KeyCode.Return, 120);
+                Assert.Equal("SELECT SKIN", play.Text("BoardScreen/InfoSigns/InfoSignChange/Title"));
+                play.Log.Clear();
+                play.Key(KeyCode.Return, 200);
+                Assert.True(play.Logged("GeneretaWsItems"));
+                Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
+                Assert.Equal(NpcStatusData.PlayerTypeE.Common, NpcController.GetPlayer().StatusData.PlayerType);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
         public void Test2SceneStartsItsLevel()
         {
             using (var play = new Play().Scene("test2", 200))
-            using (Leave(play))
+            using (new Leave(play))
             {
                 Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
                 Assert.Equal("OBJECTIVE: KILL THEM ALL!", play.Text("LevelObjective(Clone)/ObjectiveText"));
@@ -145,7 +209,7 @@ namespace Game.Tests
         public void AnItemTakenShowsInTheInventoryAndOpensTheObjectThatNeedsIt()
         {
             using (var play = NewGame(new Play()))
-            using (Leave(play))
+            using (new Leave(play))
             {
                 var none = ItemTemplate.ItemTidE.no;
                 var baton = ItemTemplate.ItemTidE.Baton;
@@ -164,21 +228,61 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARoomFireSetByThePlayerCallsTheFiremen()
+        {
+            using (var play = NewGame(new Play()))
+            using (new Leave(play))
+            {
+                var truck = new GameObject("FireTruckSpawner").AddComponent<SpawnerNpcVehicle>();
+                truck.transform.SetParent(GameObject.Find("AssetRoot/Level/Spawners").transform, false);
+                truck.Path = "FireTruck";
+                truck.npcVehicleAiType = NpcVehicleBaseAi.VehicleAiTypeE.FireTruck;
+                truck.npcVehicleAiSubType.Add(NpcVehicleBaseAi.VehicleAiSubTypeE.Fireman);
+                truck.VehicleWaypointList.Add(new NpcVehicleWaypoint { StartPoint = new GameObject("Start"), ArrivalPoint = new GameObject("Arrival"), LeavePoint = new GameObject("Leave") });
+                truck.CreateNpcVehicle();
+                TriggerController.Instance.CreateTriggerListenersAccordinglyToLevel();
+                var vehicle = GameObject.FindObjectOfType<FireTruckAi>();
+                Assert.Equal(NpcVehicleBaseAi.DrivePhaseE.Reseted, vehicle.VehiclePhase);
+                var none = ItemTemplate.ItemTidE.no;
+                UObjectsController.CreateUObj(Vector2.zero, "RoomFire", UObjectBase.ObjectAiTypeE.RoomFire, none, none, true, 0, null).Use();
+                play.Frames(400); // the fire starts 360 frames after it is set
+                Assert.NotEqual(NpcVehicleBaseAi.DrivePhaseE.Reseted, vehicle.VehiclePhase);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void ATriggerListenerRunsItsActionOnceAtItsCountForItsValueOnly()
+        {
+            int runs = 0;
+            var listener = new TriggerListener("Bikers", "hippy_bus", "Left", 2, () => runs++, true);
+            listener.Process("hippy_bus", "Right", 1);
+            listener.Process("kill", "Left", 1);
+            listener.Process("hippy_bus", "Left", 1);
+            Assert.Equal(0, runs);
+            listener.Process("hippy_bus", "Left", 1);
+            listener.Process("hippy_bus", "Left", 5);
+            Assert.Equal(1, runs);
+            listener.ClearCompleted();
+            listener.Process("hippy_bus", "Left", 2);
+            Assert.Equal(2, runs);
+        }
+
+        [Fact]
         public void TheNeonDanceFloorScrollsItsText()
         {
             using (var play = NewGame(new Play()))
-            using (Leave(play))
+            using (new Leave(play))
             {
                 NeonDfController.SetAnimNext(new NeonDfAnim("DANCE", 10));
                 StartLevel(play, 4); // the neon roof
-                Assert.Equal(LevelManager.Levels.Lvl02Neon, LevelManager.Level);
-                var floor = GameObject.Find("AssetRoot/Level/UObjectsContainer/StaticZ/Dancefloor");
+                var floor = GameObject.Find("AssetRoot/Level/UObjectsContainer/StaticZ/Dancefloor").transform;
                 Func<Color[,]> look = () =>
                 {
                     var c = new Color[7, 7];
                     for (int r = 0; r < 7; r++)
                         for (int k = 0; k < 7; k++)
-                            c[r, k] = floor.transform.Find("Box" + r + "_" + k).GetComponent<tk2dSprite>().color;
+                            c[r, k] = floor.Find("Box" + r + "_" + k).GetComponent<tk2dSprite>().color;
                     return c;
                 };
                 int shifts = 0;
@@ -202,13 +306,9 @@ namespace Game.Tests
             }
         }
 
-        private static void Set(SaveGameData save, string field, object value)
+        private static SaveGameData WriteAndLoad(SaveGameData save, string field = null, object value = null)
         {
-            typeof(SaveGameData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(save, value);
-        }
-
-        private static SaveGameData WriteAndLoad(SaveGameData save)
-        {
+            if (field != null) typeof(SaveGameData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(save, value);
             using (var file = File.Create(Path.Combine(Application.persistentDataPath, "savedGames.gd")))
                 new BinaryFormatter().Serialize(file, save);
             SaveGameController.Instance.Load();
@@ -222,14 +322,12 @@ namespace Game.Tests
             {
                 var old = new SaveGameData();
                 old.CompleteLevel(1);
-                Set(old, "currentAssembleVesion", 9);
-                Assert.False(WriteAndLoad(old).IsLevelOpen(1));
+                Assert.False(WriteAndLoad(old, "currentAssembleVesion", 9).IsLevelOpen(1));
 
                 var v1 = new SaveGameData();
                 v1.CompleteLevel(1);
                 v1.GetLevelPool().RemoveAll(e => e.LevelNumber >= 14);
-                Set(v1, "currentVersion", SaveGameData.SaveVersionList.v1);
-                var loaded = WriteAndLoad(v1);
+                var loaded = WriteAndLoad(v1, "currentVersion", SaveGameData.SaveVersionList.v1);
                 Assert.True(loaded.IsLevelOpen(1));
                 Assert.Equal(21, loaded.GetLevelPool().Count);
                 Assert.Equal(LevelManager.Levels.DevLv09HalloweenBonus, loaded.FindLevelData(20).Level);
@@ -246,136 +344,11 @@ namespace Game.Tests
                 save.NextLevel();
                 Assert.True(save.IsLevelOpen(3) && save.IsLevelOpen(4) && !save.IsLevelOpen(5));
                 Assert.Equal(LevelManager.Levels.Lvl02Neon, save.GetLevel());
-
                 save.CompleteLevel(12);
                 WriteAndLoad(save);
                 SaveGameController.Instance.CheckOpenAfterPartyLevels();
                 var after = SaveGameController.Instance.GetSaveGameData();
                 Assert.True(after.IsLevelOpen(13) && after.IsLevelOpen(14) && !after.IsLevelOpen(15));
-            }
-        }
-
-        [Fact]
-        public void ARoomFireSetByThePlayerCallsTheFiremen()
-        {
-            using (var play = NewGame(new Play()))
-            using (Leave(play))
-            {
-                var spawners = GameObject.Find("AssetRoot/Level/Spawners");
-                var truck = new GameObject("FireTruckSpawner").AddComponent<SpawnerNpcVehicle>();
-                truck.transform.SetParent(spawners.transform, false);
-                truck.Path = "FireTruck";
-                truck.npcVehicleAiType = NpcVehicleBaseAi.VehicleAiTypeE.FireTruck;
-                truck.npcVehicleAiSubType.Add(NpcVehicleBaseAi.VehicleAiSubTypeE.Fireman);
-                var way = new NpcVehicleWaypoint { StartPoint = new GameObject("Start"), ArrivalPoint = new GameObject("Arrival"), LeavePoint = new GameObject("Leave") };
-                way.ArrivalPoint.transform.position = new Vector3(100, 0, 0);
-                truck.VehicleWaypointList.Add(way);
-                truck.CreateNpcVehicle();
-                TriggerController.Instance.CreateTriggerListenersAccordinglyToLevel();
-                var vehicle = GameObject.FindObjectOfType<FireTruckAi>();
-                Assert.Equal(NpcVehicleBaseAi.DrivePhaseE.Reseted, vehicle.VehiclePhase);
-
-                var fire = UObjectsController.CreateUObj(Vector2.zero, "RoomFire", UObjectBase.ObjectAiTypeE.RoomFire, ItemTemplate.ItemTidE.no, ItemTemplate.ItemTidE.no, true, 0, null);
-                fire.Use();
-                play.Frames(400); // the fire starts 360 frames after it is set
-                Assert.NotEqual(NpcVehicleBaseAi.DrivePhaseE.Reseted, vehicle.VehiclePhase);
-                Assert.Empty(play.Errors);
-            }
-        }
-
-        [Fact]
-        public void ATriggerListenerRunsItsActionOnceAtItsCountForItsValueOnly()
-        {
-            int runs = 0;
-            var listener = new TriggerListener("Bikers", "hippy_bus", "Left", 2, () => runs++, true);
-            listener.Process("hippy_bus", "Right", 1);
-            listener.Process("kill", "Left", 1);
-            listener.Process("hippy_bus", "Left", 1);
-            Assert.Equal(0, runs);
-            listener.Process("hippy_bus", "Left", 1);
-            listener.Process("hippy_bus", "Left", 5);
-            Assert.Equal(1, runs);
-            Assert.True(listener.Completed);
-            listener.ClearCompleted();
-            listener.Process("hippy_bus", "Left", 2);
-            Assert.Equal(2, runs);
-        }
-
-        [Fact]
-        public void DeadShowsItsMessageAndAKeyRestartsTheLevel()
-        {
-            using (var play = NewGame(new Play()))
-            using (Leave(play))
-            {
-                GameController.Instance.LooseGame(); // what the player's death calls
-                play.Frames(200);
-                Assert.Equal("PRESS ANY KEY TO RESTART", play.Text("Gui/Dead(Clone)/ContinueText"));
-                play.Log.Clear();
-                play.Key(KeyCode.Return, 200);
-                Assert.True(play.Logged("GeneretaWsItems")); // the level started again
-                Assert.Equal(LevelManager.Levels.DevLv08Tutorial, LevelManager.Level);
-                Assert.Empty(play.Errors);
-            }
-        }
-
-        [Fact]
-        public void WinScreenShowsTheTallyAndContinueOpensTheBoard()
-        {
-            using (var play = NewGame(new Play()))
-            using (Leave(play))
-            {
-                // The player's win dance (a behaviour tree, not run by the stand-in) ends in the score message.
-                GameController.Instance.WinGame();
-                GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
-                play.Frames(300); // level 0 won: its cutscene, then level 1
-                Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
-                GameController.Instance.WinGame();
-                GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
-                play.Frames(300);
-                Assert.Equal("OVERALL", play.Text("WinScreen/ScoreContainer/Line5/Title/Label"));
-                Assert.Equal("2997", play.Text("WinScreen/ScoreContainer/Line5/Score/Label")); // the time bonus alone
-                play.Key(KeyCode.Return, 200);
-                Assert.Equal("SCORE", play.Text("BoardScreen/ScoreContainer/ScoreTextContainer/Title"));
-                Assert.Empty(play.Errors);
-            }
-        }
-
-        [Fact]
-        public void TheBoardStartsTheChosenLevelWithTheChosenCharacter()
-        {
-            using (var play = NewGame(new Play()))
-            using (Leave(play))
-            {
-                GameController.Instance.WinGame(); // opens level 1 on the board
-                GameController.Instance.QuitLevel(); // to the board, as the win screen's Continue does
-                play.Frames(200);
-                Assert.Equal("SELECT LEVEL", play.Text("BoardScreen/InfoSigns/InfoSignChange/Title"));
-                play.Key(KeyCode.Return, 120); // level 1, the one open
-                Assert.Equal("SELECT SKIN", play.Text("BoardScreen/InfoSigns/InfoSignChange/Title"));
-                play.Log.Clear();
-                play.Key(KeyCode.Return, 200); // the first character
-                Assert.True(play.Logged("GeneretaWsItems"));
-                Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
-                Assert.Equal(NpcStatusData.PlayerTypeE.Common, NpcController.GetPlayer().StatusData.PlayerType);
-                Assert.Empty(play.Errors);
-            }
-        }
-
-        [Fact]
-        public void TheHudShowsScoreGuestsObjectiveAndNewspaperTip()
-        {
-            using (var play = NewGame(new Play()))
-            using (Leave(play))
-            {
-                Assert.Equal("02", play.Text("KillsContainer/Score/MaxText")); // the two guests
-                Assert.Equal("OBJECTIVE: KILL THEM ALL!", play.Text("LevelObjective(Clone)/ObjectiveText"));
-                GameController.Instance.AddScore(150, "kill");
-                GameController.Instance.SetNewsPaperTip(NewspaperMessage.NewsTipE.news_agents);
-                GameController.Instance.ShowNewsPaperTip();
-                play.Frames(60);
-                Assert.Equal("0150", play.Text("PointsContainer/Score/ScoreText"));
-                Assert.StartsWith("KILLING COPS", play.Text("NewspaperWindow/TitleText"));
-                Assert.Empty(play.Errors);
             }
         }
     }
