@@ -1,8 +1,8 @@
 // Stand-in for 2D Toolkit's text mesh (tk2dTextMesh), not the library: it keeps its values and
 // Commit() shows the text by printing `text <object path>: <text>` (path = the names from the root
-// joined by '/') through Debug.Log while the object is active in the hierarchy. As in tk2d 2.x, a
-// text set without Commit is committed at the end of the frame; a text committed while hidden is
-// printed when its object is shown.
+// joined by '/') through Debug.Log while the object is active in the hierarchy; a text committed
+// while hidden is printed when its object becomes active (it is drawn then). As in 2D Toolkit, a
+// text set without Commit is committed at the end of the frame.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,10 +18,8 @@ public class tk2dTextMesh : MonoBehaviour
     public string text
     {
         get { return _text; }
-        set { _text = value ?? string.Empty; _pending = true; }
+        set { _text = value ?? string.Empty; _dirty = true; }
     }
-
-    private bool _pending;
 
     public int maxChars
     {
@@ -48,16 +46,31 @@ public class tk2dTextMesh : MonoBehaviour
         set { _scale = value; }
     }
 
-    public void Commit()
+    private string _committed;
+    private bool _dirty;
+
+    private void LateUpdate()
     {
-        _pending = gameObject == null || !gameObject.activeInHierarchy;
-        if (_pending) return;
-        var names = new List<string>();
-        for (var t = transform; t != null; t = t.parent) names.Insert(0, t.name);
-        Debug.Log("text " + string.Join("/", names) + ": " + _text);
+        if (_dirty) Commit();
     }
 
-    private void OnEnable() { if (_pending) Commit(); }
+    private void OnEnable()
+    {
+        if (_committed != null) Print(_committed);
+    }
 
-    private void LateUpdate() { if (_pending) Commit(); }
+    public void Commit()
+    {
+        _committed = _text;
+        _dirty = false;
+        if (gameObject == null || !gameObject.activeInHierarchy) return;
+        Print(_text);
+    }
+
+    private void Print(string shown)
+    {
+        var names = new List<string>();
+        for (var t = transform; t != null; t = t.parent) names.Insert(0, t.name);
+        Debug.Log("text " + string.Join("/", names) + ": " + shown);
+    }
 }
