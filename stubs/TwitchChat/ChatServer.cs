@@ -69,14 +69,37 @@ namespace TwitchChat
                 return 1;
             }
             Log("listening on 127.0.0.1:" + port);
+            Accept(listener);
+            return 0;
+        }
+
+        /// <summary>Serves the clients of a started listener until it is stopped.</summary>
+        public static void Accept(TcpListener listener)
+        {
             while (true)
             {
-                TcpClient tcp = listener.AcceptTcpClient();
+                TcpClient tcp;
+                try
+                {
+                    tcp = listener.AcceptTcpClient();
+                }
+                catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
+                {
+                    return;
+                }
                 var client = new Client { Tcp = tcp, Writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) };
                 lock (_lock) _clients.Add(client);
                 var thread = new Thread(() => Serve(client)) { IsBackground = true };
                 thread.Start();
             }
+        }
+
+        /// <summary>Closes every client's connection (a stopped server drops them).</summary>
+        public static void CloseAll()
+        {
+            List<Client> all;
+            lock (_lock) all = _clients.ToList();
+            foreach (Client client in all) client.Tcp.Close();
         }
 
         private static void Serve(Client client)

@@ -22,6 +22,7 @@ namespace Game.Tests
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             Engine.Reset();
+            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu; // as a new process has it
             Debug.Listener = (text, type) => Log.Add(text);
             Engine.ExceptionHandler = e => { Errors.Add(e); Log.Add("Exception: " + e); };
         }

@@ -1,0 +1,181 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Assets.Scripts.Controllers.Engine;
+using Assets.Scripts.Controllers.Game.SaveGame;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TwitchTests
+    {
+        /// <summary>The local chat server (stubs/TwitchChat) on a free port of 127.0.0.1.</summary>
+        private sealed class Chat : IDisposable
+        {
+            private readonly TcpListener _listener;
+            public readonly int Port;
+
+            public Chat(int port = 0)
+            {
+                _listener = new TcpListener(IPAddress.Loopback, port);
+                _listener.Start();
+                Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+                new Thread(() => TwitchChat.ChatServer.Accept(_listener)) { IsBackground = true }.Start();
+            }
+
+            public void Dispose()
+            {
+                _listener.Stop();
+                TwitchChat.ChatServer.CloseAll();
+            }
+        }
+
+        /// <summary>A viewer in the streamer's channel.</summary>
+        private sealed class Viewer : IDisposable
+        {
+            private readonly TcpClient _tcp;
+            private readonly StreamWriter _writer;
+            private readonly StreamReader _reader;
+
+            public Viewer(int port, string nick)
+            {
+                _tcp = new TcpClient("127.0.0.1", port);
+                _tcp.ReceiveTimeout = 5000;
+                _writer = new StreamWriter(_tcp.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
+                _reader = new StreamReader(_tcp.GetStream());
+                Send("NICK " + nick);
+                Send("JOIN #streamer");
+                WaitFor(" JOIN #streamer");
+            }
+
+            public void Send(string line) { _writer.WriteLine(line); }
+
+            /// <summary>The first line (from now on) that contains text.</summary>
+            public string WaitFor(string text)
+            {
+                string line;
+                while ((line = _reader.ReadLine()) != null)
+                    if (line.Contains(text)) return line;
+                return null;
+            }
+
+            public void Dispose() { _tcp.Close(); }
+        }
+
+        /// <summary>A saved game with level 1 open, Twitch on, its chat at the port; short votes.</summary>
+        private static Play Board(int port)
+        {
+            var play = new Play();
+            SaveGameController.Instance.CreateNewSaveGameData();
+            SaveGameController.Instance.GetSaveGameData().CompleteLevel(1);
+            SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = 1;
+            SaveGameController.Instance.Save();
+            PlayerPrefs.SetString("twitch", "on");
+            PlayerPrefs.SetString("twitch_chat", "on");
+            PlayerPrefs.SetString("twitch_nickname", "streamer");
+            PlayerPrefs.SetInt("twitch_port", port);
+            PlayerPrefs.Save();
+            return play.Scene("MainMenu", 120);
+        }
+
+        /// <summary>Votes and pauses of 2 s (the options offer 1 to 3 min) until disposed.</summary>
+        private sealed class ShortVotes : IDisposable
+        {
+            public ShortVotes() { Set("00:02"); }
+            public void Dispose() { Set("01:00"); }
+
+            private static void Set(string time)
+            {
+                GameOptionsController.Instance.SetTwitchVoteDuration(time);
+                GameOptionsController.Instance.SetTwitchPauseDuration(time);
+            }
+        }
+
+        /// <summary>Runs frames until the log holds text (the chat's lines come in on their own time).</summary>
+        private static void Until(Play play, string text, int frames = 200)
+        {
+            for (int i = 0; i < frames && !play.Logged(text); i++)
+            {
+                Thread.Sleep(2);
+                play.Frames(1);
+            }
+        }
+
+        /// <summary>Viewers vote during the level's first vote; the chat's last line and the winner's index.</summary>
+        private static int Vote(Play play, Chat chat, string[] votes, out string said)
+        {
+            using (var streamer = new Viewer(chat.Port, "viewer0"))
+            {
+                play.Key(KeyCode.Return, 60).Key(KeyCode.Return, 60).Key(KeyCode.Return, 1);
+                Until(play, "activeList=3");
+                Assert.NotNull(streamer.WaitFor("Place your votes in the chat! Use #1, #2, or #3 to vote"));
+                for (int i = 0; i < votes.Length; i++)
+                    using (var viewer = new Viewer(chat.Port, "viewer" + (i + 1)))
+                        viewer.Send("PRIVMSG #streamer :" + votes[i]);
+                Until(play, "CheckResults");
+                said = play.Logged("ChangeTwitchActionTo=") ? streamer.WaitFor("EVENT ACTIVATED! ") : null;
+                for (int i = 0; i < 3; i++)
+                    if (play.Logged("ChangeTwitchActionTo=" + i)) return i;
+                return -1;
+            }
+        }
+
+        [Fact]
+        public void ThreeViewersVotesInTheChatRunTheWinningEventOfALevelStartedFromTheBoard()
+        {
+            using (var chat = new Chat())
+            using (var play = Board(chat.Port))
+            using (new ShortVotes())
+            {
+                string said;
+                Assert.Equal(1, Vote(play, chat, new[] { "#2", "#1", "#2" }, out said));
+                string title = play.Text("TwitchActionTitle1/Label");
+                Assert.EndsWith(" #2", title);
+                Assert.Equal("EVENT ACTIVATED! " + title.Substring(0, title.Length - 3), said.Substring(said.IndexOf(":EVENT") + 1).ToUpper());
+                Assert.Equal("EVENT ACTIVATED", play.Text("TwitchInfo/Label"));
+                Assert.Equal("66%", play.Text("TwitchActionProgress1/Label"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Theory]
+        [InlineData(new[] { "#1", "#3", "#3", "hello", "#4" }, 2)]
+        [InlineData(new[] { "#3", "#2" }, 1)] // a tie goes to the first of the tied events
+        [InlineData(new[] { "hello" }, -1)] // no votes, no event: the next vote starts at once
+        public void VotesAreCountedAndTheMostVotedEventWins(string[] votes, int winner)
+        {
+            using (var chat = new Chat())
+            using (var play = Board(chat.Port))
+            using (new ShortVotes())
+            {
+                string said;
+                Assert.Equal(winner, Vote(play, chat, votes, out said));
+                Assert.Equal(winner < 0 ? 2 : 1, play.Log.FindAll(l => l == "InitTwitchActions").Count);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void WithoutTheChatServerThePanelShowsDisconnectedAndTheGameRetries()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            using (var play = Board(port))
+            {
+                play.Key(KeyCode.Return, 60).Key(KeyCode.Return, 60).Key(KeyCode.Return, 30);
+                Assert.Equal("DISCONECTED", play.Text("TwitchInfo/Label"));
+                using (var chat = new Chat(port))
+                {
+                    Until(play, "activeList=3", 400);
+                    Assert.Equal("NEW EVENT, VOTE NOW!", play.Text("TwitchInfo/Label"));
+                }
+                Assert.Empty(play.Errors);
+            }
+        }
+    }
+}
