@@ -244,7 +244,7 @@ public class NpcBaseAi : MonoBehaviour
         Npc.AddLog("unInvestigatedBody Passed");
         // Any witnessed body resets the no-kill-alarm achievement progress.
         AchievementController.Instance.ResetAchievement(SteamStatsAndAchievements.EClientGameState.KillWithoutAlarm);
-        AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.CompleteLevelWithoutAlarm);
+        AchievementController.Instance.ProcessAchievement(SteamStatsAndAchievements.EClientGameState.CompleteLevelWithoutAlarm, -1);
 
         Npc.AddLog("OnSpotedBody");
         AudioController.Instance.PlayAudio(Npc.GetWitnessScream(), AudioController.ChannelTypeE.Effects);

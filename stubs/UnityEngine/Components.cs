@@ -477,10 +477,25 @@ namespace UnityEngine
 
     public class GUILayoutOption { }
 
+    /// <summary>OnGUI runs once a frame; a label is logged when it appears (not drawn the frame before).</summary>
     public static class GUILayout
     {
+        private static HashSet<string> _drawn = new HashSet<string>();
+        private static HashSet<string> _drawing = new HashSet<string>();
+
+        internal static void BeginFrame()
+        {
+            var last = _drawn;
+            _drawn = _drawing;
+            _drawing = last;
+            _drawing.Clear();
+        }
+
         public static void Space(float pixels) { }
-        public static void Label(string text, params GUILayoutOption[] options) { Debug.Log(text); }
+        public static void Label(string text, params GUILayoutOption[] options)
+        {
+            if (_drawing.Add(text) && !_drawn.Contains(text)) Debug.Log("gui: " + text);
+        }
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void EndVertical() { }

@@ -58,6 +58,14 @@ namespace Steamworks
 
         public static bool SetAchievement(string pchName) { _achieved.Add(pchName); return true; }
 
+        public static bool ResetAllStats(bool bAchievementsToo)
+        {
+            _intStats.Clear();
+            _floatStats.Clear();
+            if (bAchievementsToo) _achieved.Clear();
+            return true;
+        }
+
         public static bool StoreStats()
         {
             Dispatcher.Broadcast(new UserStatsStored_t { m_nGameID = (uint)SteamUtils.GetAppID(), m_eResult = EResult.k_EResultOK });

@@ -464,7 +464,7 @@ namespace UnityEngine.StandIn
 
         // ---- the frame ----
 
-        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, invokes, LateUpdate, destruction, a pending load.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, invokes, LateUpdate, OnGUI, destruction, a pending load.</summary>
         public static void Step()
         {
             Time.BeginFrame();
@@ -476,6 +476,8 @@ namespace UnityEngine.StandIn
             StepCoroutines();
             StepInvokes();
             Each("LateUpdate");
+            GUILayout.BeginFrame();
+            Each("OnGUI");
             StepDestroy();
             if (_pendingLevel != null)
             {

@@ -22,6 +22,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 
         public static void ProcessAchievementIncremental(string achievement, int progress)
         {
+            SteamStatsAndAchievements.IncrementStat(achievement, progress);
             if (Social.localUser.authenticated)
             {
                 ((PlayGamesPlatform)Social.Active).IncrementAchievement(
@@ -38,6 +39,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 
         public static void ProcessAchievement(string achievement, double progress=100)
         {
+            if (progress >= 100) SteamStatsAndAchievements.UnlockAchievement(achievement);
             if (Social.localUser.authenticated)
             {
                 Social.ReportProgress(achievement, progress, (bool success) => {

@@ -1,14 +1,14 @@
 using System;
-using System.Collections.Generic;
 using Steamworks;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Game.AchievementController
 {
     /// <summary>
-    /// On the scene object SteamController: once Steam runs, it asks Steam for the user's stats and
-    /// keeps the state of every Steam achievement; Render lists them. The game's own progress is
-    /// counted by AchievementController against EClientGameState.
+    /// On the scene object SteamController: once Steam runs, it asks Steam for the user's stats;
+    /// the achievements that AchievementController gives (through GPServicesController, by the
+    /// same ids) are unlocked or counted on Steam here; Render lists them as Steam has them. The
+    /// game's own progress is counted by AchievementController against EClientGameState.
     /// </summary>
     public class SteamStatsAndAchievements : MonoBehaviour
     {
@@ -70,10 +70,29 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
             ACHIEVEMENT_ID_SILENT_KILLER,
         }
 
-        private readonly Dictionary<Achievement, bool> _achieved = new Dictionary<Achievement, bool>();
         private Callback<UserStatsReceived_t> _userStatsReceived;
         private bool _requestedStats;
         private bool _statsValid;
+
+        /// <summary>Unlocks a Steam achievement by its API name and stores it.</summary>
+        public static void UnlockAchievement(string name)
+        {
+            if (!SteamManager.Initialized)
+                return;
+            SteamUserStats.SetAchievement(name);
+            SteamUserStats.StoreStats();
+        }
+
+        /// <summary>Adds steps to the Steam stat of an incremental achievement (named by its API name) and stores it.</summary>
+        public static void IncrementStat(string name, int steps)
+        {
+            if (!SteamManager.Initialized)
+                return;
+            int value;
+            SteamUserStats.GetStat(name, out value);
+            SteamUserStats.SetStat(name, value + steps);
+            SteamUserStats.StoreStats();
+        }
 
         private void Update()
         {
@@ -93,16 +112,10 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
                 Debug.Log("RequestStats - failed, " + callback.m_eResult);
                 return;
             }
-
-            foreach (Achievement achievement in Enum.GetValues(typeof(Achievement)))
-            {
-                bool achieved;
-                SteamUserStats.GetAchievement(achievement.ToString(), out achieved);
-                _achieved[achievement] = achieved;
-            }
             _statsValid = true;
         }
 
+        /// <summary>Lists every Steam achievement, achieved or not, as Steam has it now.</summary>
         public void Render()
         {
             if (!SteamManager.Initialized)
@@ -115,8 +128,12 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
                 GUILayout.Label("Waiting for the stats");
                 return;
             }
-            foreach (var achievement in _achieved)
-                GUILayout.Label(achievement.Key + ": " + (achievement.Value ? "achieved" : "not achieved"));
+            foreach (Achievement achievement in Enum.GetValues(typeof(Achievement)))
+            {
+                bool achieved;
+                SteamUserStats.GetAchievement(achievement.ToString(), out achieved);
+                GUILayout.Label(achievement + ": " + (achieved ? "achieved" : "not achieved"));
+            }
         }
     }
 }
