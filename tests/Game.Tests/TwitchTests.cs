@@ -81,11 +81,20 @@ namespace Game.Tests
             return play.Scene("MainMenu", 120);
         }
 
-        /// <summary>Votes and pauses of 2 s (the options offer 1 to 3 min) until disposed.</summary>
-        private sealed class ShortVotes : IDisposable
+        /// <summary>Votes and pauses of 2 s (the options offer 1 to 3 min); on dispose the options
+        /// are as a new process has them (Twitch off), since the options controller outlives a scene.</summary>
+        private sealed class TwitchOptions : IDisposable
         {
-            public ShortVotes() { Set("00:02"); }
-            public void Dispose() { Set("01:00"); }
+            public TwitchOptions(bool shortVotes = true) { if (shortVotes) Set("00:02"); }
+
+            public void Dispose()
+            {
+                Set("01:00");
+                GameOptionsController.Instance.SetTwitchEnable(false);
+                GameOptionsController.Instance.SetTwitchChatEnable(false);
+                GameOptionsController.Instance.TwitchOauth = string.Empty;
+                GameOptionsController.Instance.TwitchNickName = string.Empty;
+            }
 
             private static void Set(string time)
             {
@@ -128,7 +137,7 @@ namespace Game.Tests
         {
             using (var chat = new Chat())
             using (var play = Board(chat.Port))
-            using (new ShortVotes())
+            using (new TwitchOptions())
             {
                 string said;
                 Assert.Equal(1, Vote(play, chat, new[] { "#2", "#1", "#2" }, out said));
@@ -149,7 +158,7 @@ namespace Game.Tests
         {
             using (var chat = new Chat())
             using (var play = Board(chat.Port))
-            using (new ShortVotes())
+            using (new TwitchOptions())
             {
                 string said;
                 Assert.Equal(winner, Vote(play, chat, votes, out said));
@@ -166,6 +175,7 @@ namespace Game.Tests
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             using (var play = Board(port))
+            using (new TwitchOptions(false))
             {
                 play.Key(KeyCode.Return, 60).Key(KeyCode.Return, 60).Key(KeyCode.Return, 30);
                 Assert.Equal("DISCONECTED", play.Text("TwitchInfo/Label"));
@@ -174,6 +184,35 @@ namespace Game.Tests
                     Until(play, "activeList=3", 400);
                     Assert.Equal("NEW EVENT, VOTE NOW!", play.Text("TwitchInfo/Label"));
                 }
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TheTwitchConfigPopUpOfTheOptionsStoresWhatThePlayerEnters()
+        {
+            using (var play = new Play())
+            using (new TwitchOptions(false))
+            {
+                SaveGameController.Instance.CreateNewSaveGameData(); // CONTINUE, NEW GAME, OPTIONS
+                SaveGameController.Instance.GetSaveGameData().CompleteLevel(1);
+                SaveGameController.Instance.Save();
+                play.Scene("MainMenu", 120).Key(KeyCode.DownArrow, 5).Key(KeyCode.DownArrow, 5).Key(KeyCode.Return, 30);
+                for (int i = 0; i < 6; i++) play.Key(KeyCode.DownArrow, 5);
+                play.Key(KeyCode.Return, 30);
+                var canvas = GameObject.Find("Canvas");
+                Assert.False(canvas.transform.Find("EnableTwitch").GetComponent<UnityEngine.UI.Toggle>().isOn);
+                // What the popup's fields send to their handler as the player types and ticks, then Save.
+                var fields = canvas.GetComponent<Assets.Scripts.View.Windows.TwitchConfigInputField>();
+                fields.UpdateEnableTwitch(true);
+                fields.UpdateEnableTwitchChat(true);
+                fields.UpdateInputOauth("abc123");
+                fields.UpdateInputNickname("streamer");
+                Assets.Scripts.View.Windows.TwitchConfigInputField.Save();
+                Assert.Equal("on", PlayerPrefs.GetString("twitch"));
+                Assert.Equal("on", PlayerPrefs.GetString("twitch_chat"));
+                Assert.Equal("abc123", PlayerPrefs.GetString("twitch_oauth"));
+                Assert.Equal("streamer", PlayerPrefs.GetString("twitch_nickname"));
                 Assert.Empty(play.Errors);
             }
         }
