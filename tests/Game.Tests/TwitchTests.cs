@@ -5,6 +5,8 @@ using System.Net.Sockets;
 using System.Threading;
 using Assets.Scripts.Controllers.Engine;
 using Assets.Scripts.Controllers.Game.SaveGame;
+using Assets.Scripts.Controllers.UObjects;
+using Assets.Scripts.SceneObjects;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +71,7 @@ namespace Game.Tests
         private static Play Board(int port)
         {
             var play = new Play();
+            NpcVehicleController.Instance.DestroyAllUObject(); // as the game does on leaving a level; tests just end it
             SaveGameController.Instance.CreateNewSaveGameData();
             SaveGameController.Instance.GetSaveGameData().CompleteLevel(1);
             SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = 1;
@@ -146,6 +149,17 @@ namespace Game.Tests
                 Assert.Equal("EVENT ACTIVATED! " + title.Substring(0, title.Length - 3), said.Substring(said.IndexOf(":EVENT") + 1).ToUpper());
                 Assert.Equal("EVENT ACTIVATED", play.Text("TwitchInfo/Label"));
                 Assert.Equal("66%", play.Text("TwitchActionProgress1/Label"));
+                // The winner's crew is on its way: its vehicle, and no other, drives in.
+                var driving = Array.FindAll(UnityEngine.Object.FindObjectsOfType<NpcVehicleBaseAi>(),
+                    v => v.VehiclePhase != NpcVehicleBaseAi.DrivePhaseE.Reseted);
+                Assert.Single(driving);
+                var crews = new System.Collections.Generic.Dictionary<string, NpcVehicleBaseAi.VehicleAiSubTypeE>
+                {
+                    { "GO-GO GIRLS #2", NpcVehicleBaseAi.VehicleAiSubTypeE.GoGoGirls },
+                    { "RACER #2", NpcVehicleBaseAi.VehicleAiSubTypeE.Racer },
+                    { "PEST CONTROL #2", NpcVehicleBaseAi.VehicleAiSubTypeE.PestControl },
+                };
+                Assert.Equal(crews[title], driving[0].VehicleData.NpcVehicleAiSubTypeList[0]);
                 Assert.Empty(play.Errors);
             }
         }
