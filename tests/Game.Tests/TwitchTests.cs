@@ -153,13 +153,9 @@ namespace Game.Tests
                 var driving = Array.FindAll(UnityEngine.Object.FindObjectsOfType<NpcVehicleBaseAi>(),
                     v => v.VehiclePhase != NpcVehicleBaseAi.DrivePhaseE.Reseted);
                 Assert.Single(driving);
-                var crews = new System.Collections.Generic.Dictionary<string, NpcVehicleBaseAi.VehicleAiSubTypeE>
-                {
-                    { "GO-GO GIRLS #2", NpcVehicleBaseAi.VehicleAiSubTypeE.GoGoGirls },
-                    { "RACER #2", NpcVehicleBaseAi.VehicleAiSubTypeE.Racer },
-                    { "PEST CONTROL #2", NpcVehicleBaseAi.VehicleAiSubTypeE.PestControl },
-                };
-                Assert.Equal(crews[title], driving[0].VehicleData.NpcVehicleAiSubTypeList[0]);
+                Assert.Equal(title.StartsWith("RACER") ? NpcVehicleBaseAi.VehicleAiSubTypeE.Racer : title.StartsWith("GO-GO")
+                    ? NpcVehicleBaseAi.VehicleAiSubTypeE.GoGoGirls : NpcVehicleBaseAi.VehicleAiSubTypeE.PestControl,
+                    driving[0].VehicleData.NpcVehicleAiSubTypeList[0]);
                 Assert.Empty(play.Errors);
             }
         }
