@@ -194,6 +194,9 @@ namespace Game.Tests
                     Until(play, "activeList=3", 400);
                     Assert.Equal("NEW EVENT, VOTE NOW!", play.Text("TwitchInfo/Label"));
                 }
+                Thread.Sleep(50); // the server stopped: the game sees its connection close
+                play.Frames(310);
+                Assert.Equal("DISCONECTED", play.Text("TwitchInfo/Label"));
                 Assert.Empty(play.Errors);
             }
         }
