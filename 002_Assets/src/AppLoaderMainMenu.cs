@@ -171,6 +171,7 @@ public static class AppLoaderMainMenu
         // Cleared before GameController.Init so a normal game never starts in workshop mode.
         GameController.Instance.IsWorkshop = false;
         GameController.Init();
+        LevelManager.LoadWorkshopXmlObjects("test2");
         LevelManager.GeneretaWsItems();
         // Auto-spawners start only after the level, controllers and workshop items exist.
         SpawnerController.Instance.LaunchAllAutoSpawn();

@@ -56,6 +56,7 @@ public class NpcAiController
         {
             NpcBaseAi ai = clip.GetComponent<NpcBaseAi>();
             npc.BaseAiComp = ai != null ? ai : clip.AddComponent<NpcBaseAi>();
+            BehaviourController.Attach(npc.BaseAiComp);
         }
 
         if (status.IsCop)

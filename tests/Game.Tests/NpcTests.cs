@@ -1,0 +1,164 @@
+using System.IO;
+using System.Linq;
+using System;
+using Assets.Scripts.Char;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Game.SaveGame;
+using Assets.Scripts.Controllers.Npc;
+using Assets.Scripts.Npc;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Level 0 started from the title menu (New game) with the editor's level file: a player
+    /// spawner at x 100, guests at 140 (Chik), 180 and 250 (Guy), one target at 300.
+    /// </summary>
+    public class NpcTests : IDisposable
+    {
+        private Play _play;
+
+        private const string Spawner = "<NpcSpawnerData><Label>{0}</Label><Position><x>{1}</x><y>100</y><z>0</z></Position>" +
+            "<SpawnCycles>1</SpawnCycles><SpawnArea><x>0</x><y>0</y></SpawnArea><Pathes><string>{2}</string></Pathes>" +
+            "<NpcAiType>{3}</NpcAiType><DefaultBehaviour>DefaultForAllBeh</DefaultBehaviour><MaxNpcCount>1</MaxNpcCount></NpcSpawnerData>";
+
+        private Play Level()
+        {
+            var play = _play = new Play();
+            File.WriteAllText(Path.Combine(play.DataDir, "test2.xml"),
+                "<WorkshopLevelData><BackGroundName>Lvl01</BackGroundName><TargetsList><TargetSpawnerData><Name>Node1</Name>" +
+                "<Position><x>300</x><y>100</y><z>0</z></Position></TargetSpawnerData></TargetsList><NpcSpawnerList>" +
+                string.Format(Spawner, "PlayerSpawner", 100, "Player", "Player") + string.Format(Spawner, "Guests1", 250, "Guy", "Normal") +
+                string.Format(Spawner, "Guests2", 140, "Chik", "Normal") + string.Format(Spawner, "Guests3", 180, "Guy", "Normal") +
+                "</NpcSpawnerList></WorkshopLevelData>");
+            // As in a new process: the title menu opens and no game is saved.
+            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
+            SaveGameController.Instance.CreateNewSaveGameData();
+            return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
+        }
+
+        /// <summary>The player leaves the level as from the pause menu, which clears the level's NPCs.</summary>
+        public void Dispose()
+        {
+            if (_play == null) return;
+            if (NpcController.GetPlayer() != null)
+            {
+                GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu);
+                _play.Frames(120);
+            }
+            _play.Dispose();
+        }
+
+        private static Play Hold(Play play, KeyCode key, int frames)
+        {
+            Input.Press(key, frames);
+            return play.Frames(frames);
+        }
+
+        private static NpcBase Guest(string name)
+        {
+            return NpcController.GetNpcList().First(n => n.GetNpcCompsData().Clip.name.StartsWith(name));
+        }
+
+        [Fact]
+        public void SpawnersCreateTheGuestsAndThePlayer()
+        {
+            var play = Level();
+            {
+                Assert.Empty(play.Errors);
+                Assert.Equal("03", play.Text("KillsContainer/Score/MaxText"));
+                Assert.IsType<CharLogic>(NpcController.GetPlayer().BaseAiComp);
+                Assert.Equal(3, NpcController.GetNpcList().Count(n => n.BaseAiComp.GetType() == typeof(NpcBaseAi)));
+            }
+        }
+
+        [Fact]
+        public void GuestsWalkToTheTarget()
+        {
+            var play = Level();
+            {
+                Assert.True(play.Logged("Guy(Clone)0 walked to Node1 (300.0, 100.0"));
+            }
+        }
+
+        [Fact]
+        public void AttackKeyKillsTheGuestInReachAndAWitnessCallsThePolice()
+        {
+            var play = Level();
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.E, 400);
+                Assert.Empty(play.Errors);
+                Assert.Equal("01", play.Text("KillsContainer/Score/ScoreText"));
+                Assert.True(NpcStatusDataController.CompareToStatus(Guest("Chik"), NpcStatusDataController.StatusE.IsDead));
+                Assert.True(play.Logged("Guy(Clone)0 calls the police"));
+                Assert.True(play.Logged("Guy(Clone)0 called the police"));
+            }
+        }
+
+        [Fact]
+        public void DoomCheatKillsEveryGuestAndWinsTheLevel()
+        {
+            var play = Level();
+            {
+                foreach (var key in new[] { KeyCode.I, KeyCode.D, KeyCode.D, KeyCode.Q, KeyCode.D })
+                    play.Key(key, 2);
+                play.Frames(60);
+                Assert.Empty(play.Errors);
+                Assert.Equal("03", play.Text("KillsContainer/Score/ScoreText"));
+                Assert.True(play.Logged("GameController::WinGame 0"));
+            }
+        }
+
+        [Fact]
+        public void DeathTurnsTheStatusRules()
+        {
+            var play = Level();
+            {
+                var guy = Guest("Chik");
+                Assert.True(NpcStatusDataController.CompareToStatus(guy, NpcStatusDataController.StatusE.CanBeKilled));
+                Assert.False(NpcStatusDataController.CompareToStatus(guy, NpcStatusDataController.StatusE.CanBeFoundAsBody));
+                Assert.False(NpcStatusDataController.CompareToStatus(null, NpcStatusDataController.StatusE.No));
+                guy.Kill();
+                play.Frames(2);
+                Assert.False(NpcStatusDataController.CompareToStatus(guy, NpcStatusDataController.StatusE.CanBeKilled));
+                Assert.True(NpcStatusDataController.CompareToStatus(guy, NpcStatusDataController.StatusE.CanBeFoundAsBody));
+            }
+        }
+
+        [Fact]
+        public void BlindnessStartsAndEndsAfterItsDuration()
+        {
+            var play = Level();
+            {
+                var guy = Guest("Chik");
+                StatusEffectController.AddUnique(guy, StatusEffectData.EffectTidE.Blind);
+                play.Frames(2);
+                Assert.True(guy.StatusData.IsBlinded);
+                play.Frames(310);
+                Assert.False(guy.StatusData.IsBlinded);
+                Assert.Null(StatusEffectController.GetInList(guy, StatusEffectData.EffectTidE.Blind));
+            }
+        }
+
+        [Theory]
+        [InlineData(NpcAiController.NpcAiTypeE.Normal, false, false)]
+        [InlineData(NpcAiController.NpcAiTypeE.Cop, true, false)]
+        [InlineData(NpcAiController.NpcAiTypeE.Doctor, false, true)]
+        [InlineData(NpcAiController.NpcAiTypeE.SWAT, false, true)]
+        [InlineData(NpcAiController.NpcAiTypeE.Mario, false, true)]
+        public void UpdateAiToTypeGivesTheRole(NpcAiController.NpcAiTypeE type, bool cop, bool special)
+        {
+            var play = Level();
+            {
+                var npc = NpcController.CreateNpc(new Vector2(50, 50), Resources.Load<GameObject>("Npc/Guy"), type, null, null);
+                Assert.Equal(cop, npc.StatusData.IsCop);
+                Assert.Equal(cop || special, npc.StatusData.IsSpecial);
+                Assert.Equal(type, npc.StatusData.NpcAiType);
+                Assert.IsType<NpcBaseAi>(npc.BaseAiComp);
+                Assert.NotSame(NpcController.GetPlayer(), npc);
+                Assert.Empty(play.Errors);
+            }
+        }
+    }
+}
