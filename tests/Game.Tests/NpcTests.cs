@@ -32,9 +32,7 @@ namespace Game.Tests
                 string.Format(Spawner, "PlayerSpawner", 100, "Player", "Player") + string.Format(Spawner, "Guests1", 250, "Guy", "Normal") +
                 string.Format(Spawner, "Guests2", 140, "Chik", "Normal") + string.Format(Spawner, "Guests3", 180, "Guy", "Normal") +
                 "</NpcSpawnerList></WorkshopLevelData>");
-            // As in a new process: the title menu opens and no game is saved.
-            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
-            SaveGameController.Instance.CreateNewSaveGameData();
+            AsInANewProcess();
             return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
         }
 
@@ -48,6 +46,14 @@ namespace Game.Tests
                 _play.Frames(120);
             }
             _play.Dispose();
+            AsInANewProcess();
+        }
+
+        /// <summary>As in a new process: the title menu opens and no game is saved.</summary>
+        private static void AsInANewProcess()
+        {
+            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
+            SaveGameController.Instance.CreateNewSaveGameData();
         }
 
         private static Play Hold(Play play, KeyCode key, int frames)
@@ -92,7 +98,7 @@ namespace Game.Tests
                 Assert.Equal("01", play.Text("KillsContainer/Score/ScoreText"));
                 Assert.True(NpcStatusDataController.CompareToStatus(Guest("Chik"), NpcStatusDataController.StatusE.IsDead));
                 Assert.True(play.Logged("Guy(Clone)0 calls the police"));
-                Assert.True(play.Logged("Guy(Clone)0 called the police"));
+                Assert.True(play.Logged("Guy(Clone)0 called the police; police on the way: True"));
             }
         }
 

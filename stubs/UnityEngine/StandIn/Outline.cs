@@ -2,7 +2,7 @@
 // outline, one object a line, two spaces of indent a level:
 //   Name : Type, Type(field=value; field=value)
 // Values: numbers, true/false, null, enum names (A|B), "strings", (x, y[, z[, w]]) vectors and colours,
-// [a, b] lists, @Child/Path references. GameObject(layer=; tag=; active=) and
+// [a, b] lists, {field=value; field=value} serializable objects, @Child/Path references. GameObject(layer=; tag=; active=) and
 // Transform(localPosition=; localScale=; localEulerAngles=) set the object itself.
 using System;
 using System.Collections;
@@ -172,6 +172,21 @@ namespace UnityEngine.StandIn
                 foreach (var v in values) list.Add(v);
                 return list;
             }
+            if (raw.StartsWith("{"))
+            {
+                // A [Serializable] plain object inline, as Unity keeps it in the component.
+                if (!raw.EndsWith("}")) throw new FormatException(p.Where + ": unclosed '{'");
+                var obj = Activator.CreateInstance(type);
+                foreach (var a in SplitTop(raw.Substring(1, raw.Length - 2), ';').Where(a => a.Trim().Length > 0))
+                {
+                    int eq = a.IndexOf('=');
+                    var member = eq < 0 ? null : FindMember(type, a.Substring(0, eq).Trim());
+                    if (member == null) throw new FormatException(p.Where + ": " + type.Name + " has no field in " + a);
+                    var value = Parse(a.Substring(eq + 1), MemberType(member), p, roots);
+                    if (member is FieldInfo) ((FieldInfo)member).SetValue(obj, value); else ((PropertyInfo)member).SetValue(obj, value);
+                }
+                return obj;
+            }
             if (raw.StartsWith("("))
             {
                 var n = SplitTop(raw.Trim('(', ')'), ',').Select(s => float.Parse(s.Trim().TrimEnd('f'), CultureInfo.InvariantCulture)).ToArray();
@@ -263,8 +278,8 @@ namespace UnityEngine.StandIn
                 char c = s[i];
                 if (quoted) { if (c == '\\') i++; else if (c == '"') quoted = false; continue; }
                 if (c == '"') quoted = true;
-                else if (c == '(' || c == '[') depth++;
-                else if (c == ')' || c == ']') depth--;
+                else if (c == '(' || c == '[' || c == '{') depth++;
+                else if (c == ')' || c == ']' || c == '}') depth--;
                 else if (c == sep && depth == 0) { parts.Add(s.Substring(start, i - start)); start = i + 1; }
             }
             parts.Add(s.Substring(start));
