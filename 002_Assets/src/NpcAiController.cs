@@ -79,6 +79,7 @@ public class NpcAiController
             charLogic = clip.AddComponent<CharLogic>();
         }
         npc.BaseAiComp = charLogic;
+        BehaviourController.Attach(charLogic);
 
         npc.SetPlayer();
         NpcController.SetPlayer(npc);

@@ -21,7 +21,7 @@ namespace Game.Tests
 
         private const string Spawner = "<NpcSpawnerData><Label>{0}</Label><Position><x>{1}</x><y>100</y><z>0</z></Position>" +
             "<SpawnCycles>1</SpawnCycles><SpawnArea><x>0</x><y>0</y></SpawnArea><Pathes><string>{2}</string></Pathes>" +
-            "<NpcAiType>{3}</NpcAiType><DefaultBehaviour>DefaultForAllBeh</DefaultBehaviour><MaxNpcCount>1</MaxNpcCount></NpcSpawnerData>";
+            "<NpcAiType>{3}</NpcAiType><DefaultBehaviour>{4}</DefaultBehaviour><MaxNpcCount>1</MaxNpcCount></NpcSpawnerData>";
 
         private Play Level()
         {
@@ -29,8 +29,8 @@ namespace Game.Tests
             File.WriteAllText(Path.Combine(play.DataDir, "test2.xml"),
                 "<WorkshopLevelData><BackGroundName>Lvl01</BackGroundName><TargetsList><TargetSpawnerData><Name>Node1</Name>" +
                 "<Position><x>300</x><y>100</y><z>0</z></Position></TargetSpawnerData></TargetsList><NpcSpawnerList>" +
-                string.Format(Spawner, "PlayerSpawner", 100, "Player", "Player") + string.Format(Spawner, "Guests1", 250, "Guy", "Normal") +
-                string.Format(Spawner, "Guests2", 140, "Chik", "Normal") + string.Format(Spawner, "Guests3", 180, "Guy", "Normal") +
+                string.Format(Spawner, "PlayerSpawner", 100, "Player", "Player", "") + string.Format(Spawner, "Guests1", 250, "Guy", "Normal", "DefaultForAllBeh") +
+                string.Format(Spawner, "Guests2", 140, "Chik", "Normal", "DefaultForAllBeh") + string.Format(Spawner, "Guests3", 180, "Guy", "Normal", "DefaultForAllBeh") +
                 "</NpcSpawnerList></WorkshopLevelData>");
             AsInANewProcess();
             return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
@@ -99,6 +99,24 @@ namespace Game.Tests
                 Assert.True(NpcStatusDataController.CompareToStatus(Guest("Chik"), NpcStatusDataController.StatusE.IsDead));
                 Assert.True(play.Logged("Guy(Clone)0 calls the police"));
                 Assert.True(play.Logged("Guy(Clone)0 called the police; police on the way: True"));
+            }
+        }
+
+        [Fact]
+        public void KillingEveryGuestScoresACombosAndWinsTheLevel()
+        {
+            var play = Level();
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.E, 20);
+                Hold(play, KeyCode.RightArrow, 60).Key(KeyCode.E, 20);
+                Assert.Equal("2X", play.Text("ComboMult/Score/ScoreText"));
+                Hold(play, KeyCode.RightArrow, 185).Key(KeyCode.E, 60);
+                Assert.Empty(play.Errors);
+                Assert.Equal("03", play.Text("KillsContainer/Score/ScoreText"));
+                Assert.Equal("0024", play.Text("PointsContainer/Score/ScoreText"));
+                Assert.True(play.Logged("GameController::WinGame 0"));
+                play.Frames(200);
+                Assert.True(play.Logged("ShowMessage Score"));
             }
         }
 

@@ -1,3 +1,4 @@
+using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
 using BehaviorDesigner.Runtime;
@@ -82,6 +83,7 @@ namespace Assets.Scripts.Npc
         /// </summary>
         private const int CALL_FRAMES = 120;
         private const int STAY_FRAMES = 90;
+        private const int WIN_DANCE_FRAMES = 180;
 
         /// <summary>
         /// The trees' tasks are assets and are not run here (the Behavior Designer stand-in ends a
@@ -100,6 +102,14 @@ namespace Assets.Scripts.Npc
             if (behavior.name == TreeBehE.DefaultForAllBeh.ToString())
             {
                 WalkToRandomTarget(ai, behavior);
+            }
+            else if (behavior.name == TreeBehE.PlayerWinDanceBeh.ToString())
+            {
+                npc.LaunchAnimation(NpcBase.AnimationTypeE.Dance);
+                npc.AddTimer(WIN_DANCE_FRAMES, () =>
+                {
+                    if (IsRunning(ai, behavior)) GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
+                });
             }
             else if (behavior.name == TreeBehE.CallCopsBeh.ToString())
             {
