@@ -121,6 +121,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PlayerWalksSprintsAndDancesOnTheKeys()
+        {
+            var play = Level();
+            {
+                var player = NpcController.GetPlayer();
+                Hold(play, KeyCode.RightArrow, 30);
+                float walked = player.GetNpcCompsData().Clip.transform.position.x - 100;
+                Assert.True(walked > 10, "walked " + walked);
+                Input.Press(KeyCode.LeftShift, 30);
+                Input.Press(KeyCode.LeftArrow, 30);
+                play.Frames(29);
+                Assert.True(player.StatusData.IsSprinting);
+                Assert.NotNull(StatusEffectController.GetInList(player, StatusEffectData.EffectTidE.SprintRun));
+                play.Frames(1);
+                Assert.True(100 + walked - player.GetNpcCompsData().Clip.transform.position.x > walked, "sprints faster");
+                Input.Press(KeyCode.Q, 20);
+                play.Frames(19);
+                Assert.True(player.GetNpcCompsData().AnimatorComp.IsPlaying("Dance"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void PlayerPicksUpAndDropsTheBody()
+        {
+            var play = Level();
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.E, 30);
+                Hold(play, KeyCode.RightArrow, 5).Frames(30);
+                Assert.Equal("PICK UP BODY", play.Text("StatusBarContainer/BodySign"));
+                play.Key(KeyCode.R, 60);
+                Assert.Same(Guest("Chik"), NpcController.GetPlayer().StatusData.CarriedBody);
+                play.Key(KeyCode.R, 60);
+                Assert.Null(NpcController.GetPlayer().StatusData.CarriedBody);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
         public void DoomCheatKillsEveryGuestAndWinsTheLevel()
         {
             var play = Level();
