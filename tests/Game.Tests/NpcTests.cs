@@ -89,7 +89,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AttackKeyKillsTheGuestInReachAndAWitnessCallsThePolice()
+        public void AttackKeyKillsTheGuestInReachAWitnessCallsThePoliceAndTheCopArrestsThePlayer()
         {
             var play = Level();
             {
@@ -99,6 +99,9 @@ namespace Game.Tests
                 Assert.True(NpcStatusDataController.CompareToStatus(Guest("Chik"), NpcStatusDataController.StatusE.IsDead));
                 Assert.True(play.Logged("Guy(Clone)0 calls the police"));
                 Assert.True(play.Logged("Guy(Clone)0 called the police; police on the way: True"));
+                play.Frames(900);
+                Assert.True(play.Logged("ShowMessage Busted"));
+                Assert.Empty(play.Errors);
             }
         }
 

@@ -111,6 +111,10 @@ namespace Assets.Scripts.Npc
                     if (IsRunning(ai, behavior)) GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
                 });
             }
+            else if (behavior.name == TreeBehE.ArrestTargetBeh.ToString())
+            {
+                ArrestTarget(ai, behavior);
+            }
             else if (behavior.name == TreeBehE.CallCopsBeh.ToString())
             {
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Talk);
@@ -130,6 +134,32 @@ namespace Assets.Scripts.Npc
             return ai != null && ai.Npc != null && !ai.Npc.StatusData.IsDead && ai.BehaviourTree != null
                    && ai.BehaviourTree.ExternalBehavior == behavior
                    && ai.BehaviourTree.ExecutionStatus != BehaviorDesigner.Runtime.Tasks.TaskStatus.Inactive;
+        }
+
+        /// <summary>
+        /// The cop runs to the one the police arrest, arrests them and the arrested one is driven
+        /// away.
+        /// </summary>
+        private static void ArrestTarget(NpcBaseAi ai, ExternalBehavior behavior)
+        {
+            NpcBase npc = ai.Npc;
+            NpcBase target = GameController.Instance.PoliceArrestNpc;
+            if (target == null || target.GetNpcCompsData().Clip == null)
+            {
+                return;
+            }
+            npc.SetDynamicTarget(target.GetNpcCompsData().Clip);
+            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
+            npc.GoToDynamicTarget(() =>
+            {
+                if (!IsRunning(ai, behavior)) return;
+                ai.PrepareForArrestNpcAct();
+                ai.ArrestAttack(() =>
+                {
+                    // Once: Destruct clears the Face.
+                    if (target.StatusData.IsArrested && target.Face != null && target.BaseAiComp != null) target.BaseAiComp.DriveAwayInCarAct();
+                });
+            }, true);
         }
 
         private static void WalkToRandomTarget(NpcBaseAi ai, ExternalBehavior behavior)
