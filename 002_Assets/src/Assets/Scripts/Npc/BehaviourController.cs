@@ -108,7 +108,9 @@ namespace Assets.Scripts.Npc
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Dance);
                 npc.AddTimer(WIN_DANCE_FRAMES, () =>
                 {
-                    if (IsRunning(ai, behavior)) GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
+                    // Unless a message (score, dead, busted) is already up.
+                    if (IsRunning(ai, behavior) && !GameController.Instance.GameMessageTriggered)
+                        GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
                 });
             }
             else if (behavior.name == TreeBehE.ArrestTargetBeh.ToString())
