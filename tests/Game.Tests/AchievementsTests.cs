@@ -46,16 +46,20 @@ namespace Game.Tests
         [Fact]
         public void WinningALevelReportsItsAchievementOnSteamAndGooglePlayAndTheMenuListsIt()
         {
-            using (var play = MainMenu(1))
+            string dir;
+            using (var play = MainMenu(1).LevelFile())
             {
+                dir = play.DataDir;
                 play.Key(KeyCode.Return, 60).Key(KeyCode.Return, 60).Key(KeyCode.Return, 60);
                 GameController.Instance.WinGame();
                 play.Frames(10);
                 Assert.True(OnSteam("ACHIEVEMENT_ID_SHOWMAN"));
                 Assert.True(play.Logged("Achievement unlocked")); // Google Play's answer
                 Assert.Empty(play.Errors);
+                GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu);
+                play.Frames(60);
             }
-            using (var play = new Play().Scene("MainMenu", 120))
+            using (var play = new Play(dir).Scene("MainMenu", 120)) // the next start, with the save: Options is two down
             {
                 play.Key(KeyCode.DownArrow, 5).Key(KeyCode.DownArrow, 5).Key(KeyCode.Return, 30);
                 for (int i = 0; i < 5; i++) play.Key(KeyCode.DownArrow, 5);

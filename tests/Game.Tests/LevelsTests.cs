@@ -20,13 +20,14 @@ namespace Game.Tests
     /// Kills are not in yet, so a level is won through the game's own GameController.WinGame.</summary>
     public class LevelsTests
     {
-        /// <summary>New game on the title menu; the intro cutscene ends at once and level 0 starts.</summary>
+        /// <summary>New game on the title menu; the intro cutscene ends at once and level 0 starts with the
+        /// player and guests of the editor's level file.</summary>
         private static Play NewGame(Play play)
         {
             AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
             // as in a fresh process: no save in memory from an earlier test
             typeof(SaveGameController).GetField("saveGame", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SaveGameController.Instance, null);
-            return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
+            return play.LevelFile().Scene("MainMenu", 120).Key(KeyCode.Return, 400);
         }
 
         /// <summary>Starts a level as the board does: the save's current level, then the game screen.</summary>
@@ -100,7 +101,7 @@ namespace Game.Tests
             using (var play = NewGame(new Play()))
             using (new Leave(play))
             {
-                Assert.Equal("02", play.Text("KillsContainer/Score/MaxText"));
+                Assert.Equal("03", play.Text("KillsContainer/Score/MaxText"));
                 Assert.Equal("OBJECTIVE: KILL THEM ALL!", play.Text("LevelObjective(Clone)/ObjectiveText"));
                 GameController.Instance.AddScore(150, "kill");
                 GameController.Instance.SetNewsPaperTip(NewspaperMessage.NewsTipE.news_agents);
@@ -156,14 +157,12 @@ namespace Game.Tests
             using (var play = NewGame(new Play()))
             using (new Leave(play))
             {
-                // the player's win dance (a behaviour tree, not run by the stand-in) ends in the score message
+                // the player's win dance ends in the score message after 180 frames
                 GameController.Instance.WinGame();
-                GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
-                play.Frames(300); // level 0's cutscene, then level 1
+                play.Frames(480); // level 0's cutscene, then level 1
                 Assert.Equal(LevelManager.Levels.Lvl01, LevelManager.Level);
                 GameController.Instance.WinGame();
-                GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
-                play.Frames(300);
+                play.Frames(480);
                 Assert.Equal("OVERALL", play.Text("WinScreen/ScoreContainer/Line5/Title/Label"));
                 Assert.Equal("2997", play.Text("WinScreen/ScoreContainer/Line5/Score/Label")); // the time bonus alone
                 play.Key(KeyCode.Return, 200);

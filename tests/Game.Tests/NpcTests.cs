@@ -12,26 +12,15 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Level 0 started from the title menu (New game) with the editor's level file: a player
-    /// spawner at x 100, guests at 140 (Chik), 180 and 250 (Guy), one target at 300.
+    /// Level 0 started from the title menu (New game) with the editor's level file (Play.LevelFile).
     /// </summary>
     public class NpcTests : IDisposable
     {
         private Play _play;
 
-        private const string Spawner = "<NpcSpawnerData><Label>{0}</Label><Position><x>{1}</x><y>100</y><z>0</z></Position>" +
-            "<SpawnCycles>1</SpawnCycles><SpawnArea><x>0</x><y>0</y></SpawnArea><Pathes><string>{2}</string></Pathes>" +
-            "<NpcAiType>{3}</NpcAiType><DefaultBehaviour>{4}</DefaultBehaviour><MaxNpcCount>1</MaxNpcCount></NpcSpawnerData>";
-
         private Play Level()
         {
-            var play = _play = new Play();
-            File.WriteAllText(Path.Combine(play.DataDir, "test2.xml"),
-                "<WorkshopLevelData><BackGroundName>Lvl01</BackGroundName><TargetsList><TargetSpawnerData><Name>Node1</Name>" +
-                "<Position><x>300</x><y>100</y><z>0</z></Position></TargetSpawnerData></TargetsList><NpcSpawnerList>" +
-                string.Format(Spawner, "PlayerSpawner", 100, "Player", "Player", "") + string.Format(Spawner, "Guests1", 250, "Guy", "Normal", "DefaultForAllBeh") +
-                string.Format(Spawner, "Guests2", 140, "Chik", "Normal", "DefaultForAllBeh") + string.Format(Spawner, "Guests3", 180, "Guy", "Normal", "DefaultForAllBeh") +
-                "</NpcSpawnerList></WorkshopLevelData>");
+            var play = _play = new Play().LevelFile();
             AsInANewProcess();
             return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
         }

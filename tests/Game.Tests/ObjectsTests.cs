@@ -191,23 +191,14 @@ namespace Game.Tests
         public void PoliceCarDrivesItsCrewInAndOut()
         {
             NewGameWithPlayerAndGuest();
-            var points = new GameObject("Way");
-            var start = new GameObject("Start"); start.transform.position = new Vector3(500, 0, 0);
-            var arrival = new GameObject("Arrival"); arrival.transform.position = new Vector3(100, 0, 0);
-            var leave = new GameObject("Leave"); leave.transform.position = new Vector3(-500, 0, 0);
-            var data = new NpcVehicleData
-            {
-                ObjPath = "PoliceCar", NpcVehicleAiType = NpcVehicleBaseAi.VehicleAiTypeE.PoliceCar, Parent = points,
-                NpcVehicleAiSubTypeList = new List<NpcVehicleBaseAi.VehicleAiSubTypeE> { NpcVehicleBaseAi.VehicleAiSubTypeE.Police },
-                VehicleWaypointList = new List<NpcVehicleWaypoint> { new NpcVehicleWaypoint { StartPoint = start, ArrivalPoint = arrival, LeavePoint = leave } },
-            };
-            NpcVehicleController.Instance.CreateNpcVehicle(data);
+            // the tutorial's own police car, from its spawner (Spawners/PoliceCarSpawner) and route
+            var arrival = GameObject.Find("AssetRoot/Level/Spawners/PoliceCarSpawner/Arrival").transform.position;
             var car = NpcVehicleController.Instance.DriveInNpcVehicleSub(NpcVehicleBaseAi.VehicleAiSubTypeE.Police,
                 new List<NpcAiController.NpcAiTypeE> { NpcAiController.NpcAiTypeE.Cop });
             Assert.IsType<PoliceVehicleCarAi>(car);
             _play.Frames(200);
             Assert.Equal(NpcVehicleBaseAi.DrivePhaseE.Spawned, car.VehiclePhase);
-            Assert.Equal(100f, car.transform.position.x);
+            Assert.Equal(arrival.x, car.transform.position.x);
             Assert.NotNull(NpcController.GetCop());
             NpcVehicleController.Instance.DriveOutBySubVehicle(NpcVehicleBaseAi.VehicleAiSubTypeE.Police);
             _play.Frames(90);

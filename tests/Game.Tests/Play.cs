@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Core.TaskManager;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -29,6 +32,13 @@ namespace Game.Tests
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanFixed();
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanNormal();
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanLateUpdate();
+            // Task queues that outlive a scene (static, and the game controller's) start empty: the
+            // frame lists they ticked in are cleared above, and a new process would make them anew.
+            foreach (var type in typeof(AppLoaderMainMenu).Assembly.GetTypes())
+                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (field.FieldType == typeof(TaskExecutor) && !field.IsInitOnly && !type.ContainsGenericParameters)
+                        field.SetValue(null, new TaskExecutor());
+            typeof(GameController).GetField("taskManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameController.Instance, new TaskExecutor());
             Assets.Scripts.Controllers.Game.MenuInputManager.Instance.SetMenuContext(null);
             Assets.Scripts.Controllers.Game.MenuInputManager.Instance.SetSubmenuContext(null);
             Debug.Listener = (text, type) => Log.Add(text);
@@ -39,6 +49,23 @@ namespace Game.Tests
         {
             singleton.GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .SetValue(null, Activator.CreateInstance(singleton));
+        }
+
+        private const string Spawner = "<NpcSpawnerData><Label>{0}</Label><Position><x>{1}</x><y>100</y><z>0</z></Position>" +
+            "<SpawnCycles>1</SpawnCycles><SpawnArea><x>0</x><y>0</y></SpawnArea><Pathes><string>{2}</string></Pathes>" +
+            "<NpcAiType>{3}</NpcAiType><DefaultBehaviour>{4}</DefaultBehaviour><MaxNpcCount>1</MaxNpcCount></NpcSpawnerData>";
+
+        /// <summary>Writes the level editor's file test2.xml, which each level start reads: a player
+        /// spawner at x 100, guests at 140 (Chik), 180 and 250 (Guy), one target at 300.</summary>
+        public Play LevelFile()
+        {
+            File.WriteAllText(Path.Combine(DataDir, "test2.xml"),
+                "<WorkshopLevelData><BackGroundName>Lvl01</BackGroundName><TargetsList><TargetSpawnerData><Name>Node1</Name>" +
+                "<Position><x>300</x><y>100</y><z>0</z></Position></TargetSpawnerData></TargetsList><NpcSpawnerList>" +
+                string.Format(Spawner, "PlayerSpawner", 100, "Player", "Player", "") + string.Format(Spawner, "Guests1", 250, "Guy", "Normal", "DefaultForAllBeh") +
+                string.Format(Spawner, "Guests2", 140, "Chik", "Normal", "DefaultForAllBeh") + string.Format(Spawner, "Guests3", 180, "Guy", "Normal", "DefaultForAllBeh") +
+                "</NpcSpawnerList></WorkshopLevelData>");
+            return this;
         }
 
         public Play Scene(string name, int frames = 120)
