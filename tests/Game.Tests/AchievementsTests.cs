@@ -66,6 +66,28 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AKillInALevelSetsTheKillLight()
+        {
+            using (var play = new Play())
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(play.DataDir, "test2.xml"), "<WorkshopLevelData><BackGroundName>Lvl01</BackGroundName><NpcSpawnerList>" +
+                    "<NpcSpawnerData><Position><x>100</x><y>100</y></Position><SpawnCycles>1</SpawnCycles><Pathes><string>Player</string></Pathes><NpcAiType>Player</NpcAiType><MaxNpcCount>1</MaxNpcCount></NpcSpawnerData>" +
+                    "<NpcSpawnerData><Position><x>140</x><y>100</y></Position><SpawnCycles>1</SpawnCycles><Pathes><string>Chik</string></Pathes><NpcAiType>Normal</NpcAiType><MaxNpcCount>1</MaxNpcCount></NpcSpawnerData>" +
+                    "</NpcSpawnerList></WorkshopLevelData>");
+                play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
+                Assert.Equal(new Color32(0, 0, 255, 255), LightFX.LastColor); // the police light at the start
+                Input.Press(KeyCode.RightArrow, 35);
+                play.Frames(35).Key(KeyCode.E, 20);
+                Assert.Equal("01", play.Text("KillsContainer/Score/ScoreText"));
+                Assert.Equal(new Color32(255, 0, 0, 255), LightFX.LastColor);
+                Assert.Equal(LightFXEffect.Pulse, LightFX.LastEffect);
+                Assert.Empty(play.Errors);
+                GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu);
+                play.Frames(120);
+            }
+        }
+
         [Theory]
         [InlineData(1, "HideBody", "ACHIEVEMENT_ID_HIDE_BODY", true)]
         [InlineData(0, "HideBody", "ACHIEVEMENT_ID_HIDE_BODY", false)] // none in the tutorial

@@ -16,7 +16,7 @@ namespace Game.Tests
     {
         // Screen points of the catalogue's entries (one row at y = 100).
         const float Row = 100;
-        const float Cop = 240, Crowd = 335, Node = 430, GasTrap = 715, Load = 810, Publish = 905, Save = 1000, Miami = 1095;
+        const float Cop = 240, Crowd = 335, Player = 430, Node = 525, GasTrap = 810, Load = 905, Publish = 1000, Save = 1095, Miami = 1190;
 
         /// <summary>A fresh start of the editor, as in a new process: its static singletons are made anew.</summary>
         static Play Start(string dir = null)
@@ -66,10 +66,10 @@ namespace Game.Tests
 
         static WorkshopEditItem Item(string name) { return WorkshopController.GetItemsList().Single(e => e.Clip.name == name); }
 
-        /// <summary>Two NPC spawners, a target and a trap; the Crowd is moved, the Cop deleted, the level saved.</summary>
+        /// <summary>The player's and two NPC spawners, a target and a trap; the Crowd is moved, the Cop deleted, the level saved.</summary>
         static string MakeLevel(Play play)
         {
-            Place(Place(Place(Place(OpenCatalogue(play), Cop, 400, 500), Crowd, 600, 500), Node, 800, 500), GasTrap, 1000, 500);
+            Place(Place(Place(Place(Place(OpenCatalogue(play), Player, 300, 500), Cop, 400, 500), Crowd, 600, 500), Node, 800, 500), GasTrap, 1000, 500);
             Drag(play, 600, 500, 650, 600);
             Click(play, 400, 500, 0, KeyCode.LeftControl).Key(KeyCode.Delete, 3);
             Click(play, Save, Row);
@@ -152,14 +152,14 @@ namespace Game.Tests
             {
                 saved = MakeLevel(play);
                 dir = play.DataDir;
-                Assert.Equal(new[] { "Crowd", "Node", "GasTrap" }, WorkshopController.GetItemsList().Select(e => e.Clip.name));
+                Assert.Equal(new[] { "Player", "Crowd", "Node", "GasTrap" }, WorkshopController.GetItemsList().Select(e => e.Clip.name));
             }
             Assert.Contains("<Label>Crowd</Label>", saved);
             Assert.DoesNotContain("Cop", saved);
             using (var play = OpenCatalogue(Start(dir)))
             {
                 Click(play, Load, Row);
-                Assert.Equal(new[] { "Crowd", "GasTrap", "Node" }, WorkshopController.GetItemsList().Select(e => e.Clip.name).OrderBy(n => n));
+                Assert.Equal(new[] { "Crowd", "GasTrap", "Node", "Player" }, WorkshopController.GetItemsList().Select(e => e.Clip.name).OrderBy(n => n));
                 File.Delete(Path.Combine(dir, "test2.xml"));
                 Click(play, Save, Row);
                 Assert.Equal(saved, File.ReadAllText(Path.Combine(dir, "test2.xml")));
@@ -173,8 +173,10 @@ namespace Game.Tests
                 Assert.Contains(TargetController.GetAllTargets(), t => t.transform.position == new Vector3(160, 140, 0));
                 Assert.Contains(UObjectsController.GetList(), o => o.Clip != null && o.Clip.name == "GasTrap" && (Vector2)o.Clip.transform.position == new Vector2(360, 140));
                 Assert.Contains(Object.FindObjectsOfType<SpawnerNpc>(), n => n.Name == "Crowd" && n.transform.position == new Vector3(10, 240, 0));
-                // The spawned NPC still trips unfinished parts of the HUD and of the NPC rules (other areas).
-                Assert.DoesNotContain(play.Errors, e => e.StackTrace.Contains("Workshop") || e.StackTrace.Contains("GeneretaWsItems"));
+                Assert.IsType<Assets.Scripts.Char.CharLogic>(NpcController.GetPlayer().BaseAiComp);
+                Assert.Empty(play.Errors);
+                GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu);
+                play.Frames(120);
             }
         }
 

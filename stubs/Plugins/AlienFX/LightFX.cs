@@ -1,5 +1,6 @@
 // Stand-in for the AlienFX RGB lighting device and its LightFX SDK, not the device: it lights
-// nothing and records the last colour and effect it was sent.
+// nothing, records the last colour and effect it was sent and logs `light: <effect> <colour>` when
+// they change.
 using UnityEngine;
 
 namespace AlienFX
@@ -29,6 +30,8 @@ namespace AlienFX
         {
             if (!Initialized)
                 return;
+            if (effect != LastEffect || !color.Equals(LastColor))
+                Debug.Log("light: " + effect + " " + color);
             LastColor = color;
             LastEffect = effect;
         }
