@@ -53,6 +53,22 @@ namespace Game.Tests
             Assert.Equal("OPTIONS", play.Text("TitleScreenMenu/Menu/Buttons/Button2/Label"));
         }
 
+        [Fact]
+        public void SplashSequenceEndsOnTheTitleMenu()
+        {
+            // Nothing in the game sets ShowSplash; the branch runs when it is set.
+            var play = new Play();
+            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.ShowSplash;
+            using (play.Scene("MainMenu", 100))
+            {
+                Assert.True(GameObject.Find("Splash0").activeSelf);
+                Assert.Null(play.Text("TitleScreenMenu/Menu/Buttons/Button1/Label"));
+                play.Frames(400);
+                Assert.Empty(play.Errors);
+                Assert.Equal("NEW GAME", play.Text("TitleScreenMenu/Menu/Buttons/Button1/Label"));
+            }
+        }
+
         [Theory]
         [InlineData(Localisator.LocalisationE.English, "New game", "New game")]
         [InlineData(Localisator.LocalisationE.Deuche, "New game", "Neues Spiel")]
