@@ -6,6 +6,7 @@
 //   up <KeyCode>...      let them go and run a frame
 //   wait N               run N frames
 //   mouse X Y [0|1|2]    move the mouse (and click that button) and run a frame
+//   type TEXT            type TEXT (any characters, as Input.inputString gives them) and run a frame
 //   quit                 stop
 // At the end of its input it runs 300 more frames and exits 0.
 using System;
@@ -39,6 +40,10 @@ public static class Program
                 case "mouse":
                     Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
                     if (words.Length > 3) Input.Press(KeyCode.Mouse0 + int.Parse(words[3]), 1);
+                    Engine.Step();
+                    break;
+                case "type":
+                    Input.Type(line.TrimStart().Substring(4).TrimStart());
                     Engine.Step();
                     break;
                 case "down":

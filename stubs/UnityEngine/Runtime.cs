@@ -59,6 +59,7 @@ namespace UnityEngine
         private static HashSet<KeyCode> _held = new HashSet<KeyCode>();
         private static HashSet<KeyCode> _down = new HashSet<KeyCode>();
         private static HashSet<KeyCode> _up = new HashSet<KeyCode>();
+        private static string _typing = string.Empty, _typed = string.Empty;
 
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return 0; } }
@@ -79,8 +80,16 @@ namespace UnityEngine
             _hold.Remove(key);
         }
 
+        /// <summary>Types text (any characters) in the next frame, ahead of the keys' characters in inputString.</summary>
+        public static void Type(string text)
+        {
+            _typing += text;
+        }
+
         internal static void BeginFrame()
         {
+            _typed = _typing;
+            _typing = string.Empty;
             var now = new HashSet<KeyCode>(_hold.Where(p => p.Value > 0).Select(p => p.Key));
             foreach (var k in _hold.Keys.ToArray()) if (--_hold[k] <= 0) _hold.Remove(k);
             _down = new HashSet<KeyCode>(now.Where(k => !_held.Contains(k)));
@@ -94,6 +103,7 @@ namespace UnityEngine
             _held.Clear();
             _down.Clear();
             _up.Clear();
+            _typing = _typed = string.Empty;
             mousePosition = Vector3.zero;
         }
 
@@ -108,12 +118,12 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
         public static bool anyKey { get { return _held.Count > 0; } }
         public static bool anyKeyDown { get { return _down.Count > 0; } }
-        /// <summary>The characters typed this frame: letters (capitals with Shift), digits, space, '\b' for Backspace, '\n' for Return.</summary>
+        /// <summary>The characters typed this frame: the text given to Type, then the keys' letters (capitals with Shift), digits, space, '\b' for Backspace, '\n' for Return.</summary>
         public static string inputString
         {
             get
             {
-                var typed = new System.Text.StringBuilder();
+                var typed = new System.Text.StringBuilder(_typed);
                 bool shift = GetKey(KeyCode.LeftShift) || GetKey(KeyCode.RightShift);
                 foreach (var k in _down.OrderBy(k => k))
                 {

@@ -201,31 +201,43 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A left click at a screen point (pressed one frame, let go the next).</summary>
+        private static void Click(Play play, float x, float y)
+        {
+            Input.mousePosition = new Vector3(x, y, 0);
+            Input.Press(KeyCode.Mouse0);
+            play.Frames(3);
+        }
+
         [Fact]
-        public void TheTwitchConfigPopUpOfTheOptionsStoresWhatThePlayerEnters()
+        public void TheTwitchConfigPopUpStoresWhatThePlayerClicksAndTypes()
         {
             using (var play = new Play())
             using (new TwitchOptions(false))
             {
-                SaveGameController.Instance.CreateNewSaveGameData(); // CONTINUE, NEW GAME, OPTIONS
-                SaveGameController.Instance.GetSaveGameData().CompleteLevel(1);
-                SaveGameController.Instance.Save();
-                play.Scene("MainMenu", 120).Key(KeyCode.DownArrow, 5).Key(KeyCode.DownArrow, 5).Key(KeyCode.Return, 30);
+                // Options (NEW GAME is selected at first), then its seventh entry, Twitch config.
+                play.Scene("MainMenu", 120).Key(KeyCode.DownArrow, 5).Key(KeyCode.Return, 60);
                 for (int i = 0; i < 6; i++) play.Key(KeyCode.DownArrow, 5);
-                play.Key(KeyCode.Return, 30);
-                var canvas = GameObject.Find("Canvas");
-                Assert.False(canvas.transform.Find("EnableTwitch").GetComponent<UnityEngine.UI.Toggle>().isOn);
-                // What the popup's fields send to their handler as the player types and ticks, then Save.
-                var fields = canvas.GetComponent<Assets.Scripts.View.Windows.TwitchConfigInputField>();
-                fields.UpdateEnableTwitch(true);
-                fields.UpdateEnableTwitchChat(true);
-                fields.UpdateInputOauth("abc123");
-                fields.UpdateInputNickname("streamer");
-                Assets.Scripts.View.Windows.TwitchConfigInputField.Save();
+                play.Key(KeyCode.Return, 60);
+                Click(play, 640, 580); // Twitch on
+                Click(play, 640, 520);
+                Input.Type("oauth:abc123");
+                play.Frames(1).Key(KeyCode.Return, 2);
+                Click(play, 640, 460);
+                Input.Type("streamer");
+                play.Frames(1).Key(KeyCode.Return, 2);
+                Click(play, 640, 400); // chat on
+                Click(play, 890, 310); // vote duration: next
+                Click(play, 890, 250); // pause duration: next
+                Assert.Equal("off", PlayerPrefs.GetString("twitch")); // nothing stored before Save
+                Click(play, 790, 100); // Save
                 Assert.Equal("on", PlayerPrefs.GetString("twitch"));
                 Assert.Equal("on", PlayerPrefs.GetString("twitch_chat"));
-                Assert.Equal("abc123", PlayerPrefs.GetString("twitch_oauth"));
+                Assert.Equal("oauth:abc123", PlayerPrefs.GetString("twitch_oauth"));
                 Assert.Equal("streamer", PlayerPrefs.GetString("twitch_nickname"));
+                Assert.Equal(90, PlayerPrefs.GetInt("twitch_vote_duration"));
+                Assert.Equal(90, PlayerPrefs.GetInt("twitch_pause_duration"));
+                Assert.Null(GameObject.Find("Canvas")); // the pop-up is closed
                 Assert.Empty(play.Errors);
             }
         }

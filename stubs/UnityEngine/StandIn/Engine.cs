@@ -472,6 +472,7 @@ namespace UnityEngine.StandIn
             foreach (var b in _behaviours.ToArray())
                 if (b.isActiveAndEnabled && _awoken.Contains(b) && _started.Add(b)) Call(b, "Start");
             if (Time.timeScale > 0) Each("FixedUpdate");
+            SendMouseEvents();
             Each("Update");
             StepCoroutines();
             StepInvokes();
@@ -485,6 +486,37 @@ namespace UnityEngine.StandIn
                 _pendingLevel = null;
                 LoadScene(level);
             }
+        }
+
+        private static GameObject _mouseOver, _mouseDown;
+
+        /// <summary>OnMouseEnter/Over/Exit to the object of the nearest collider under the mouse (through the
+        /// main camera), OnMouseDown on a left press there, OnMouseUp (and OnMouseUpAsButton over it) to it on release.</summary>
+        private static void SendMouseEvents()
+        {
+            var cam = Camera.main;
+            RaycastHit hit;
+            var over = cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity,
+                cam.cullingMask & ~(1 << Physics.IgnoreRaycastLayer)) ? hit.collider.gameObject : null;
+            if (over != _mouseOver)
+            {
+                if (_mouseOver != null) Mouse(_mouseOver, "OnMouseExit");
+                _mouseOver = over;
+                if (over != null) Mouse(over, "OnMouseEnter");
+            }
+            if (over != null) Mouse(over, "OnMouseOver");
+            if (Input.GetMouseButtonDown(0) && (_mouseDown = over) != null) Mouse(over, "OnMouseDown");
+            if (Input.GetMouseButtonUp(0) && _mouseDown != null)
+            {
+                Mouse(_mouseDown, "OnMouseUp");
+                if (_mouseDown == over) Mouse(over, "OnMouseUpAsButton");
+                _mouseDown = null;
+            }
+        }
+
+        private static void Mouse(GameObject go, string message)
+        {
+            if (!go.destroyed) SendMessage(go, message, null, false, SendMessageOptions.DontRequireReceiver);
         }
 
         private static void Each(string message)
@@ -516,6 +548,7 @@ namespace UnityEngine.StandIn
             _enabledSent.Clear();
             _started.Clear();
             _pendingLevel = null;
+            _mouseOver = _mouseDown = null;
             QuitRequested = false;
             LoadedLevelName = string.Empty;
             Time.Reset();

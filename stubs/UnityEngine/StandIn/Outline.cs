@@ -4,6 +4,7 @@
 // Values: numbers, true/false, null, enum names (A|B), "strings", (x, y[, z[, w]]) vectors and colours,
 // [a, b] lists, {field=value; field=value} serializable objects, @Child/Path references. GameObject(layer=; tag=; active=) and
 // Transform(localPosition=; localScale=; localEulerAngles=) set the object itself.
+// An event (UnityEvent) takes persistent calls, as the editor wires them: @Object/Path:Component.Method, or a [list] of them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -148,6 +149,7 @@ namespace UnityEngine.StandIn
         {
             raw = raw.Trim();
             if (raw == "null") return null;
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type)) return Event(raw, type, p, roots);
             if (raw.StartsWith("@")) return Reference(raw.Substring(1), type, p, roots);
             if (raw.StartsWith("\""))
             {
@@ -248,6 +250,24 @@ namespace UnityEngine.StandIn
                 return comp;
             }
             throw new FormatException(p.Where + ": a reference for " + type.Name);
+        }
+
+        private static object Event(string raw, Type type, Pending p, List<GameObject> roots)
+        {
+            var e = (Events.UnityEventBase)Activator.CreateInstance(type);
+            var calls = raw.StartsWith("[") ? SplitTop(raw.Trim('[', ']'), ',') : new List<string> { raw };
+            foreach (var call in calls.Select(c => c.Trim()).Where(c => c.Length > 0))
+            {
+                int colon = call.LastIndexOf(':'), dot = call.LastIndexOf('.');
+                if (!call.StartsWith("@") || colon < 0 || dot < colon)
+                    throw new FormatException(p.Where + ": a call is @Object/Path:Component.Method, got " + call);
+                var go = (GameObject)Reference(call.Substring(1, colon - 1), typeof(GameObject), p, roots);
+                var target = go.GetComponent(FindType(call.Substring(colon + 1, dot - colon - 1), p.Where));
+                if (target == null) throw new FormatException(p.Where + ": " + call + ": no such component");
+                try { e.AddPersistentCall(target, call.Substring(dot + 1)); }
+                catch (ArgumentException x) { throw new FormatException(p.Where + ": " + call + ": " + x.Message); }
+            }
+            return e;
         }
 
         private static string Unquote(string raw, string where)
