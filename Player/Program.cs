@@ -6,6 +6,8 @@
 //   up <KeyCode>...      let them go and run a frame
 //   wait N               run N frames
 //   mouse X Y [0|1|2]    move the mouse (and click that button) and run a frame
+//   look PATH            print the sprites under the object at PATH as a grid by their positions
+//                        (rows by y, top first; columns by x): `#` lit, `.` dark
 //   quit                 stop
 // At the end of its input it runs 300 more frames and exits 0.
 using System;
@@ -41,6 +43,9 @@ public static class Program
                     if (words.Length > 3) Input.Press(KeyCode.Mouse0 + int.Parse(words[3]), 1);
                     Engine.Step();
                     break;
+                case "look":
+                    Look(words.Length > 1 ? words[1] : "");
+                    break;
                 case "down":
                 case "up":
                     foreach (var name in words.Skip(1))
@@ -70,5 +75,28 @@ public static class Program
         }
         Engine.Run(300);
         return 0;
+    }
+
+    /// <summary>Rendering is data only: a sprite is lit when its colour is brighter than half (its
+    /// brightest channel times its alpha), else dark.</summary>
+    private static void Look(string path)
+    {
+        var root = GameObject.Find(path);
+        if (root == null)
+        {
+            Console.WriteLine("look " + path + ": not found");
+            return;
+        }
+        var sprites = root.GetComponentsInChildren<tk2dBaseSprite>();
+        var xs = sprites.Select(s => Mathf.Round(s.transform.position.x)).Distinct().OrderBy(x => x).ToList();
+        var ys = sprites.Select(s => Mathf.Round(s.transform.position.y)).Distinct().OrderByDescending(y => y).ToList();
+        var rows = ys.Select(y => new string(' ', xs.Count).ToCharArray()).ToArray();
+        foreach (var s in sprites)
+        {
+            var c = s.color;
+            rows[ys.IndexOf(Mathf.Round(s.transform.position.y))][xs.IndexOf(Mathf.Round(s.transform.position.x))] = Mathf.Max(c.r, c.g, c.b) * c.a > 0.5f ? '#' : '.';
+        }
+        Console.WriteLine("look " + path + ":");
+        foreach (var row in rows) Console.WriteLine(new string(row));
     }
 }
