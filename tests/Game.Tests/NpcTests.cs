@@ -1,11 +1,14 @@
 using System.IO;
 using System.Linq;
 using System;
+using System.Xml.Serialization;
 using Assets.Scripts.Char;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.SaveGame;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Npc;
+using Assets.Scripts.SceneObjects;
+using Assets.Scripts.Workshop.LevelManagement;
 using UnityEngine;
 using Xunit;
 
@@ -18,11 +21,27 @@ namespace Game.Tests
     {
         private Play _play;
 
-        private Play Level()
+        private Play Level(Action<WorkshopLevelData> edit = null)
         {
             var play = _play = new Play().LevelFile();
+            if (edit != null)
+            {
+                // As the editor would have saved it: the level file with more in it.
+                var path = Path.Combine(play.DataDir, "test2.xml");
+                var xml = new XmlSerializer(typeof(WorkshopLevelData));
+                WorkshopLevelData level;
+                using (var file = File.OpenRead(path)) level = (WorkshopLevelData)xml.Deserialize(file);
+                edit(level);
+                using (var file = File.Create(path)) xml.Serialize(file, level);
+            }
             AsInANewProcess();
             return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
+        }
+
+        private static void Add(WorkshopLevelData level, string path, float x, string type = "Normal")
+        {
+            level.NpcSpawnerList.Add(new NpcSpawnerData { Label = path + x, Position = new Vector3(x, 100, 0), SpawnArea = Vector2.zero,
+                Pathes = new[] { path }, NpcAiType = type, MaxNpcCount = 1 });
         }
 
         /// <summary>The player leaves the level as from the pause menu, which clears the level's NPCs.</summary>
@@ -90,6 +109,78 @@ namespace Game.Tests
                 Assert.True(play.Logged("Guy(Clone)0 called the police; police on the way: True"));
                 play.Frames(900);
                 Assert.True(play.Logged("ShowMessage Busted"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void WithACopOnTheSceneTheWitnessRunsToHimAndPointsAtTheKillerAndTheCopGoesForHim()
+        {
+            var play = Level(level => Add(level, "Cop", 330, "Cop"));
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.E, 200);
+                Assert.True(play.Logged("Guy(Clone)0 runs to Cop(Clone)0 to report Player(Clone)0"));
+                Assert.True(play.Logged("Guy(Clone)0 points at Player(Clone)0"));
+                Assert.Contains(NpcController.GetNpcList(), n => n.GetNpcCompsData().AnimatorComp.IsPlaying("PointFinger"));
+                Assert.True(play.Logged("Cop(Clone)0 goes to arrest Player(Clone)0"));
+                Assert.Same(NpcController.GetPlayer(), GameController.Instance.PoliceArrestNpc);
+                play.Frames(350);
+                Assert.True(play.Logged("ShowMessage Busted"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void WhileThePoliceAreOnTheWayTheWitnessWaitsForTheCopThenReports()
+        {
+            var play = Level();
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.E, 200);
+                Assert.True(play.Logged("called the police; police on the way: True"));
+                var witness = NpcController.GetNpcList().First(n => !n.StatusData.IsDead && !n.StatusData.IsPlayer && n.GetNpcCompsData().Clip.transform.position.x > 250);
+                witness.BaseAiComp.ReactionOnKiller(NpcController.GetPlayer());
+                play.Frames(30);
+                Assert.False(play.Logged(" runs to "));
+                play.Frames(300);
+                Assert.True(play.Logged("Guy(Clone)0 runs to Cop(Clone)0 to report Player(Clone)0"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void GuestsAroundTheKillerFightBack()
+        {
+            UnityEngine.Random.seed = 0; // as in a new process: which of them join is random
+            var play = Level(level => { foreach (var x in new[] { 85, 95, 105, 110 }) Add(level, "Guy", x); });
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.E, 200);
+                Assert.True(play.Logged("Guy(Clone)0 attacks Player(Clone)0"));
+                Assert.True(play.Logged("Guy(Clone)0 hits Player(Clone)0"));
+                Assert.True(NpcController.GetPlayer().StatusData.IsStuned);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void ACampfireKillMakesTheGuestsAroundRunAwayAtTheVictimsScream()
+        {
+            var play = Level(level =>
+            {
+                // Guests who stay where they stand (no tree of their own): the victim by the fire, two beside it.
+                level.NpcSpawnerList.RemoveAll(s => s.NpcAiType == "Normal");
+                Add(level, "Chik", 130);
+                Add(level, "Guy", 165);
+                Add(level, "Guy", 175);
+                level.TargetsList.Add(new TargetSpawnerData { Position = new Vector3(0, 100, 0) });
+                level.UobjSpawnerList.Add(new UObjectSpawnerData { Name = "Campfire", Pathes = new[] { "Campfire" },
+                    AiType = UObjectBase.ObjectAiTypeE.Campfire, Position = new Vector3(135, 100, 0), SpawnArea = Vector2.zero });
+            });
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.Space, 60);
+                Assert.True(play.Logged("audio AudioController/Voices/burning_woman"));
+                Assert.True(play.Logged("Guy(Clone)0 runs away from the crime to"));
+                play.Frames(200);
+                Assert.True(play.Logged("Guy(Clone)0 ran away to"));
                 Assert.Empty(play.Errors);
             }
         }

@@ -1,6 +1,7 @@
 // Stand-in for the Behavior Designer library, not the library: trees are assets and are not run.
-// A BehaviorTree holds its ExternalBehavior, its variables and whether it was started; a started
-// tree ends at once (ExecutionStatus Success, OnBehaviorEnd fires), so what waits on it goes on.
+// A BehaviorTree holds its ExternalBehavior, its variables (set and read, dropped with the tree) and
+// whether it was started; a started tree ends at once (ExecutionStatus Success, OnBehaviorEnd
+// fires), so what waits on it goes on.
 using System.Collections.Generic;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
@@ -19,6 +20,18 @@ namespace BehaviorDesigner.Runtime
 
     public class ExternalBehaviorTree : ExternalBehavior
     {
+    }
+
+    /// <summary>A tree variable, as the game set it.</summary>
+    public class SharedVariable
+    {
+        private object _value;
+
+        public string Name { get; set; }
+
+        public object GetValue() { return _value; }
+
+        public void SetValue(object value) { _value = value; }
     }
 
     public delegate void BehaviorEndHandler(BehaviorTree behavior);
@@ -43,6 +56,8 @@ namespace BehaviorDesigner.Runtime
             set
             {
                 _externalBehavior = value;
+                // The variables are the new tree's own.
+                _variables.Clear();
                 _startedByStart = false;
                 ExecutionStatus = TaskStatus.Inactive;
             }
@@ -75,6 +90,16 @@ namespace BehaviorDesigner.Runtime
         }
 
         public void SetVariableValue(string name, object value) { _variables[name] = value; }
+
+        /// <summary>The variable the game set on this tree, or null.</summary>
+        public SharedVariable GetVariable(string name)
+        {
+            object value;
+            if (!_variables.TryGetValue(name, out value)) return null;
+            var variable = new SharedVariable { Name = name };
+            variable.SetValue(value);
+            return variable;
+        }
     }
 
     /// <summary>The manager's data types, named only by the game's AOT linker.</summary>

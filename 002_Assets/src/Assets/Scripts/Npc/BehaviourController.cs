@@ -1,6 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Controllers.UObjects;
+using Assets.Scripts.Weapons;
 using BehaviorDesigner.Runtime;
 using UnityEngine;
 
@@ -89,8 +93,10 @@ namespace Assets.Scripts.Npc
         /// The trees' tasks are assets and are not run here (the Behavior Designer stand-in ends a
         /// started tree at once). The steps of the trees that the level's rules wait on are taken
         /// in their place, through the AI's own acts: the default tree walks from target to
-        /// target, the call tree phones the police. A step is dropped once the NPC runs another
-        /// tree or is stopped.
+        /// target, the call tree phones the police, the report tree runs to the cop and points at
+        /// the killer, the run-away tree runs from the crime, the aggressive witness hits its
+        /// target. A step is dropped once the NPC runs another tree or is stopped. The game sets a
+        /// tree's variables right after starting it, so the trees that read one begin a tick later.
         /// </summary>
         private static void RunTreeTasks(NpcBaseAi ai, ExternalBehavior behavior)
         {
@@ -115,7 +121,8 @@ namespace Assets.Scripts.Npc
             }
             else if (behavior.name == TreeBehE.ArrestTargetBeh.ToString())
             {
-                ArrestTarget(ai, behavior);
+                // ChangeCopCurrTarget names the one to arrest right after starting the tree.
+                npc.AddTimer(1, () => { if (IsRunning(ai, behavior)) ArrestTarget(ai, behavior); });
             }
             else if (behavior.name == TreeBehE.CallCopsBeh.ToString())
             {
@@ -129,6 +136,144 @@ namespace Assets.Scripts.Npc
                     LoadAndRunTree(ai, TreeBehE.DefaultForAllBeh);
                 });
             }
+            else if (behavior.name == TreeBehE.RuntoReportForCop.ToString())
+            {
+                npc.AddTimer(1, () => { if (IsRunning(ai, behavior)) RunToReportKiller(ai, behavior); });
+            }
+            else if (behavior.name == TreeBehE.AggressiveWitness.ToString())
+            {
+                npc.AddTimer(1, () => { if (IsRunning(ai, behavior)) AttackTarget(ai, behavior); });
+            }
+            else if (behavior.name == TreeBehE.RunAwayFromCrimeBeh.ToString())
+            {
+                RunAwayFromCrime(ai, behavior);
+            }
+        }
+
+        /// <summary>
+        /// The NPC the game put in the tree's variable (a list holding one NPC's AI), or null.
+        /// </summary>
+        private static NpcBase TreeVariableNpc(NpcBaseAi ai, string name)
+        {
+            SharedVariable variable = ai.BehaviourTree.GetVariable(name);
+            var list = variable != null ? variable.GetValue() as List<NpcBaseAi> : null;
+            return list != null && list.Count > 0 && list[0] != null ? list[0].Npc : null;
+        }
+
+        /// <summary>
+        /// The witness runs to the cop and points at the killer; that hands the killer to the cop
+        /// (CallCopAct: with a cop on the scene the cop's arrest tree starts, unless the killer is
+        /// already the one the police arrest). While the police are still on the way the witness
+        /// waits for the cop.
+        /// </summary>
+        private static void RunToReportKiller(NpcBaseAi ai, ExternalBehavior behavior)
+        {
+            NpcBase npc = ai.Npc;
+            NpcBase killer = TreeVariableNpc(ai, "Killer");
+            if (killer == null || killer.GetNpcCompsData().Clip == null)
+            {
+                return;
+            }
+            NpcBase cop = NpcController.GetCop();
+            if (cop == null)
+            {
+                npc.LaunchAnimation(NpcBase.AnimationTypeE.Stand);
+                npc.AddTimer(STAY_FRAMES, () => { if (IsRunning(ai, behavior)) RunToReportKiller(ai, behavior); });
+                return;
+            }
+            string name = npc.GetNpcCompsData().Clip.name;
+            Debug.Log(name + " runs to " + cop.GetNpcCompsData().Clip.name + " to report " + killer.GetNpcCompsData().Clip.name);
+            npc.SetCurrSpeed(NpcParamsData.SpeedE.Run);
+            npc.SetDynamicTarget(cop.GetNpcCompsData().Clip);
+            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
+            npc.GoToDynamicTarget(() =>
+            {
+                if (!IsRunning(ai, behavior)) return;
+                Debug.Log(name + " points at " + killer.GetNpcCompsData().Clip.name);
+                NpcController.PointFingerToKiller(npc, killer);
+                ai.CallCopAct();
+            }, true);
+        }
+
+        /// <summary>
+        /// The witness runs at its target and hits it, and only it, with its own weapon (an NPC's
+        /// fist stuns) when in reach: the hit lands on the attack clip's event, as the player's
+        /// does. Then it goes back to the shared default tree.
+        /// </summary>
+        private static void AttackTarget(NpcBaseAi ai, ExternalBehavior behavior)
+        {
+            NpcBase npc = ai.Npc;
+            NpcBase target = TreeVariableNpc(ai, "Target");
+            if (target == null || target.GetNpcCompsData().Clip == null || target.StatusData.IsDead)
+            {
+                return;
+            }
+            string name = npc.GetNpcCompsData().Clip.name;
+            Debug.Log(name + " attacks " + target.GetNpcCompsData().Clip.name);
+            npc.SetCurrSpeed(NpcParamsData.SpeedE.Run);
+            npc.SetDynamicTarget(target.GetNpcCompsData().Clip);
+            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
+            npc.GoToDynamicTarget(() =>
+            {
+                if (!IsRunning(ai, behavior)) return;
+                tk2dSpriteAnimator animator = npc.GetNpcCompsData().AnimatorComp;
+                ai.PointToTarget(target);
+                npc.LaunchAnimation(NpcBase.AnimationTypeE.Attack);
+                animator.AnimationEventTriggered = (a, b, c) =>
+                {
+                    animator.AnimationEventTriggered = null;
+                    AudioController.Instance.PlayAudio(npc.CurrWeapon.SoundString, AudioController.ChannelTypeE.Weapons);
+                    bool hit = DamageController.CanReachNpc(npc, target) && DamageController.AddDamageToNpc(target, npc.CurrWeapon);
+                    Debug.Log(name + (hit ? " hits " : " misses ") + target.GetNpcCompsData().Clip.name);
+                };
+                animator.AnimationCompleted = (a, b) =>
+                {
+                    animator.AnimationCompleted = null;
+                    if (!IsRunning(ai, behavior)) return;
+                    npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
+                    ai.LaunchDefaultForAllBeh();
+                };
+            }, true);
+        }
+
+        /// <summary>
+        /// The NPC runs from the crime to a free target in another area (in a level of one area, to
+        /// the free target farthest from where it stands), stays there, then goes back to the
+        /// shared default tree.
+        /// </summary>
+        private static void RunAwayFromCrime(NpcBaseAi ai, ExternalBehavior behavior)
+        {
+            NpcBase npc = ai.Npc;
+            Vector3 from = npc.GetNpcCompsData().Clip.transform.position;
+            TargetController.ReleaseTarget(npc, npc.GetCurrentTarget());
+            if (!NpcController.SetNpcAnotherAreaTarget(npc, true))
+            {
+                TargetMono farthest = TargetController.GetUnbusyTargetsList()
+                    .OrderByDescending(t => Vector2.Distance(t.transform.position, from)).FirstOrDefault();
+                if (farthest == null)
+                {
+                    return;
+                }
+                TargetController.SetTargetNpc(farthest, npc);
+            }
+            TargetMono target = npc.GetCurrentTarget();
+            string name = npc.GetNpcCompsData().Clip.name;
+            Debug.Log(name + " runs away from the crime to " + target.name);
+            npc.SetCurrSpeed(NpcParamsData.SpeedE.Run);
+            npc.SetDynamicTarget(target.gameObject);
+            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
+            npc.GoToDynamicTarget(() =>
+            {
+                if (!IsRunning(ai, behavior)) return;
+                Debug.Log(name + " ran away to " + target.name + " " + npc.GetNpcCompsData().Clip.transform.position);
+                npc.LaunchAnimation(NpcBase.AnimationTypeE.Stand);
+                npc.AddTimer(STAY_FRAMES, () =>
+                {
+                    if (!IsRunning(ai, behavior)) return;
+                    npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
+                    ai.LaunchDefaultForAllBeh();
+                });
+            }, false);
         }
 
         private static bool IsRunning(NpcBaseAi ai, ExternalBehavior behavior)
@@ -150,6 +295,7 @@ namespace Assets.Scripts.Npc
             {
                 return;
             }
+            Debug.Log(npc.GetNpcCompsData().Clip.name + " goes to arrest " + target.GetNpcCompsData().Clip.name);
             npc.SetDynamicTarget(target.GetNpcCompsData().Clip);
             npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
             npc.GoToDynamicTarget(() =>
