@@ -321,6 +321,8 @@ namespace Assets.Scripts.Npc
             }
             TargetMono target = npc.GetCurrentTarget();
             npc.SetDynamicTarget(target.gameObject);
+            // StopAllChains (a call, pointing) leaves the NPC with no speed.
+            if (npc.GetNpcCompsData().AiPathScript.Speed == 0) npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
             npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
             npc.GoToDynamicTarget(() =>
             {
