@@ -18,9 +18,11 @@ namespace Game.Tests
     {
         private Play _play;
 
-        private Play Level()
+        private Play Level(string objects = "")
         {
             var play = _play = new Play().LevelFile();
+            var file = Path.Combine(play.DataDir, "test2.xml");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("</TargetsList>", "</TargetsList><UobjSpawnerList>" + objects + "</UobjSpawnerList>"));
             AsInANewProcess();
             return play.Scene("MainMenu", 120).Key(KeyCode.Return, 400);
         }
@@ -193,6 +195,60 @@ namespace Game.Tests
                 play.Frames(310);
                 Assert.False(guy.StatusData.IsBlinded);
                 Assert.Null(StatusEffectController.GetInList(guy, StatusEffectData.EffectTidE.Blind));
+            }
+        }
+
+        [Fact]
+        public void PoisonedFoodThePlayerUsesPoisonsTheGuestsNearbyWhoDieWhenItRunsOut()
+        {
+            var play = Level("<UObjectSpawnerData><Name>Food</Name><Position><x>160</x><y>100</y><z>0</z></Position>" +
+                "<Pathes><string>PoisonedFood</string></Pathes><SpawnArea><x>0</x><y>0</y></SpawnArea><AiType>PoisonedFood</AiType></UObjectSpawnerData>");
+            {
+                Hold(play, KeyCode.RightArrow, 85).Key(KeyCode.Space, 330);
+                Assert.True(play.Logged("Chik(Clone)0 Poisoned starts"));
+                Assert.True(Guest("Chik").StatusData.IsPoisoned);
+                play.Frames(600);
+                Assert.True(play.Logged("Chik(Clone)0 Poisoned ends"));
+                Assert.True(Guest("Chik").StatusData.IsDead);
+                Assert.Equal("0046", play.Text("PointsContainer/Score/ScoreText")); // 23 a victim, as a trap
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TheNinjaChosenOnTheBoardHidesByAWallAndShowsAgainWhenHeLeavesIt()
+        {
+            _play = new Play().LevelFile();
+            var save = SaveGameController.Instance;
+            save.CreateNewSaveGameData();
+            save.GetSaveGameData().CompleteLevel(1);
+            save.GetSaveGameData().CurrentLevelNum = 1;
+            save.GetSaveGameData().OpenCharacter(NpcStatusData.PlayerTypeE.Ninja); // saves
+            var play = _play.Scene("MainMenu", 120).Key(KeyCode.Return, 200).Key(KeyCode.Return, 120).Key(KeyCode.RightArrow, 60).Key(KeyCode.Return, 300);
+            {
+                var ninja = NpcController.GetPlayer();
+                Assert.Equal(NpcStatusData.PlayerTypeE.Ninja, ninja.StatusData.PlayerType);
+                Hold(play, KeyCode.LeftArrow, 20).Frames(2); // to the wall of Level1 at x 85
+                Assert.True(play.Logged("Player(Clone)0 Invisible starts"));
+                Assert.True(ninja.StatusData.Invisible);
+                Hold(play, KeyCode.RightArrow, 20).Frames(90);
+                Assert.True(play.Logged("Player(Clone)0 Invisible ends"));
+                Assert.False(ninja.StatusData.Invisible);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TwoKnifeKillsFurtherApartThanTheComboTimeScoreNothing()
+        {
+            var play = Level();
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.E, 200);
+                Hold(play, KeyCode.RightArrow, 60).Key(KeyCode.E, 120);
+                Assert.Equal("02", play.Text("KillsContainer/Score/ScoreText"));
+                Assert.Equal("1X", play.Text("ComboMult/Score/ScoreText"));
+                Assert.Equal("0000", play.Text("PointsContainer/Score/ScoreText"));
+                Assert.Empty(play.Errors);
             }
         }
 

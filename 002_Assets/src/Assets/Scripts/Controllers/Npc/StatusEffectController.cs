@@ -4,6 +4,7 @@ using Assets.Scripts.Controllers.Game.AchievementController;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Npc;
 using Assets.Scripts.Weapons;
+using UnityEngine;
 using EffectTidE = Assets.Scripts.Controllers.Npc.StatusEffectData.EffectTidE;
 
 namespace Assets.Scripts.Controllers.Npc
@@ -151,6 +152,7 @@ namespace Assets.Scripts.Controllers.Npc
         private static void StartEffect(StatusEffectData data)
         {
             NpcBase npc = data.Npc;
+            Log(data, " starts");
             switch (data.Tid)
             {
                 case EffectTidE.Alerted:
@@ -288,6 +290,7 @@ namespace Assets.Scripts.Controllers.Npc
                 return;
             }
             data.IsEnded = true;
+            Log(data, " ends");
 
             NpcBase npc = data.Npc;
             SetSpeed(data, 0);
@@ -359,6 +362,7 @@ namespace Assets.Scripts.Controllers.Npc
                     return data.CountDown();
                 }
                 data.IsExhausting = true;
+                Debug.Log(NpcName(npc) + " is exhausted");
                 SetSpeed(data, 0);
                 npc.StatusData.IsExhausted = true;
                 npc.ParamsData.ChangeExhaustedCharge(100);
@@ -377,6 +381,28 @@ namespace Assets.Scripts.Controllers.Npc
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.ExhaustedGetUp);
             }
             return charge <= 0;
+        }
+
+        /// <summary>
+        /// The effects show in the log when they start and end, but for the sprint's own one-frame
+        /// effects, which the player's controller adds on every frame (exhaustion is logged instead).
+        /// </summary>
+        private static void Log(StatusEffectData data, string what)
+        {
+            if (data.Tid != EffectTidE.SprintRun && data.Tid != EffectTidE.SprintRecover && data.Tid != EffectTidE.SprintSlowRecover)
+            {
+                Debug.Log(NpcName(data.Npc) + " " + data.Tid + what);
+            }
+            else if (data.IsExhausting && what == " ends")
+            {
+                Debug.Log(NpcName(data.Npc) + " is no longer exhausted");
+            }
+        }
+
+        private static string NpcName(NpcBase npc)
+        {
+            GameObject clip = npc.GetNpcCompsData().Clip;
+            return clip != null ? clip.name : "npc";
         }
 
         private static void SawTouch(NpcBase npc, Weapon weapon)

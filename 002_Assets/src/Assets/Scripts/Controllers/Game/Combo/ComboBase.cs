@@ -65,6 +65,7 @@ namespace Assets.Scripts.Controllers.Game.Combo
 		{
 			if (killCount <= 1)
 			{
+				killCount = 0;
 				return;
 			}
 			var addScore = points * killCount;
