@@ -287,6 +287,60 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void PoisonedFoodThePlayerUsesPoisonsTheGuestsNearbyWhoDieWhenItRunsOut()
+        {
+            var play = Level(level => level.UobjSpawnerList.Add(new UObjectSpawnerData { Name = "Food", Pathes = new[] { "PoisonedFood" },
+                AiType = UObjectBase.ObjectAiTypeE.PoisonedFood, Position = new Vector3(160, 100, 0), SpawnArea = Vector2.zero }));
+            {
+                Hold(play, KeyCode.RightArrow, 85).Key(KeyCode.Space, 330);
+                Assert.True(play.Logged("Chik(Clone)0 Poisoned starts"));
+                Assert.True(Guest("Chik").StatusData.IsPoisoned);
+                play.Frames(600);
+                Assert.True(play.Logged("Chik(Clone)0 Poisoned ends"));
+                Assert.True(Guest("Chik").StatusData.IsDead);
+                Assert.Equal("0046", play.Text("PointsContainer/Score/ScoreText")); // 23 a victim, as a trap
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TheNinjaChosenOnTheBoardHidesByAWallAndShowsAgainWhenHeLeavesIt()
+        {
+            _play = new Play().LevelFile();
+            var save = SaveGameController.Instance;
+            save.CreateNewSaveGameData();
+            save.GetSaveGameData().CompleteLevel(1);
+            save.GetSaveGameData().CurrentLevelNum = 1;
+            save.GetSaveGameData().OpenCharacter(NpcStatusData.PlayerTypeE.Ninja); // saves
+            var play = _play.Scene("MainMenu", 120).Key(KeyCode.Return, 200).Key(KeyCode.Return, 120).Key(KeyCode.RightArrow, 60).Key(KeyCode.Return, 300);
+            {
+                var ninja = NpcController.GetPlayer();
+                Assert.Equal(NpcStatusData.PlayerTypeE.Ninja, ninja.StatusData.PlayerType);
+                Hold(play, KeyCode.LeftArrow, 20).Frames(2); // to the wall of Level1 at x 85
+                Assert.True(play.Logged("Player(Clone)0 Invisible starts"));
+                Assert.True(ninja.StatusData.Invisible);
+                Hold(play, KeyCode.RightArrow, 20).Frames(90);
+                Assert.True(play.Logged("Player(Clone)0 Invisible ends"));
+                Assert.False(ninja.StatusData.Invisible);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TwoKnifeKillsFurtherApartThanTheComboTimeScoreNothing()
+        {
+            var play = Level();
+            {
+                Hold(play, KeyCode.RightArrow, 35).Key(KeyCode.E, 200);
+                Hold(play, KeyCode.RightArrow, 60).Key(KeyCode.E, 120);
+                Assert.Equal("02", play.Text("KillsContainer/Score/ScoreText"));
+                Assert.Equal("1X", play.Text("ComboMult/Score/ScoreText"));
+                Assert.Equal("0000", play.Text("PointsContainer/Score/ScoreText"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
         [Theory]
         [InlineData(NpcAiController.NpcAiTypeE.Normal, false, false)]
         [InlineData(NpcAiController.NpcAiTypeE.Cop, true, false)]
