@@ -243,6 +243,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DancingAWhileSummonsAStandingGuestToWatch()
+        {
+            var play = Level();
+            // Up to the guest standing at the target (300).
+            Hold(play, KeyCode.RightArrow, 200);
+            Hold(play, KeyCode.Q, 99);
+            Assert.False(play.Logged("comes to watch"));
+            Hold(play, KeyCode.Q, 100);
+            Assert.True(play.Logged("Guy(Clone)0 comes to watch Player(Clone)0 dance"));
+            play.Frames(300);
+            Assert.True(play.Logged("Guy(Clone)0 watches Player(Clone)0 dance"));
+            Assert.Empty(play.Errors);
+        }
+
+        [Fact]
         public void DoomCheatKillsEveryGuestAndWinsTheLevel()
         {
             var play = Level();

@@ -95,7 +95,7 @@ namespace Assets.Scripts.Npc
         /// in their place, through the AI's own acts: the default tree walks from target to
         /// target, the call tree phones the police, the report tree runs to the cop and points at
         /// the killer, the run-away tree runs from the crime, the aggressive witness hits its
-        /// target. A step is dropped once the NPC runs another tree or is stopped. The game sets a
+        /// target, the dance watcher comes to watch the player dance. A step is dropped once the NPC runs another tree or is stopped. The game sets a
         /// tree's variables right after starting it, so the trees that read one begin a tick later.
         /// </summary>
         private static void RunTreeTasks(NpcBaseAi ai, ExternalBehavior behavior)
@@ -147,6 +147,10 @@ namespace Assets.Scripts.Npc
             else if (behavior.name == TreeBehE.RunAwayFromCrimeBeh.ToString())
             {
                 RunAwayFromCrime(ai, behavior);
+            }
+            else if (behavior.name == TreeBehE.DanceWatcherBeh.ToString())
+            {
+                WatchDance(ai, behavior);
             }
         }
 
@@ -274,6 +278,33 @@ namespace Assets.Scripts.Npc
                     ai.LaunchDefaultForAllBeh();
                 });
             }, false);
+        }
+
+        /// <summary>
+        /// The one the player's dance summoned walks up to the dancer, watches a while and goes
+        /// back to the default tree.
+        /// </summary>
+        private static void WatchDance(NpcBaseAi ai, ExternalBehavior behavior)
+        {
+            NpcBase npc = ai.Npc;
+            NpcBase dancer = NpcController.GetPlayer();
+            if (dancer == null || dancer.GetNpcCompsData().Clip == null)
+            {
+                return;
+            }
+            string name = npc.GetNpcCompsData().Clip.name;
+            Debug.Log(name + " comes to watch " + dancer.GetNpcCompsData().Clip.name + " dance");
+            if (npc.GetNpcCompsData().AiPathScript.Speed == 0) npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
+            npc.SetDynamicTarget(dancer.GetNpcCompsData().Clip);
+            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
+            npc.GoToDynamicTarget(() =>
+            {
+                if (!IsRunning(ai, behavior)) return;
+                ai.PointToTarget(dancer);
+                npc.LaunchAnimation(NpcBase.AnimationTypeE.Stand);
+                Debug.Log(name + " watches " + dancer.GetNpcCompsData().Clip.name + " dance");
+                npc.AddTimer(STAY_FRAMES, () => { if (IsRunning(ai, behavior)) ai.LaunchDefaultForAllBeh(); });
+            }, true);
         }
 
         private static bool IsRunning(NpcBaseAi ai, ExternalBehavior behavior)
