@@ -32,7 +32,12 @@ namespace UnityEngine
         {
             if (newParent == _parent) return;
             for (var p = newParent; p != null; p = p._parent)
-                if (p == this) throw new System.InvalidOperationException("A transform cannot be its own ancestor: " + name);
+                if (p == this)
+                {
+                    // As Unity: an error in the log, and the parent stays.
+                    Debug.LogError("A transform cannot be its own ancestor: " + name);
+                    return;
+                }
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
