@@ -95,8 +95,9 @@ namespace Assets.Scripts.Npc
         /// in their place, through the AI's own acts: the default tree walks from target to
         /// target, the call tree phones the police, the report tree runs to the cop and points at
         /// the killer, the run-away tree runs from the crime, the aggressive witness hits its
-        /// target, the dance watcher comes to watch the player dance. A step is dropped once the NPC runs another tree or is stopped. The game sets a
-        /// tree's variables right after starting it, so the trees that read one begin a tick later.
+        /// target, the dance watcher comes to watch the player dance. A step is dropped once the
+        /// NPC runs another tree or is stopped. The game sets a tree's variables right after
+        /// starting it, so the trees that read one begin a tick later.
         /// </summary>
         private static void RunTreeTasks(NpcBaseAi ai, ExternalBehavior behavior)
         {
@@ -112,25 +113,24 @@ namespace Assets.Scripts.Npc
             else if (behavior.name == TreeBehE.PlayerWinDanceBeh.ToString())
             {
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Dance);
-                npc.AddTimer(WIN_DANCE_FRAMES, () =>
+                Later(ai, behavior, WIN_DANCE_FRAMES, (a, b) =>
                 {
                     // Unless a message (score, dead, busted) is already up.
-                    if (IsRunning(ai, behavior) && !GameController.Instance.GameMessageTriggered)
+                    if (!GameController.Instance.GameMessageTriggered)
                         GameController.Instance.ShowMessage(GameController.ShowMessageE.Score);
                 });
             }
             else if (behavior.name == TreeBehE.ArrestTargetBeh.ToString())
             {
                 // ChangeCopCurrTarget names the one to arrest right after starting the tree.
-                npc.AddTimer(1, () => { if (IsRunning(ai, behavior)) ArrestTarget(ai, behavior); });
+                Later(ai, behavior, 1, ArrestTarget);
             }
             else if (behavior.name == TreeBehE.CallCopsBeh.ToString())
             {
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Talk);
                 Debug.Log(npc.GetNpcCompsData().Clip.name + " calls the police");
-                npc.AddTimer(CALL_FRAMES, () =>
+                Later(ai, behavior, CALL_FRAMES, (a, b) =>
                 {
-                    if (!IsRunning(ai, behavior)) return;
                     ai.CallCopAct();
                     Debug.Log(npc.GetNpcCompsData().Clip.name + " called the police; police on the way: " + NpcVehicleController.Instance.CheckIfPoliceIsOnTheWay());
                     LoadAndRunTree(ai, TreeBehE.DefaultForAllBeh);
@@ -138,11 +138,11 @@ namespace Assets.Scripts.Npc
             }
             else if (behavior.name == TreeBehE.RuntoReportForCop.ToString())
             {
-                npc.AddTimer(1, () => { if (IsRunning(ai, behavior)) RunToReportKiller(ai, behavior); });
+                Later(ai, behavior, 1, RunToReportKiller);
             }
             else if (behavior.name == TreeBehE.AggressiveWitness.ToString())
             {
-                npc.AddTimer(1, () => { if (IsRunning(ai, behavior)) AttackTarget(ai, behavior); });
+                Later(ai, behavior, 1, AttackTarget);
             }
             else if (behavior.name == TreeBehE.RunAwayFromCrimeBeh.ToString())
             {
@@ -182,21 +182,18 @@ namespace Assets.Scripts.Npc
             if (cop == null)
             {
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Stand);
-                npc.AddTimer(STAY_FRAMES, () => { if (IsRunning(ai, behavior)) RunToReportKiller(ai, behavior); });
+                Later(ai, behavior, STAY_FRAMES, RunToReportKiller);
                 return;
             }
             string name = npc.GetNpcCompsData().Clip.name;
             Debug.Log(name + " runs to " + cop.GetNpcCompsData().Clip.name + " to report " + killer.GetNpcCompsData().Clip.name);
             npc.SetCurrSpeed(NpcParamsData.SpeedE.Run);
-            npc.SetDynamicTarget(cop.GetNpcCompsData().Clip);
-            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
-            npc.GoToDynamicTarget(() =>
+            GoTo(ai, behavior, cop.GetNpcCompsData().Clip, true, () =>
             {
-                if (!IsRunning(ai, behavior)) return;
                 Debug.Log(name + " points at " + killer.GetNpcCompsData().Clip.name);
                 NpcController.PointFingerToKiller(npc, killer);
                 ai.CallCopAct();
-            }, true);
+            });
         }
 
         /// <summary>
@@ -215,11 +212,8 @@ namespace Assets.Scripts.Npc
             string name = npc.GetNpcCompsData().Clip.name;
             Debug.Log(name + " attacks " + target.GetNpcCompsData().Clip.name);
             npc.SetCurrSpeed(NpcParamsData.SpeedE.Run);
-            npc.SetDynamicTarget(target.GetNpcCompsData().Clip);
-            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
-            npc.GoToDynamicTarget(() =>
+            GoTo(ai, behavior, target.GetNpcCompsData().Clip, true, () =>
             {
-                if (!IsRunning(ai, behavior)) return;
                 tk2dSpriteAnimator animator = npc.GetNpcCompsData().AnimatorComp;
                 ai.PointToTarget(target);
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Attack);
@@ -237,7 +231,7 @@ namespace Assets.Scripts.Npc
                     npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
                     ai.LaunchDefaultForAllBeh();
                 };
-            }, true);
+            });
         }
 
         /// <summary>
@@ -264,20 +258,16 @@ namespace Assets.Scripts.Npc
             string name = npc.GetNpcCompsData().Clip.name;
             Debug.Log(name + " runs away from the crime to " + target.name);
             npc.SetCurrSpeed(NpcParamsData.SpeedE.Run);
-            npc.SetDynamicTarget(target.gameObject);
-            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
-            npc.GoToDynamicTarget(() =>
+            GoTo(ai, behavior, target.gameObject, false, () =>
             {
-                if (!IsRunning(ai, behavior)) return;
                 Debug.Log(name + " ran away to " + target.name + " " + npc.GetNpcCompsData().Clip.transform.position);
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Stand);
-                npc.AddTimer(STAY_FRAMES, () =>
+                Later(ai, behavior, STAY_FRAMES, (a, b) =>
                 {
-                    if (!IsRunning(ai, behavior)) return;
                     npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
                     ai.LaunchDefaultForAllBeh();
                 });
-            }, false);
+            });
         }
 
         /// <summary>
@@ -294,17 +284,14 @@ namespace Assets.Scripts.Npc
             }
             string name = npc.GetNpcCompsData().Clip.name;
             Debug.Log(name + " comes to watch " + dancer.GetNpcCompsData().Clip.name + " dance");
-            if (npc.GetNpcCompsData().AiPathScript.Speed == 0) npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
-            npc.SetDynamicTarget(dancer.GetNpcCompsData().Clip);
-            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
-            npc.GoToDynamicTarget(() =>
+            GiveWalkingSpeedIfStopped(npc);
+            GoTo(ai, behavior, dancer.GetNpcCompsData().Clip, true, () =>
             {
-                if (!IsRunning(ai, behavior)) return;
                 ai.PointToTarget(dancer);
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Stand);
                 Debug.Log(name + " watches " + dancer.GetNpcCompsData().Clip.name + " dance");
-                npc.AddTimer(STAY_FRAMES, () => { if (IsRunning(ai, behavior)) ai.LaunchDefaultForAllBeh(); });
-            }, true);
+                Later(ai, behavior, STAY_FRAMES, (a, b) => a.LaunchDefaultForAllBeh());
+            });
         }
 
         private static bool IsRunning(NpcBaseAi ai, ExternalBehavior behavior)
@@ -327,18 +314,15 @@ namespace Assets.Scripts.Npc
                 return;
             }
             Debug.Log(npc.GetNpcCompsData().Clip.name + " goes to arrest " + target.GetNpcCompsData().Clip.name);
-            npc.SetDynamicTarget(target.GetNpcCompsData().Clip);
-            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
-            npc.GoToDynamicTarget(() =>
+            GoTo(ai, behavior, target.GetNpcCompsData().Clip, true, () =>
             {
-                if (!IsRunning(ai, behavior)) return;
                 ai.PrepareForArrestNpcAct();
                 ai.ArrestAttack(() =>
                 {
                     // Once: Destruct clears the Face.
                     if (target.StatusData.IsArrested && target.Face != null && target.BaseAiComp != null) target.BaseAiComp.DriveAwayInCarAct();
                 });
-            }, true);
+            });
         }
 
         private static void WalkToRandomTarget(NpcBaseAi ai, ExternalBehavior behavior)
@@ -347,21 +331,44 @@ namespace Assets.Scripts.Npc
             TargetController.ReleaseTarget(npc, npc.GetCurrentTarget());
             if (!NpcController.SetNpcRandomTarget(npc))
             {
-                npc.AddTimer(STAY_FRAMES, () => { if (IsRunning(ai, behavior)) WalkToRandomTarget(ai, behavior); });
+                Later(ai, behavior, STAY_FRAMES, WalkToRandomTarget);
                 return;
             }
             TargetMono target = npc.GetCurrentTarget();
-            npc.SetDynamicTarget(target.gameObject);
-            // StopAllChains (a call, pointing) leaves the NPC with no speed.
-            if (npc.GetNpcCompsData().AiPathScript.Speed == 0) npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
-            npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
-            npc.GoToDynamicTarget(() =>
+            GiveWalkingSpeedIfStopped(npc);
+            GoTo(ai, behavior, target.gameObject, false, () =>
             {
-                if (!IsRunning(ai, behavior)) return;
                 Debug.Log(npc.GetNpcCompsData().Clip.name + " walked to " + target.name + " " + npc.GetNpcCompsData().Clip.transform.position);
                 npc.LaunchAnimation(NpcBase.AnimationTypeE.Stand);
-                npc.AddTimer(STAY_FRAMES, () => { if (IsRunning(ai, behavior)) WalkToRandomTarget(ai, behavior); });
-            }, false);
+                Later(ai, behavior, STAY_FRAMES, WalkToRandomTarget);
+            });
+        }
+
+        /// <summary>
+        /// StopAllChains (a call, pointing) leaves the NPC with no speed.
+        /// </summary>
+        private static void GiveWalkingSpeedIfStopped(NpcBase npc)
+        {
+            if (npc.GetNpcCompsData().AiPathScript.Speed == 0) npc.SetCurrSpeed(NpcParamsData.SpeedE.Walk);
+        }
+
+        /// <summary>
+        /// The NPC walks to the object at the speed it has (following it if chase), and arrives
+        /// unless it runs another tree by then.
+        /// </summary>
+        private static void GoTo(NpcBaseAi ai, ExternalBehavior behavior, GameObject target, bool chase, System.Action arrived)
+        {
+            ai.Npc.SetDynamicTarget(target);
+            ai.Npc.LaunchAnimation(NpcBase.AnimationTypeE.Walk);
+            ai.Npc.GoToDynamicTarget(() => { if (IsRunning(ai, behavior)) arrived(); }, chase);
+        }
+
+        /// <summary>
+        /// Takes the step after so many frames, unless the NPC runs another tree by then.
+        /// </summary>
+        private static void Later(NpcBaseAi ai, ExternalBehavior behavior, int frames, System.Action<NpcBaseAi, ExternalBehavior> step)
+        {
+            ai.Npc.AddTimer(frames, () => { if (IsRunning(ai, behavior)) step(ai, behavior); });
         }
 
         /// <summary>

@@ -1,8 +1,6 @@
 using Assets.Scripts.Controllers.Audio;
-using Assets.Scripts.Controllers.Npc;
 using Assets.Scripts.Core.Localization;
 using Assets.Scripts.Weapons;
-using UnityEngine;
 
 namespace Assets.Scripts.SceneObjects
 {
@@ -11,53 +9,26 @@ namespace Assets.Scripts.SceneObjects
     /// other than the player who comes near makes it short out: the weapon leaves an electrified
     /// floor pool (ElectricitySlickInst) that kills whoever stands in it.
     /// </summary>
-    public class UObjElectricBoxAi : UObjectBase
+    public class UObjElectricBoxAi : UObjGasAi
     {
-        public override void Init(GameObject clip)
+        protected override Weapon.WeaponTypeE WeaponType
         {
-            base.Init(clip);
-            _weapon = new Weapon(Weapon.WeaponTypeE.KillElectricWithWaterSpot);
-            AddTimer(RefreshRateSearch, SearchPlayerInRange, false);
-            SearchMask = 6656;
-            SetScoreOnKill(23, Lang.Transl("electrocuted"));
-            SetUObjTypeAnimation(UObjTypeAnimationE.UObjTargetSign.ToString());
-            StatusBarText = Lang.Transl("mar electric box");
+            get { return Weapon.WeaponTypeE.KillElectricWithWaterSpot; }
         }
 
-        public override void Use()
+        protected override string KillText
         {
-            base.Use();
-            HighLight.SetActive(false);
-            Active.SetActive(true);
-            // The crackle loops until ShortCircuit stops it.
-            AudioController.Instance.PlayAudio(AudioController.Instance.S_ELECTRICITY, AudioController.ChannelTypeE.Effects, true);
-            AudioController.Instance.SetSoundProps(AudioController.Instance.S_ELECTRICITY, Clip.transform.position, 100, 50, Clip);
-            ShowForcedUObjTypeAnimation(UObjTypeAnimationE.UObjExplosionTimerSign.ToString());
-            AddTimer(STANDART_DELAY, LaunchSearchVictimProcess);
+            get { return Lang.Transl("electrocuted"); }
         }
 
-        private void LaunchSearchVictimProcess()
+        protected override string UseText
         {
-            DeleteTimers();
-            ObjectIdMask.Add(NpcController.GetPlayerId());
-            OnLiveNearbyList.Add(ShortCircuit);
-            AddTimer(RefreshRateSearch, SearchAnyLiveInRange, false);
+            get { return Lang.Transl("mar electric box"); }
         }
 
-        private void ShortCircuit()
+        protected override string[] LoopSound
         {
-            Used.SetActive(true);
-            Normal.SetActive(false);
-            Active.SetActive(false);
-            DeleteTimers();
-            AudioController.Instance.StopAudio(AudioController.Instance.S_ELECTRICITY);
-            DamageController.PlayDamageInPosition(GetRaycastPosition(), _weapon);
-            HideForcedUObjTypeAnimation();
-        }
-
-        private void OnDestroy()
-        {
-            Destruct();
+            get { return AudioController.Instance.S_ELECTRICITY; }
         }
     }
 }

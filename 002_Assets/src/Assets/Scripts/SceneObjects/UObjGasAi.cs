@@ -8,19 +8,43 @@ namespace Assets.Scripts.SceneObjects
 {
     /// <summary>
     /// Gas valve the player opens. The gas hisses for STANDART_DELAY, then the first live person
-    /// other than the player who comes near sets off a gas explosion.
+    /// other than the player who comes near sets off a gas explosion. The electric box works the
+    /// same way with its own weapon, texts and sound.
     /// </summary>
     public class UObjGasAi : UObjectBase
     {
+        protected virtual Weapon.WeaponTypeE WeaponType
+        {
+            get { return Weapon.WeaponTypeE.GasExplosion; }
+        }
+
+        protected virtual string KillText
+        {
+            get { return Lang.Transl("explosion"); }
+        }
+
+        protected virtual string UseText
+        {
+            get { return Lang.Transl("open gas"); }
+        }
+
+        /// <summary>
+        /// Loops from the use until the blast stops it.
+        /// </summary>
+        protected virtual string[] LoopSound
+        {
+            get { return AudioController.Instance.S_GAS; }
+        }
+
         public override void Init(GameObject clip)
         {
             base.Init(clip);
-            _weapon = new Weapon(Weapon.WeaponTypeE.GasExplosion);
+            _weapon = new Weapon(WeaponType);
             AddTimer(RefreshRateSearch, SearchPlayerInRange, false);
             SearchMask = 6656;
-            SetScoreOnKill(23, Lang.Transl("explosion"));
+            SetScoreOnKill(23, KillText);
             SetUObjTypeAnimation(UObjTypeAnimationE.UObjTargetSign.ToString());
-            StatusBarText = Lang.Transl("open gas");
+            StatusBarText = UseText;
         }
 
         public override void Use()
@@ -28,9 +52,8 @@ namespace Assets.Scripts.SceneObjects
             base.Use();
             HighLight.SetActive(false);
             Active.SetActive(true);
-            // The hiss loops until Explosion stops it.
-            AudioController.Instance.PlayAudio(AudioController.Instance.S_GAS, AudioController.ChannelTypeE.Effects, true);
-            AudioController.Instance.SetSoundProps(AudioController.Instance.S_GAS, Clip.transform.position, 100, 50, Clip);
+            AudioController.Instance.PlayAudio(LoopSound, AudioController.ChannelTypeE.Effects, true);
+            AudioController.Instance.SetSoundProps(LoopSound, Clip.transform.position, 100, 50, Clip);
             ShowForcedUObjTypeAnimation(UObjTypeAnimationE.UObjExplosionTimerSign.ToString());
             AddTimer(STANDART_DELAY, LaunchSearchVictimProcess);
         }
@@ -50,7 +73,7 @@ namespace Assets.Scripts.SceneObjects
             Normal.SetActive(false);
             Active.SetActive(false);
             DeleteTimers();
-            AudioController.Instance.StopAudio(AudioController.Instance.S_GAS);
+            AudioController.Instance.StopAudio(LoopSound);
             DamageController.PlayDamageInPosition(GetRaycastPosition(), _weapon);
             HideForcedUObjTypeAnimation();
         }

@@ -20,6 +20,14 @@ namespace Assets.Scripts.SceneObjects
             StatusBarText = Lang.Transl("start engine");
         }
 
+        /// <summary>
+        /// How far the drive takes the car along x.
+        /// </summary>
+        protected virtual float DriveX
+        {
+            get { return -1000; }
+        }
+
         public override void Use()
         {
             base.Use();
@@ -27,7 +35,7 @@ namespace Assets.Scripts.SceneObjects
             Active.SetActive(true);
             PlayUseActiveSound();
             AddTimer(2, RoadKill, false);
-            HOTween.To(transform, 4f, new TweenParms().Prop("localPosition", new Vector3(-1000, 0, 0), true)
+            HOTween.To(transform, 4f, new TweenParms().Prop("localPosition", new Vector3(DriveX, 0, 0), true)
                 .Ease(EaseType.EaseInCubic).OnComplete(DeleteTimers));
         }
 

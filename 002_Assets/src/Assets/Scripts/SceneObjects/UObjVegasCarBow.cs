@@ -1,51 +1,13 @@
-using Assets.Scripts.Core.Localization;
-using Assets.Scripts.Npc;
-using Holoville.HOTween;
-using UnityEngine;
-
 namespace Assets.Scripts.SceneObjects
 {
     /// <summary>
-    /// Show car with a bow that the player starts. It races 1000 units right and runs over the
-    /// people in its way; each body is left as a blood trace or hidden, at even odds.
+    /// Show car with a bow that the player starts: the sports car, racing 1000 units right.
     /// </summary>
-    public class UObjVegasCarBow : UObjectBase
+    public class UObjVegasCarBow : UObjVegasCarAi
     {
-        public override void Init(GameObject clip)
+        protected override float DriveX
         {
-            base.Init(clip);
-            SearchMask = 6656;
-            AddTimer(RefreshRateSearch, SearchPlayerInRange, false);
-            SetUObjTypeAnimation(UObjTypeAnimationE.UObjTargetSign.ToString());
-            StatusBarText = Lang.Transl("start engine");
-        }
-
-        public override void Use()
-        {
-            base.Use();
-            HighLight.SetActive(false);
-            Active.SetActive(true);
-            PlayUseActiveSound();
-            AddTimer(2, RoadKill, false);
-            HOTween.To(transform, 4f, new TweenParms().Prop("localPosition", new Vector3(1000, 0, 0), true)
-                .Ease(EaseType.EaseInCubic).OnComplete(DeleteTimers));
-        }
-
-        protected override void RoadKillListener(NpcBase npcObj)
-        {
-            if (Random.Range(0f, 1f) < .5f)
-            {
-                npcObj.ShowHorizontalRoadBloodTraceAndHideBody();
-            }
-            else
-            {
-                npcObj.BaseAiComp.HideBody();
-            }
-        }
-
-        private void OnDestroy()
-        {
-            Destruct();
+            get { return 1000; }
         }
     }
 }

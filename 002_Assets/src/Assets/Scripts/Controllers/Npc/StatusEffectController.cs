@@ -152,7 +152,7 @@ namespace Assets.Scripts.Controllers.Npc
         private static void StartEffect(StatusEffectData data)
         {
             NpcBase npc = data.Npc;
-            Log(data, " starts");
+            Log(data, false);
             switch (data.Tid)
             {
                 case EffectTidE.Alerted:
@@ -290,7 +290,7 @@ namespace Assets.Scripts.Controllers.Npc
                 return;
             }
             data.IsEnded = true;
-            Log(data, " ends");
+            Log(data, true);
 
             NpcBase npc = data.Npc;
             SetSpeed(data, 0);
@@ -387,13 +387,13 @@ namespace Assets.Scripts.Controllers.Npc
         /// The effects show in the log when they start and end, but for the sprint's own one-frame
         /// effects, which the player's controller adds on every frame (exhaustion is logged instead).
         /// </summary>
-        private static void Log(StatusEffectData data, string what)
+        private static void Log(StatusEffectData data, bool ends)
         {
             if (data.Tid != EffectTidE.SprintRun && data.Tid != EffectTidE.SprintRecover && data.Tid != EffectTidE.SprintSlowRecover)
             {
-                Debug.Log(NpcName(data.Npc) + " " + data.Tid + what);
+                Debug.Log(NpcName(data.Npc) + " " + data.Tid + (ends ? " ends" : " starts"));
             }
-            else if (data.IsExhausting && what == " ends")
+            else if (data.IsExhausting && ends)
             {
                 Debug.Log(NpcName(data.Npc) + " is no longer exhausted");
             }
