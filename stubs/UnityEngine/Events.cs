@@ -1,5 +1,5 @@
-// Stand-in for Unity's events (UnityEngine.Events), not the engine: persistent calls (set in an outline,
-// as Unity keeps them in the scene) run first, then the listeners added at run time.
+// Stand-in for Unity's events (UnityEngine.Events), not the engine: the persistent calls set in an
+// outline, as Unity keeps them in the scene (the game adds no listeners at run time).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -7,9 +7,6 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public abstract class UnityEventBase
     {
         private class PersistentCall
@@ -38,10 +35,6 @@ namespace UnityEngine.Events
             _persistent.Add(new PersistentCall { target = target, methodName = methodName });
         }
 
-        public int GetPersistentEventCount() { return _persistent.Count; }
-        public string GetPersistentMethodName(int index) { return _persistent[index].methodName; }
-        public Object GetPersistentTarget(int index) { return _persistent[index].target; }
-
         protected void InvokePersistent(object[] args)
         {
             foreach (var call in _persistent.ToArray())
@@ -54,37 +47,10 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent : UnityEventBase
-    {
-        private readonly List<UnityAction> _listeners = new List<UnityAction>();
-
-        protected override Type[] ArgumentTypes { get { return Type.EmptyTypes; } }
-
-        public void AddListener(UnityAction call) { _listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
-        public void RemoveAllListeners() { _listeners.Clear(); }
-
-        public void Invoke()
-        {
-            InvokePersistent(null);
-            foreach (var l in _listeners.ToArray()) l();
-        }
-    }
-
     public abstract class UnityEvent<T0> : UnityEventBase
     {
-        private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
-
         protected override Type[] ArgumentTypes { get { return new[] { typeof(T0) }; } }
 
-        public void AddListener(UnityAction<T0> call) { _listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { _listeners.Remove(call); }
-        public void RemoveAllListeners() { _listeners.Clear(); }
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(new object[] { arg0 });
-            foreach (var l in _listeners.ToArray()) l(arg0);
-        }
+        public void Invoke(T0 arg0) { InvokePersistent(new object[] { arg0 }); }
     }
 }

@@ -74,8 +74,6 @@ namespace UnityEngine.UI
         [SerializeField] private string m_Text = string.Empty;
         private bool _focused;
 
-        public bool isFocused { get { return _focused; } }
-
         /// <summary>A change runs onValueChange.</summary>
         public string text
         {
@@ -128,17 +126,10 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
-
         private GameObject _selected;
         private GameObject _pressed;
 
-        public GameObject currentSelectedGameObject { get { return _selected; } }
-
-        private void OnEnable() { current = this; }
-        private void OnDisable() { if (current == this) current = null; }
-
-        public void SetSelectedGameObject(GameObject selected)
+        private void SetSelectedGameObject(GameObject selected)
         {
             if (selected == _selected) return;
             var old = _selected;
