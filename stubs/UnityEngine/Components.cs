@@ -296,11 +296,13 @@ namespace UnityEngine
         public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
     }
 
-    /// <summary>Data only. Bounds: the object's position and the size given (a sprite sets it).</summary>
+    /// <summary>Data only. Bounds: the size given, around the object's position moved by the centre
+    /// given (a sprite sets both).</summary>
     public class Renderer : Component
     {
         public bool enabled = true;
         public Vector3 size = Vector3.one;
+        public Vector3 center;
         public Material sharedMaterial;
         public int sortingOrder;
         public string sortingLayerName = "Default";
@@ -315,7 +317,7 @@ namespace UnityEngine
             get
             {
                 var s = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
+                return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
             }
         }
     }

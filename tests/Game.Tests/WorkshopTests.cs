@@ -128,8 +128,8 @@ namespace Game.Tests
                 Assert.True(Item("GasTrap").GetData().IsSelected);
                 Click(play, 800, 650);
                 Assert.False(Item("GasTrap").GetData().IsSelected);
-                // A Ctrl box over both selects them; a Ctrl+Shift box over the trap deselects it.
-                Drag(play, 700, 500, 1300, 400, KeyCode.LeftControl);
+                // A Ctrl box from its press corner over both selects them; a Ctrl+Shift box over the trap deselects it.
+                Drag(play, 370, 640, 1050, 450, KeyCode.LeftControl);
                 Assert.True(Item("Cop").GetData().IsSelected && Item("GasTrap").GetData().IsSelected);
                 Drag(play, 1100, 450, 900, 600, KeyCode.LeftControl, KeyCode.LeftShift);
                 Assert.False(Item("GasTrap").GetData().IsSelected);

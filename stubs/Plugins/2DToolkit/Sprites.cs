@@ -1,7 +1,8 @@
 // Stand-in for 2D Toolkit (tk2d) sprites, not the library: sprites keep their values (colour,
 // scale, FlipX, sprite id and name, dimensions, ClipRect); nothing is drawn. A sprite has a
 // MeshRenderer whose `size` (the engine stand-in's bounds size) follows the sprite: sliced and
-// tiled sprites set it from dimensions x scale; for other sprites the outline gives it
+// tiled sprites set it from dimensions x scale, and a sliced sprite's anchor (tk2d's default
+// LowerLeft, else as the outline gives it) sets the bounds' centre; for other sprites the outline gives it
 // (`Name : tk2dSprite, MeshRenderer(size=(1280, 720, 0))`) and a change of scale rescales it.
 // Sprites are names only: a collection hands out an id for every name that it is asked about.
 using System;
@@ -11,6 +12,8 @@ using UnityEngine;
 [RequireComponent(typeof(MeshRenderer))]
 public class tk2dBaseSprite : MonoBehaviour
 {
+    public enum Anchor { LowerLeft, LowerCenter, LowerRight, MiddleLeft, MiddleCenter, MiddleRight, UpperLeft, UpperCenter, UpperRight }
+
     [SerializeField] private Color _color = Color.white;
     [SerializeField] private Vector3 _scale = Vector3.one;
     [SerializeField] private int _spriteId;
@@ -109,6 +112,7 @@ public class tk2dClippedSprite : tk2dBaseSprite
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
     [SerializeField] private Vector2 _dimensions = new Vector2(50f, 50f);
+    [SerializeField] private Anchor _anchor = Anchor.LowerLeft;
 
     public Vector2 dimensions
     {
@@ -116,16 +120,21 @@ public class tk2dSlicedSprite : tk2dBaseSprite
         set
         {
             _dimensions = value;
-            SizeFromDimensions(this, _dimensions);
+            SizeFromDimensions(this, _dimensions, _anchor);
         }
     }
 
-    protected override void ScaleChanged(Vector3 old) { SizeFromDimensions(this, _dimensions); }
+    protected override void ScaleChanged(Vector3 old) { SizeFromDimensions(this, _dimensions, _anchor); }
 
-    internal static void SizeFromDimensions(tk2dBaseSprite sprite, Vector2 dimensions)
+    /// <summary>The mesh starts at the anchor: a left anchor puts it right of the position, an upper
+    /// one below it (negative dimensions the other way).</summary>
+    internal static void SizeFromDimensions(tk2dBaseSprite sprite, Vector2 dimensions, Anchor anchor = Anchor.MiddleCenter)
     {
         var r = sprite.GetComponent<Renderer>();
-        if (r != null) r.size = new Vector3(Math.Abs(dimensions.x * sprite.scale.x), Math.Abs(dimensions.y * sprite.scale.y), r.size.z);
+        if (r == null) return;
+        float w = dimensions.x * sprite.scale.x, h = dimensions.y * sprite.scale.y;
+        r.size = new Vector3(Math.Abs(w), Math.Abs(h), r.size.z);
+        r.center = new Vector3(w * (1 - (int)anchor % 3) / 2f, h * (1 - (int)anchor / 3) / 2f, 0f);
     }
 }
 
