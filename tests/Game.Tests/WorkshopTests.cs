@@ -181,6 +181,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelSavedOnAnotherBackgroundLoadsOnIt()
+        {
+            string dir;
+            using (var play = Click(OpenCatalogue(Start()), Miami, Row))
+            {
+                MakeLevel(play);
+                dir = play.DataDir;
+            }
+            using (var play = OpenCatalogue(Start(dir)))
+            {
+                Click(play, Load, Row).Key(KeyCode.I);
+                Assert.Equal("Background: MiamiWorkshop\nItems: 4\nSelected: 0", play.Text("InformationWindow(Clone)/DragContent/Text"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
         public void PublishCreatesAWorkshopItemThatAQueryLists()
         {
             using (var play = Place(OpenCatalogue(Start()), Node, 800, 500))

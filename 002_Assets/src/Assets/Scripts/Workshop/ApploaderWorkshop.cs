@@ -71,6 +71,9 @@ namespace Assets.Scripts.Workshop
             WorkshopController.SetCurrentBackTid(levelToLoad);
             Debug.Log("ChangeBackground: " + levelToLoad);
             LevelManager.LoadLevel(levelToLoad);
+            TargetController.Init();
+            GameController.Init();
+            UObjectsController.Init();
         }
     }
 }
