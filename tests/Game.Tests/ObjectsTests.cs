@@ -107,6 +107,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADoorOpenedWithItsRequiredBatonStunsNobodyWhileFWithTheBatonStuns()
+        {
+            NewGameWithPlayerAndGuest();
+            _player.GetInventory().AddItem(ItemTemplate.ItemTidE.Baton);
+            UObjectsController.CreateUObj(new Vector2(5, 0), "DoorsNormal", Type.DoorsNormal, ItemTemplate.ItemTidE.Baton, ItemTemplate.ItemTidE.no, true, 0, null);
+            _play.Frames(30).Key(KeyCode.Space, 60);
+            Assert.Equal(45f, _player.GetNpcCompsData().Clip.transform.position.x);
+            Assert.False(_guest.StatusData.IsStuned);
+            _guest.SetPostion(new Vector3(55, 0, 90)); // beside the player, through the door
+            _play.Key(KeyCode.F, 60);
+            Assert.True(_guest.StatusData.IsStuned);
+            Assert.Empty(_play.Errors);
+        }
+
+        [Fact]
         public void ItemSpawnerGivesItsItem()
         {
             NewGameWithPlayerAndGuest();

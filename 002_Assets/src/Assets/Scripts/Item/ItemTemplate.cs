@@ -8,7 +8,8 @@ namespace Assets.Scripts.Item
 {
     /// <summary>
     /// An item in an NPC's inventory. Create copies the rules of its tid from ItemTemplateList: a
-    /// weapon item hits with its weapon from the owner's position, an NPC effect item puts its
+    /// weapon item used to attack hits with its weapon from the owner's position (used as an
+    /// object's required item, it only counts the use), an NPC effect item puts its
     /// object into the level at the owner's feet. Each Use spends one use; an item with no uses
     /// left is used up.
     /// </summary>
@@ -114,13 +115,13 @@ namespace Assets.Scripts.Item
             return Lang.Transl(_title);
         }
 
-        public void Use()
+        public void Use(bool attack = true)
         {
             if (IsUsed() || IsLocked() || !CheckUseCount())
                 return;
 
             _usedCount++;
-            if (_weaponType.HasValue)
+            if (attack && _weaponType.HasValue)
             {
                 // The hit is dealt with the item's weapon as the owner's current one, as
                 // DamageController reaches victims through the attacker's weapon; the owner stays

@@ -51,7 +51,7 @@ namespace Assets.Scripts.Npc
             {
                 if (item.GetItemTid().Equals(tid))
                     if (!item.IsUsed() && !item.IsLocked())
-                        item.Use();
+                        item.Use(false);
             }
 
             return false;
