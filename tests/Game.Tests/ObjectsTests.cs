@@ -163,6 +163,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FrightenFireSendsAGuestWithNoTreeOfHisOwnRunning()
+        {
+            NewGameWithPlayerAndGuest();
+            var fire = Use("FrightenFire", Type.FrightenFire, 30);
+            Assert.IsType<UObjFrightenFireAi>(fire);
+            Assert.Empty(_play.Errors);
+            Assert.Equal("RunAwayFromCrimeBeh", _guest.BaseAiComp.BehaviourTree.ExternalBehavior.name);
+        }
+
+        [Fact]
         public void BarrierFallsOnTheGuestAndBlocksThePathNodeUnderIt()
         {
             NewGameWithPlayerAndGuest();
