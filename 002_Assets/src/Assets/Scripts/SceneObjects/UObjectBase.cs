@@ -1064,12 +1064,13 @@ namespace Assets.Scripts.SceneObjects {
         }
 
         /// <summary>
-        /// The name is looked up as a public field on AudioController by reflection; a name that
-        /// names no field keeps the sound as it was. Null, empty and a single space are ignored.
+        /// The name is looked up as a public field on AudioController by reflection. It must name
+        /// an existing string[] field, or GetField returns null and the call throws. Null, empty
+        /// and a single space are ignored.
         /// </summary>
         public virtual void SetWeaponSound(string sound) {
             if (sound != null && sound.Length > 0 && !sound.Equals(" ")) {
-                _weapon.SoundString = (string[]) typeof(AudioController).GetField(sound)?.GetValue(AudioController.Instance) ?? _weapon.SoundString;
+                _weapon.SoundString = (string[]) typeof(AudioController).GetField(sound).GetValue(AudioController.Instance);
             }
         }
 
@@ -1079,7 +1080,7 @@ namespace Assets.Scripts.SceneObjects {
         /// </summary>
         public virtual void SetUseActiveSound(string sound) {
             if (sound != null && sound.Length > 0 && !sound.Equals(" ")) {
-                useActiveSound = (string[]) typeof(AudioController).GetField(sound)?.GetValue(AudioController.Instance) ?? useActiveSound;
+                useActiveSound = (string[]) typeof(AudioController).GetField(sound).GetValue(AudioController.Instance);
             }
         }
 

@@ -491,7 +491,7 @@ namespace Assets.Scripts.Controllers.Npc
             {
                 _instance._dialogFilter = Time.frameCount;
                 var i = UnityEngine.Random.Range(0, sounds.Length);
-                string[] chosenSound = (string[]) typeof(AudioController).GetField(sounds[i])?.GetValue(AudioController.Instance);
+                string[] chosenSound = (string[]) typeof(AudioController).GetField(sounds[i]).GetValue(AudioController.Instance);
                 AudioController.Instance.PlayAudio(chosenSound, AudioController.ChannelTypeE.Effects, loop, false);
                 AudioController.Instance.SetSoundProps(
                     chosenSound, npc.GetNpcCompsData().Clip.transform.position, 100f, 50f, npc.GetNpcCompsData().Clip);
