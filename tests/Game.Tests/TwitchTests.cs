@@ -178,6 +178,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFirstVotesBarRunsOutWhenTheVoteCloses()
+        {
+            using (var chat = new Chat())
+            using (var play = Board(chat.Port))
+            using (new TwitchOptions())
+            {
+                play.Key(KeyCode.Return, 60).Key(KeyCode.Return, 60).Key(KeyCode.Return, 1);
+                Until(play, "activeList=3");
+                var bar = GameObject.Find("ProgressBg").GetComponent<tk2dClippedSprite>();
+                float left = 1;
+                for (int i = 0; i < 200 && !play.Logged("CheckResults"); i++)
+                {
+                    left = bar.ClipRect.width;
+                    play.Frames(1);
+                }
+                Assert.True(play.Logged("CheckResults"));
+                Assert.True(left < 0.05f, "the bar had " + left + " left when the vote closed");
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
         public void WithoutTheChatServerThePanelShowsDisconnectedAndTheGameRetries()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);

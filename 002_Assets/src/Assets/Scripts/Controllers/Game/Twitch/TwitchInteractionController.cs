@@ -50,13 +50,13 @@ namespace Assets.Scripts.Controllers.Game.Twitch
 				twitchInteractionPanel.Clip.SetActive(true);
 				IsInit = true;
 				currentState = TwitchInteractionStateE.no;
+				ROUND_TIME = GameOptionsController.Instance.GetTwitchVoteDurationInt() * 60;
 				StartNewRound();
 
 				if(GameOptionsController.Instance.IsTwitchChatEnable()){
 					GameController.Instance.twitchIRC.SendMessage("NEW EVENT, VOTE NOW!");
 					GameController.Instance.twitchIRC.SendMessage("Place your votes in the chat! Use #1, #2, or #3 to vote");
 				}
-				ROUND_TIME = GameOptionsController.Instance.GetTwitchVoteDurationInt() * 60;
 				PAUSE_TIME = GameOptionsController.Instance.GetTwitchPauseDurationInt() * 60;
 				FrameCreator.AddNormal(CheckReconection);
 				FrameCreator.AddNormal(CheckConnectionFrame);
