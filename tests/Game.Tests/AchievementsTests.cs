@@ -15,7 +15,6 @@ namespace Game.Tests
         private static Play MainMenu(int playedLevel)
         {
             var play = new Play();
-            SteamUserStats.ResetAllStats(true);
             SaveGameController.Instance.CreateNewSaveGameData();
             SaveGameController.Instance.GetSaveGameData().CompleteLevel(1);
             SaveGameController.Instance.GetSaveGameData().CurrentLevelNum = 1;

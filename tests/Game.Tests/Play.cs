@@ -25,10 +25,11 @@ namespace Game.Tests
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             Engine.Reset();
-            // As a fresh process: no save loaded, options not yet read, no Twitch vote, the title menu first.
+            // As a fresh process: no save loaded, options not yet read, no Twitch vote, no Steam stats in memory, the title menu first.
             Fresh(typeof(Assets.Scripts.Controllers.Game.SaveGame.SaveGameController));
             Fresh(typeof(Assets.Scripts.Controllers.Engine.GameOptionsController));
             Fresh(typeof(Assets.Scripts.Controllers.Game.Twitch.TwitchInteractionController));
+            Steamworks.SteamUserStats.ResetAllStats(true);
             AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanFixed();
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanNormal();

@@ -9,8 +9,8 @@ namespace Steamworks
 {
     public static class SteamAPI
     {
-        /// <summary>Always succeeds: the local stand-in needs no Steam client.</summary>
-        public static bool Init() { return true; }
+        /// <summary>Always succeeds: the local stand-in needs no Steam client. Reads the user's stats and achievements.</summary>
+        public static bool Init() { SteamUserStats.Load(); return true; }
 
         public static void RunCallbacks() { Dispatcher.Run(); }
 

@@ -1,7 +1,11 @@
 // Stand-in for Steamworks.NET, not the library: the local user and app, and their stats and
-// achievements, kept in memory for the run (RequestCurrentStats and StoreStats answer through
-// the UserStatsReceived_t and UserStatsStored_t callbacks at the next RunCallbacks).
+// achievements, kept as Steam keeps them for the user between starts: StoreStats writes them to
+// steam/stats.json under UnityEngine.Application.persistentDataPath, SteamAPI.Init reads them
+// (RequestCurrentStats and StoreStats answer through the UserStatsReceived_t and
+// UserStatsStored_t callbacks at the next RunCallbacks).
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
 
 namespace Steamworks
 {
@@ -19,9 +23,22 @@ namespace Steamworks
 
     public static class SteamUserStats
     {
-        private static readonly Dictionary<string, int> _intStats = new Dictionary<string, int>();
+        private class Kept
+        {
+            public Dictionary<string, int> Stats = new Dictionary<string, int>();
+            public HashSet<string> Achieved = new HashSet<string>();
+        }
+
+        private static Kept _kept = new Kept();
         private static readonly Dictionary<string, float> _floatStats = new Dictionary<string, float>();
-        private static readonly HashSet<string> _achieved = new HashSet<string>();
+
+        private static string KeptFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "steam", "stats.json"); } }
+
+        /// <summary>Reads what StoreStats wrote (none yet: no stats, nothing achieved).</summary>
+        internal static void Load()
+        {
+            _kept = File.Exists(KeptFile) ? JsonConvert.DeserializeObject<Kept>(File.ReadAllText(KeptFile)) : new Kept();
+        }
 
         public static bool RequestCurrentStats()
         {
@@ -37,7 +54,7 @@ namespace Steamworks
         /// <summary>There is no stats schema: a stat never set reads 0.</summary>
         public static bool GetStat(string pchName, out int pData)
         {
-            _intStats.TryGetValue(pchName, out pData);
+            _kept.Stats.TryGetValue(pchName, out pData);
             return true;
         }
 
@@ -47,27 +64,29 @@ namespace Steamworks
             return true;
         }
 
-        public static bool SetStat(string pchName, int nData) { _intStats[pchName] = nData; return true; }
+        public static bool SetStat(string pchName, int nData) { _kept.Stats[pchName] = nData; return true; }
         public static bool SetStat(string pchName, float fData) { _floatStats[pchName] = fData; return true; }
 
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            pbAchieved = _achieved.Contains(pchName);
+            pbAchieved = _kept.Achieved.Contains(pchName);
             return true;
         }
 
-        public static bool SetAchievement(string pchName) { _achieved.Add(pchName); return true; }
+        public static bool SetAchievement(string pchName) { _kept.Achieved.Add(pchName); return true; }
 
         public static bool ResetAllStats(bool bAchievementsToo)
         {
-            _intStats.Clear();
+            _kept.Stats.Clear();
             _floatStats.Clear();
-            if (bAchievementsToo) _achieved.Clear();
+            if (bAchievementsToo) _kept.Achieved.Clear();
             return true;
         }
 
         public static bool StoreStats()
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(KeptFile));
+            File.WriteAllText(KeptFile, JsonConvert.SerializeObject(_kept));
             Dispatcher.Broadcast(new UserStatsStored_t { m_nGameID = (uint)SteamUtils.GetAppID(), m_eResult = EResult.k_EResultOK });
             return true;
         }
