@@ -6,8 +6,8 @@ namespace Assets.Scripts.Controllers.Game
 {
     /// <summary>
     /// The language of the game's texts and its string tables. English is the language of the
-    /// keys and needs no table; each other language has Resources/Localization/&lt;code&gt;.txt, one
-    /// "key&lt;TAB&gt;translation" a line.
+    /// keys: its table holds only the keys that are not English text (the language names); each
+    /// language has Resources/Localization/&lt;code&gt;.txt, one "key&lt;TAB&gt;translation" a line.
     /// </summary>
     public static class Localisator
     {
@@ -32,6 +32,7 @@ namespace Assets.Scripts.Controllers.Game
         {
             _tables = new Dictionary<LocalisationE, Dictionary<string, string>>();
             _tablesAnyCase = new Dictionary<LocalisationE, Dictionary<string, string>>();
+            LoadTable(LocalisationE.English, "en");
             LoadTable(LocalisationE.Russian, "ru");
             LoadTable(LocalisationE.Deuche, "de");
             LoadTable(LocalisationE.Romanian, "ro");
@@ -44,7 +45,7 @@ namespace Assets.Scripts.Controllers.Game
         /// </summary>
         internal static string Translate(string key)
         {
-            if (string.IsNullOrEmpty(key) || Localisation == LocalisationE.English)
+            if (string.IsNullOrEmpty(key))
             {
                 return key ?? string.Empty;
             }
