@@ -31,6 +31,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 			Debug.Log("AchievementController::Init SteamManager.Initialized=" + SteamManager.Initialized);
 
             CreateAchievementList();
+            SetInitAchievements = true;
         }
 
         public void CreateAchievementList()
