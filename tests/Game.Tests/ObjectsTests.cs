@@ -128,6 +128,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ArmedBearTrapCatchesAGuestWhoStepsOnItLater()
+        {
+            NewGameWithPlayerAndGuest();
+            _guest.SetPostion(new Vector3(100, 0, 90));
+            var trap = Use("Trap", Type.Trap, 30);
+            _player.SetPostion(new Vector3(-100, 0, 90));
+            _play.Frames(300);
+            _guest.SetPostion(new Vector3(5, 0, 90));
+            _play.Frames(30);
+            Assert.IsType<UObjTrapAi>(trap);
+            Assert.Empty(_play.Errors);
+            Assert.True(_guest.StatusData.IsDead);
+        }
+
+        [Fact]
         public void SmokeBlindsTheGuest()
         {
             NewGameWithPlayerAndGuest();

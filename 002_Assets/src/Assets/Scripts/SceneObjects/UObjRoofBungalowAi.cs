@@ -47,7 +47,7 @@ namespace Assets.Scripts.SceneObjects
             // The player's id is excluded, so only other living characters can set off the strike.
             ObjectIdMask.Add(NpcController.GetPlayerId());
             OnLiveNearbyList.Add(InflictDamage);
-            AddTimer(RefreshRateSearch, SearchAnyLiveInRange);
+            AddTimer(RefreshRateSearch, SearchAnyLiveInRange, false);
         }
 
         public void InflictDamage()

@@ -61,7 +61,7 @@ namespace Assets.Scripts.SceneObjects
             // Masks the player's id for the nearby search that follows.
             ObjectIdMask.Add(NpcController.GetPlayerId());
             OnLiveNearbyList.Add(Activation);
-            AddTimer(RefreshRateSearch, SearchAnyLiveInRange);
+            AddTimer(RefreshRateSearch, SearchAnyLiveInRange, false);
         }
 
         public void Activation()
