@@ -160,10 +160,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The enabled colliders in the mask whose centre lies within radius of position.</summary>
+        /// <summary>The enabled colliders in the mask whose bounds come within radius of position (as Unity 4 tests the bounding volumes).</summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
-            return Colliders(layerMask).Where(c => Vector3.Distance(c.bounds.center, position) <= radius).ToArray();
+            return Colliders(layerMask).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

@@ -335,7 +335,7 @@ namespace Game.Tests
                 Hold(play, KeyCode.LeftArrow, 20).Frames(2); // to the wall of Level1 at x 85
                 Assert.True(play.Logged("Player(Clone)0 Invisible starts"));
                 Assert.True(ninja.StatusData.Invisible);
-                Hold(play, KeyCode.RightArrow, 20).Frames(90);
+                Hold(play, KeyCode.RightArrow, 40).Frames(90);
                 Assert.True(play.Logged("Player(Clone)0 Invisible ends"));
                 Assert.False(ninja.StatusData.Invisible);
                 Assert.Empty(play.Errors);

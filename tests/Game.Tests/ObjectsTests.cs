@@ -158,6 +158,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ElectricBoxShocksTheGuestStandingOnItsFloor()
+        {
+            NewGameWithPlayerAndGuest();
+            _guest.SetPostion(new Vector3(-10, 0, 90));
+            var box = Use("ElectricBoxTrap", Type.ElectricBoxTrap);
+            Assert.IsType<UObjElectricBoxAi>(box);
+            Assert.Empty(_play.Errors);
+            Assert.True(_guest.StatusData.IsDead);
+            Assert.Equal("01", _play.Text("KillsContainer/Score/ScoreText"));
+        }
+
+        [Fact]
         public void SmokeBlindsTheGuest()
         {
             NewGameWithPlayerAndGuest();
