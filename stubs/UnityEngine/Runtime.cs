@@ -16,13 +16,8 @@ namespace UnityEngine
         public const float FrameSeconds = 1f / 60f;
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
-        public static float fixedDeltaTime { get; set; } = FrameSeconds;
         public static float time { get; private set; }
-        public static float fixedTime { get { return time; } }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get { return FrameSeconds; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame()
@@ -45,11 +40,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     /// <summary>Keys and mouse set by the player for the next frames; no touch.</summary>
@@ -63,7 +54,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return 0; } }
-        public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
         /// <summary>Holds a key (or a mouse button, KeyCode.Mouse0..2) down for the next frames.</summary>
@@ -110,9 +100,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return _held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(Parse(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
         public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
@@ -168,10 +156,6 @@ namespace UnityEngine
                 default: return 0f;
             }
         }
-
-        public static bool GetButton(string name) { return false; }
-        public static bool GetButtonDown(string name) { return false; }
-        public static bool GetButtonUp(string name) { return false; }
     }
 
     public enum KeyCode
@@ -196,27 +180,13 @@ namespace UnityEngine
         JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
     }
 
-    public struct Resolution
-    {
-        public int width, height, refreshRate;
-    }
-
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-
     public static class Screen
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; }
         public static bool showCursor { get; set; } = true;
-        public static bool lockCursor { get; set; }
-        public static float dpi { get { return 96f; } }
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, bool full, int rate) { SetResolution(w, h, full); }
     }
 
     public enum SystemLanguage
@@ -227,21 +197,10 @@ namespace UnityEngine
         Ukrainian, Vietnamese, Unknown, Hungarian = Hugarian
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
     public static class Application
     {
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = 60;
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "4.6.0"; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
         /// <summary>The folder named by GAME_DATA_DIR, else a folder under the user's home.</summary>
         public static string persistentDataPath
@@ -276,10 +235,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public static string loadedLevelName { get { return Engine.LoadedLevelName; } }
-        public static int loadedLevel { get { return 0; } }
-        public static bool isLoadingLevel { get { return false; } }
 
         /// <summary>Unity 4: ends the scene at the end of this frame and loads Scenes/name.</summary>
         public static void LoadLevel(string name) { Engine.RequestLoad(name); }
@@ -344,7 +299,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Set(key, "s:" + value); }
         public static void SetInt(string key, int value) { Set(key, "i:" + value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture)); }
 
         private static string Get(string key, char kind)
         {
@@ -359,16 +313,6 @@ namespace UnityEngine
             var v = Get(key, 'i');
             return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
         }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            var v = Get(key, 'f');
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -376,7 +320,6 @@ namespace UnityEngine
     /// <summary>Prints a line a message to standard output.</summary>
     public static class Debug
     {
-        public static bool isDebugBuild { get { return false; } }
         public static Action<string, LogType> Listener;
 
         private static void Write(object message, LogType type)
@@ -388,38 +331,21 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(message, LogType.Log); }
-        public static void Log(object message, Object context) { Write(message, LogType.Log); }
-        public static void LogWarning(object message) { Write(message, LogType.Warning); }
-        public static void LogWarning(object message, Object context) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
-        public static void LogError(object message, Object context) { Write(message, LogType.Error); }
 
         public static void LogException(Exception e)
         {
             Write(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace, LogType.Exception);
         }
-
-        public static void LogException(Exception e, Object context) { LogException(e); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static void Break() { }
     }
 
     public class TextAsset : Object
     {
         public string text { get; internal set; } = string.Empty;
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
         public override string ToString() { return text; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     /// <summary>What Resources.Load serves: files under Resources/ beside the program (outlines and text assets).</summary>
     public static class Resources
@@ -452,8 +378,6 @@ namespace UnityEngine
             var f = FileFor(path);
             return f == null ? null : File.ReadAllText(f);
         }
-
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
@@ -507,8 +431,6 @@ namespace UnityEngine
                 .Where(o => o != null).ToArray();
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(GameObject)); }
-
         public static void UnloadAsset(Object asset)
         {
             foreach (var k in _cache.Where(p => p.Value == asset).Select(p => p.Key).ToArray()) _cache.Remove(k);
@@ -518,7 +440,7 @@ namespace UnityEngine
     }
 
     /// <summary>Unity 4's loader: local files only (no network here).</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         public WWW(string url)
         {
@@ -531,10 +453,8 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
-        public void Dispose() { }
     }
 }

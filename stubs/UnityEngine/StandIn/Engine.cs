@@ -1,5 +1,5 @@
 // Stand-in for the Unity 4 engine's player loop, not the engine: runs the scripts' messages, frames,
-// coroutines, invokes, destruction and scene loads, headless and deterministic (one frame = 1/60 s).
+// coroutines, destruction and scene loads, headless and deterministic (one frame = 1/60 s).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine.StandIn
         private static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly List<Behaviour> _behaviours = new List<Behaviour>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
-        private static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
         private static readonly List<Object> _destroyQueue = new List<Object>();
         private static readonly List<KeyValuePair<float, Object>> _delayedDestroy = new List<KeyValuePair<float, Object>>();
         private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
@@ -33,14 +32,6 @@ namespace UnityEngine.StandIn
         public static Action<Exception> ExceptionHandler = e => Debug.LogException(e);
 
         public static string LoadedLevelName { get; private set; } = string.Empty;
-
-        private class InvokeEntry
-        {
-            public MonoBehaviour Owner;
-            public string Method;
-            public float Time;
-            public float Repeat;
-        }
 
         // ---- the scene ----
 
@@ -228,7 +219,7 @@ namespace UnityEngine.StandIn
                 Debug.LogError("SendMessage " + method + " has no receiver!");
         }
 
-        // ---- coroutines and invokes ----
+        // ---- coroutines ----
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -270,7 +261,6 @@ namespace UnityEngine.StandIn
         private static bool Ready(Coroutine c)
         {
             var w = c.waitingOn;
-            if (w == null || w is WaitForEndOfFrame || w is WaitForFixedUpdate) return true;
             if (w is float) return Time.time >= (float)w - 1e-5f;
             var other = w as Coroutine;
             if (other != null) return other.done;
@@ -293,49 +283,10 @@ namespace UnityEngine.StandIn
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, object key)
-        {
-            foreach (var c in _coroutines.ToArray())
-            {
-                if (c.owner != owner) continue;
-                if (ReferenceEquals(key, c) || ReferenceEquals(key, c.routine)
-                    || (key is string && c.routine.GetType().Name.Contains("<" + key + ">")))
-                    Finish(c);
-            }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             if (owner == null) return;
             foreach (var c in _coroutines.ToArray()) if (c.owner == owner) Finish(c);
-        }
-
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            _invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time, Repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            _invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Any(i => i.Owner == owner && (method == null || i.Method == method));
-        }
-
-        private static void StepInvokes()
-        {
-            foreach (var i in _invokes.ToArray())
-            {
-                if (i.Owner == null || i.Owner.destroyed) { _invokes.Remove(i); continue; }
-                if (Time.time < i.Time - 1e-5f || !i.Owner.gameObject.activeInHierarchy) continue;
-                if (i.Repeat > 0) i.Time += i.Repeat; else _invokes.Remove(i);
-                var m = FindMethod(i.Owner.GetType(), i.Method, 0);
-                if (m == null) Debug.LogError("Trying to Invoke method: " + i.Owner.GetType().Name + "." + i.Method + " couldn't be called.");
-                else Invoke(i.Owner, m, null);
-            }
         }
 
         // ---- instantiate and destroy ----
@@ -404,7 +355,6 @@ namespace UnityEngine.StandIn
             if (_enabledSent.Remove(b)) Call(b, "OnDisable");
             if (_awoken.Remove(b)) Call(b, "OnDestroy");
             StopAllCoroutines(b as MonoBehaviour);
-            _invokes.RemoveAll(i => i.Owner == b);
             _started.Remove(b);
             _behaviours.Remove(b);
             b.destroyed = true;
@@ -464,7 +414,7 @@ namespace UnityEngine.StandIn
 
         // ---- the frame ----
 
-        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, invokes, LateUpdate, OnGUI, destruction, a pending load.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, destruction, a pending load.</summary>
         public static void Step()
         {
             Time.BeginFrame();
@@ -475,7 +425,6 @@ namespace UnityEngine.StandIn
             SendMouseEvents();
             Each("Update");
             StepCoroutines();
-            StepInvokes();
             Each("LateUpdate");
             GUILayout.BeginFrame();
             Each("OnGUI");
@@ -534,14 +483,13 @@ namespace UnityEngine.StandIn
             for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
 
-        /// <summary>Ends everything: every object, coroutine, invoke and input; time starts again (tests).</summary>
+        /// <summary>Ends everything: every object, coroutine and input; time starts again (tests).</summary>
         public static void Reset()
         {
             foreach (var root in Roots().ToArray()) DestroyTree(root);
             _objects.Clear();
             _behaviours.Clear();
             _coroutines.Clear();
-            _invokes.Clear();
             _destroyQueue.Clear();
             _delayedDestroy.Clear();
             _awoken.Clear();

@@ -3,7 +3,7 @@
 //   Name : Type, Type(field=value; field=value)
 // Values: numbers, true/false, null, enum names (A|B), "strings", (x, y[, z[, w]]) vectors and colours,
 // [a, b] lists, {field=value; field=value} serializable objects, @Child/Path references. GameObject(layer=; tag=; active=) and
-// Transform(localPosition=; localScale=; localEulerAngles=) set the object itself.
+// Transform(localPosition=; localScale=) set the object itself.
 // An event (UnityEvent) takes persistent calls, as the editor wires them: @Object/Path:Component.Method, or a [list] of them.
 using System;
 using System.Collections;
