@@ -10,7 +10,6 @@ namespace UnityEngine.SocialPlatforms
     {
         void Authenticate(Action<bool> callback);
         bool authenticated { get; }
-        string userName { get; }
     }
 
     public interface ISocialPlatform
@@ -24,7 +23,6 @@ namespace UnityEngine.SocialPlatforms
         public readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
         public ILocalUser localUser { get { return this; } }
         public bool authenticated { get; private set; }
-        public string userName { get { return "Local"; } }
 
         public void Authenticate(Action<bool> callback)
         {

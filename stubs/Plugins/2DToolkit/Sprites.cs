@@ -69,13 +69,6 @@ public class tk2dBaseSprite : MonoBehaviour
         _spriteName = spriteName;
     }
 
-    /// <summary>A sprite of another collection (for the game's SetSprite(collection name, sprite) helpers).</summary>
-    public void SetSprite(tk2dSpriteCollectionData newCollection, string spriteName)
-    {
-        _collection = newCollection;
-        SetSprite(spriteName);
-    }
-
     /// <summary>The mesh's local bounds: centred, the renderer's size.</summary>
     public Bounds GetBounds()
     {

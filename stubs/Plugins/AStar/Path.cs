@@ -10,15 +10,12 @@ namespace Pathfinding
     public class Path
     {
         private readonly HashSet<object> _claimed = new HashSet<object>();
-        internal bool done;
 
         /// <summary>The points to follow: [start, end].</summary>
         public List<Vector3> vectorPath = new List<Vector3>();
         public bool error;
         public string errorLog = string.Empty;
         public OnPathDelegate callback;
-
-        public bool IsDone() { return done; }
 
         public void Claim(object o) { _claimed.Add(o); }
         public void Release(object o) { _claimed.Remove(o); }

@@ -10,16 +10,8 @@ public class Seeker : MonoBehaviour
 {
     public OnPathDelegate pathCallback;
 
-    private Path _path;
     private Path _pending;
     private int _requestFrame;
-
-    public Path GetCurrentPath() { return _path; }
-
-    /// <summary>True when no path is waiting to be delivered.</summary>
-    public bool IsDone() { return _pending == null; }
-
-    public Path StartPath(Vector3 start, Vector3 end) { return StartPath(start, end, null); }
 
     public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback)
     {
@@ -32,7 +24,6 @@ public class Seeker : MonoBehaviour
         {
             _pending.error = true;
             _pending.errorLog = "Canceled path because a new one was requested";
-            _pending.done = true;
         }
         if (callback != null) p.callback = callback;
         var ab = p as ABPath;
@@ -47,15 +38,9 @@ public class Seeker : MonoBehaviour
             p.error = true;
             p.errorLog = "Only start-to-end paths are offered";
         }
-        _path = p;
         _pending = p;
         _requestFrame = Time.frameCount;
         return p;
-    }
-
-    public void ReleaseClaimedPath()
-    {
-        if (_path != null) _path.Release(this);
     }
 
     private void Update()
@@ -63,7 +48,6 @@ public class Seeker : MonoBehaviour
         if (_pending == null || Time.frameCount <= _requestFrame) return;
         var p = _pending;
         _pending = null;
-        p.done = true;
         if (p.callback != null) p.callback(p);
         if (pathCallback != null) pathCallback(p);
     }

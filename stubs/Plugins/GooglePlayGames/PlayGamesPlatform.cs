@@ -11,7 +11,6 @@ namespace GooglePlayGames
     public class PlayGamesLocalUser : ILocalUser
     {
         public bool authenticated { get; private set; }
-        public string userName { get { return "Local"; } }
 
         public void Authenticate(Action<bool> callback)
         {

@@ -30,7 +30,6 @@ namespace Steamworks
         }
 
         private static Kept _kept = new Kept();
-        private static readonly Dictionary<string, float> _floatStats = new Dictionary<string, float>();
 
         private static string KeptFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "steam", "stats.json"); } }
 
@@ -58,14 +57,7 @@ namespace Steamworks
             return true;
         }
 
-        public static bool GetStat(string pchName, out float pData)
-        {
-            _floatStats.TryGetValue(pchName, out pData);
-            return true;
-        }
-
         public static bool SetStat(string pchName, int nData) { _kept.Stats[pchName] = nData; return true; }
-        public static bool SetStat(string pchName, float fData) { _floatStats[pchName] = fData; return true; }
 
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
@@ -78,7 +70,6 @@ namespace Steamworks
         public static bool ResetAllStats(bool bAchievementsToo)
         {
             _kept.Stats.Clear();
-            _floatStats.Clear();
             if (bAchievementsToo) _kept.Achieved.Clear();
             return true;
         }

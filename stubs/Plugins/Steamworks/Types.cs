@@ -4,45 +4,35 @@ using System;
 
 namespace Steamworks
 {
-    public struct CSteamID : IEquatable<CSteamID>
+    public struct CSteamID
     {
         public ulong m_SteamID;
         public CSteamID(ulong id) { m_SteamID = id; }
         public static explicit operator CSteamID(ulong value) { return new CSteamID(value); }
-        public static explicit operator ulong(CSteamID id) { return id.m_SteamID; }
         public static bool operator ==(CSteamID a, CSteamID b) { return a.m_SteamID == b.m_SteamID; }
         public static bool operator !=(CSteamID a, CSteamID b) { return !(a == b); }
-        public bool Equals(CSteamID other) { return m_SteamID == other.m_SteamID; }
-        public override bool Equals(object other) { return other is CSteamID && Equals((CSteamID)other); }
+        public override bool Equals(object other) { return other is CSteamID && this == (CSteamID)other; }
         public override int GetHashCode() { return m_SteamID.GetHashCode(); }
         public override string ToString() { return m_SteamID.ToString(); }
     }
 
-    public struct AppId_t : IEquatable<AppId_t>
+    public struct AppId_t
     {
         public static readonly AppId_t Invalid = new AppId_t(0);
         public uint m_AppId;
         public AppId_t(uint value) { m_AppId = value; }
-        public static explicit operator AppId_t(uint value) { return new AppId_t(value); }
         public static explicit operator uint(AppId_t id) { return id.m_AppId; }
-        public static bool operator ==(AppId_t a, AppId_t b) { return a.m_AppId == b.m_AppId; }
-        public static bool operator !=(AppId_t a, AppId_t b) { return !(a == b); }
-        public bool Equals(AppId_t other) { return m_AppId == other.m_AppId; }
-        public override bool Equals(object other) { return other is AppId_t && Equals((AppId_t)other); }
+        public override bool Equals(object other) { return other is AppId_t && m_AppId == ((AppId_t)other).m_AppId; }
         public override int GetHashCode() { return m_AppId.GetHashCode(); }
         public override string ToString() { return m_AppId.ToString(); }
     }
 
-    public struct PublishedFileId_t : IEquatable<PublishedFileId_t>
+    public struct PublishedFileId_t
     {
         public ulong m_PublishedFileId;
         public PublishedFileId_t(ulong value) { m_PublishedFileId = value; }
         public static explicit operator PublishedFileId_t(ulong value) { return new PublishedFileId_t(value); }
-        public static explicit operator ulong(PublishedFileId_t id) { return id.m_PublishedFileId; }
-        public static bool operator ==(PublishedFileId_t a, PublishedFileId_t b) { return a.m_PublishedFileId == b.m_PublishedFileId; }
-        public static bool operator !=(PublishedFileId_t a, PublishedFileId_t b) { return !(a == b); }
-        public bool Equals(PublishedFileId_t other) { return m_PublishedFileId == other.m_PublishedFileId; }
-        public override bool Equals(object other) { return other is PublishedFileId_t && Equals((PublishedFileId_t)other); }
+        public override bool Equals(object other) { return other is PublishedFileId_t && m_PublishedFileId == ((PublishedFileId_t)other).m_PublishedFileId; }
         public override int GetHashCode() { return m_PublishedFileId.GetHashCode(); }
         public override string ToString() { return m_PublishedFileId.ToString(); }
     }
