@@ -107,7 +107,7 @@ namespace Game.Tests
                 Assert.True(NpcStatusDataController.CompareToStatus(Guest("Chik"), NpcStatusDataController.StatusE.IsDead));
                 Assert.True(play.Logged("Guy(Clone)0 calls the police"));
                 Assert.True(play.Logged("Guy(Clone)0 called the police; police on the way: True"));
-                play.Frames(2400);
+                play.Frames(900);
                 Assert.True(play.Logged("ShowMessage Busted"));
                 Assert.Empty(play.Errors);
             }

@@ -76,9 +76,17 @@ namespace Game.Tests
             return Frames(frames);
         }
 
+        private static readonly FieldInfo GameSeed = typeof(GameController).GetField("_currentGameSeed", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>Runs n frames. The game draws its seed from the clock (New game, a level from the board, a
+        /// restart); after each frame it is set to one value, the same for every test, so each run spawns alike.</summary>
         public Play Frames(int n)
         {
-            Engine.Run(n);
+            for (int i = 0; i < n && !Engine.QuitRequested; i++)
+            {
+                Engine.Step();
+                GameSeed.SetValue(GameController.Instance, 1);
+            }
             return this;
         }
 
