@@ -30,6 +30,10 @@ namespace Game.Tests
             Fresh(typeof(Assets.Scripts.Controllers.Engine.GameOptionsController));
             Fresh(typeof(Assets.Scripts.Controllers.Game.Twitch.TwitchInteractionController));
             Steamworks.SteamUserStats.ResetAllStats(true);
+            // No vehicle registered: a level left without QuitLevel or ReloadLevel (a test's end) keeps its
+            // vehicles in the registry, and the next level would create none of those types.
+            ((System.Collections.IDictionary)typeof(Assets.Scripts.Controllers.UObjects.NpcVehicleController)
+                .GetField("npcVehicleList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Assets.Scripts.Controllers.UObjects.NpcVehicleController.Instance)).Clear();
             AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanFixed();
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanNormal();
