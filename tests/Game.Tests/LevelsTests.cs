@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using Assets.Scripts.Controllers.Game;
@@ -232,20 +233,55 @@ namespace Game.Tests
             using (var play = NewGame(new Play()))
             using (new Leave(play))
             {
-                var truck = new GameObject("FireTruckSpawner").AddComponent<SpawnerNpcVehicle>();
-                truck.transform.SetParent(GameObject.Find("AssetRoot/Level/Spawners").transform, false);
-                truck.Path = "FireTruck";
-                truck.npcVehicleAiType = NpcVehicleBaseAi.VehicleAiTypeE.FireTruck;
-                truck.npcVehicleAiSubType.Add(NpcVehicleBaseAi.VehicleAiSubTypeE.Fireman);
-                truck.VehicleWaypointList.Add(new NpcVehicleWaypoint { StartPoint = new GameObject("Start"), ArrivalPoint = new GameObject("Arrival"), LeavePoint = new GameObject("Leave") });
-                truck.CreateNpcVehicle();
-                TriggerController.Instance.CreateTriggerListenersAccordinglyToLevel();
                 var vehicle = GameObject.FindObjectOfType<FireTruckAi>();
                 Assert.Equal(NpcVehicleBaseAi.DrivePhaseE.Reseted, vehicle.VehiclePhase);
                 var none = ItemTemplate.ItemTidE.no;
                 UObjectsController.CreateUObj(Vector2.zero, "RoomFire", UObjectBase.ObjectAiTypeE.RoomFire, none, none, true, 0, null).Use();
                 play.Frames(400); // the fire starts 360 frames after it is set
                 Assert.NotEqual(NpcVehicleBaseAi.DrivePhaseE.Reseted, vehicle.VehiclePhase);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        private static NpcVehicleBaseAi Vehicle(NpcVehicleBaseAi.VehicleAiTypeE type)
+        {
+            return GameObject.FindObjectsOfType<NpcVehicleBaseAi>().Single(v => v.VehicleData.NpcVehicleAiType == type);
+        }
+
+        [Fact]
+        public void AWitnessCallWithNoCopAndFourReportedBodiesCallsTheAmbulance()
+        {
+            using (var play = NewGame(new Play()))
+            using (new Leave(play))
+            {
+                var witness = NpcController.GetNpcList().First(n => !n.StatusData.IsPlayer);
+                for (int i = 0; i < 4; i++)
+                {
+                    var body = NpcController.CreateNpc(new Vector2(500 + 20 * i, 100), Resources.Load<GameObject>("Npc/Guy"), NpcAiController.NpcAiTypeE.Normal, null, null);
+                    NpcController.KillNpc(body);
+                    witness.BaseAiComp.AddSpotedBody(body);
+                }
+                witness.BaseAiComp.CallCopAct();
+                play.Frames(10);
+                Assert.NotEqual(NpcVehicleBaseAi.DrivePhaseE.Reseted, Vehicle(NpcVehicleBaseAi.VehicleAiTypeE.AmbulanceCar).VehiclePhase);
+                Assert.Empty(play.Errors);
+            }
+        }
+
+        [Fact]
+        public void TheThirdCopKilledCallsTheSpecialAgents()
+        {
+            using (var play = NewGame(new Play()))
+            using (new Leave(play))
+            {
+                var agents = Vehicle(NpcVehicleBaseAi.VehicleAiTypeE.SpecialAgentCar);
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.Equal(NpcVehicleBaseAi.DrivePhaseE.Reseted, agents.VehiclePhase);
+                    NpcController.KillNpc(NpcController.CreateNpc(new Vector2(500 + 20 * i, 100), Resources.Load<GameObject>("Npc/Cop"), NpcAiController.NpcAiTypeE.Cop, null, null));
+                }
+                play.Frames(10);
+                Assert.NotEqual(NpcVehicleBaseAi.DrivePhaseE.Reseted, agents.VehiclePhase);
                 Assert.Empty(play.Errors);
             }
         }

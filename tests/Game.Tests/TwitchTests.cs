@@ -154,7 +154,8 @@ namespace Game.Tests
                     v => v.VehiclePhase != NpcVehicleBaseAi.DrivePhaseE.Reseted);
                 Assert.Single(driving);
                 Assert.Equal(title.StartsWith("RACER") ? NpcVehicleBaseAi.VehicleAiSubTypeE.Racer : title.StartsWith("GO-GO")
-                    ? NpcVehicleBaseAi.VehicleAiSubTypeE.GoGoGirls : NpcVehicleBaseAi.VehicleAiSubTypeE.PestControl,
+                    ? NpcVehicleBaseAi.VehicleAiSubTypeE.GoGoGirls : title.StartsWith("SPECIAL") ? NpcVehicleBaseAi.VehicleAiSubTypeE.SpecialAgent
+                    : NpcVehicleBaseAi.VehicleAiSubTypeE.PestControl,
                     driving[0].VehicleData.NpcVehicleAiSubTypeList[0]);
                 Assert.Empty(play.Errors);
             }
