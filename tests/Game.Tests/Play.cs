@@ -30,10 +30,6 @@ namespace Game.Tests
             Fresh(typeof(Assets.Scripts.Controllers.Engine.GameOptionsController));
             Fresh(typeof(Assets.Scripts.Controllers.Game.Twitch.TwitchInteractionController));
             Steamworks.SteamUserStats.ResetAllStats(true);
-            // No vehicle registered: a level left without QuitLevel or ReloadLevel (a test's end) keeps its
-            // vehicles in the registry, and the next level would create none of those types.
-            ((System.Collections.IDictionary)typeof(Assets.Scripts.Controllers.UObjects.NpcVehicleController)
-                .GetField("npcVehicleList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Assets.Scripts.Controllers.UObjects.NpcVehicleController.Instance)).Clear();
             AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanFixed();
             Assets.Scripts.Core.FrameManager.FrameCreator.CleanNormal();
@@ -118,8 +114,14 @@ namespace Game.Tests
             return Log.Exists(l => l.Contains(text));
         }
 
+        /// <summary>The game's registries of NPCs, objects and vehicles outlive a scene: a test that ends inside a
+        /// level or the editor empties them as the game does when it leaves a level (QuitLevel), so that the next
+        /// test's level, as a new process's, finds none (a registered vehicle type is not created again).</summary>
         public void Dispose()
         {
+            Assets.Scripts.Controllers.Npc.NpcController.DestroyAllNpc();
+            Assets.Scripts.Controllers.UObjects.UObjectsController.DestroyAllUObject();
+            Assets.Scripts.Controllers.UObjects.NpcVehicleController.Instance.DestroyAllUObject();
             Debug.Listener = null;
             Engine.Reset();
         }
