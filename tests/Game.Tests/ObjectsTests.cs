@@ -24,7 +24,6 @@ namespace Game.Tests
 
         public ObjectsTests()
         {
-            Clean();
             _play = new Play().Scene("MainMenu", 60);
         }
 
@@ -42,22 +41,11 @@ namespace Game.Tests
             _guest = Npc("Guy", NpcAiController.NpcAiTypeE.Normal, 15);
         }
 
-        // What the game does when it leaves a level (GameController.QuitLevel): its controllers are
-        // static; and the next start of MainMenu opens the title menu, as at the game's start.
-        private static void Clean()
-        {
-            AppLoaderMainMenu.appLoaderAction = AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu;
-            NpcController.DestroyAllNpc();
-            UObjectsController.DestroyAllUObject();
-            NpcVehicleController.Instance.DestroyAllUObject();
-        }
-
         public void Dispose()
         {
             // Back to the title menu as the pause menu's Exit does.
             GameController.Instance.QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu);
             _play.Frames(120);
-            Clean();
             _play.Dispose();
         }
 
