@@ -252,6 +252,8 @@ namespace App.Core.ButtonsManager
 			_normalClip = null;
 			_label.Destruct();
 			_label = null;
+			_labelShadow.Destruct();
+			_labelShadow = null;
 		}
 
 		public string GetClipName()
