@@ -94,11 +94,11 @@ namespace App.Core.ButtonsManager
 
         public void SetEnable(bool value)
         {
+            _isEnable = value;
             if (!_isVisible) {
 
                 return;
             }
-            _isEnable = value;
             SetFace(_isEnable ? TypeBg.Normal : TypeBg.Disable);
         }
 
@@ -107,6 +107,8 @@ namespace App.Core.ButtonsManager
             
             if (!value) {
                 SetFace(TypeBg.Normal);
+            } else {
+                SetFace(_isEnable ? TypeBg.Normal : TypeBg.Disable);
             }
             
             GOManager.SetActive(_clip, value);
