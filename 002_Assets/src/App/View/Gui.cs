@@ -294,7 +294,7 @@ namespace App.View
                 App.View.Screens.ScreenComponent prevScreen = GetScreen(prevScreenType);
                 if (prevScreen != null)
                 {
-                    _prevScrens.Remove(prevScreenType);
+                    _prevScrens.RemoveAt(_prevScrens.Count - 1);
 
                     _screenType = prevScreenType;
                     currentScreen.Hide();
