@@ -69,6 +69,7 @@ namespace App.View.Interface
             // All button objects are made active before the lists are cleared and set to null.
             // Navigation must not run on this menu after this point.
             UpdateMenu(true);
+            FrameCreator.RemoveNormal(UpdateState);
 
             _menuButtonsGO.Clear();
             _menuButtonsGO = null;
