@@ -138,7 +138,9 @@ namespace Assets.Scripts.Char
                 return;
 
             Npc.ParamsData.IsCharController = true;
-            _pers = Npc.GetNpcCompsData().Clip.GetComponent<CharacterController>() ?? Npc.GetNpcCompsData().Clip.AddComponent<CharacterController>();
+            _pers = Npc.GetNpcCompsData().Clip.GetComponent<CharacterController>();
+            if (_pers == null)
+                _pers = Npc.GetNpcCompsData().Clip.AddComponent<CharacterController>();
 
             Npc.SetHighLight(true);
 
