@@ -248,6 +248,8 @@ namespace Steamworks
             };
         }
 
+        public static bool ReleaseQueryUGCRequest(UGCQueryHandle_t handle) { return _queries.Remove(handle.m_UGCQueryHandle); }
+
         public static bool GetQueryUGCResult(UGCQueryHandle_t handle, uint index, out SteamUGCDetails_t pDetails)
         {
             Query query;
@@ -294,17 +296,24 @@ namespace Steamworks
             return true;
         }
 
+        public static uint GetNumSubscribedItems() { return (uint)SubscribedIds().Count; }
+
         /// <summary>Fills pvecPublishedFileID with up to cMaxEntries subscribed items and returns how many.</summary>
         public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries)
         {
-            var dir = Path.Combine(Root, "installed");
-            if (!Directory.Exists(dir)) return 0;
-            var ids = Directory.GetDirectories(dir).Select(d => Path.GetFileName(d))
-                .Select(n => { ulong id; return ulong.TryParse(n, out id) ? id : 0UL; })
-                .Where(id => id != 0).OrderBy(id => id).ToList();
+            var ids = SubscribedIds();
             uint count = (uint)Math.Min(Math.Min(ids.Count, (long)cMaxEntries), pvecPublishedFileID.Length);
             for (int i = 0; i < count; i++) pvecPublishedFileID[i] = new PublishedFileId_t(ids[i]);
             return count;
+        }
+
+        private static List<ulong> SubscribedIds()
+        {
+            var dir = Path.Combine(Root, "installed");
+            if (!Directory.Exists(dir)) return new List<ulong>();
+            return Directory.GetDirectories(dir).Select(d => Path.GetFileName(d))
+                .Select(n => { ulong id; return ulong.TryParse(n, out id) ? id : 0UL; })
+                .Where(id => id != 0).OrderBy(id => id).ToList();
         }
 
         /// <summary>Subscribes and installs at once; ItemInstalled_t and DownloadItemResult_t follow the result.</summary>

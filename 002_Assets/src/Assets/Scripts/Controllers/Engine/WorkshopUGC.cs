@@ -39,6 +39,7 @@ namespace Assets.Scripts.Controllers.Engine
 
             GetSubscribedItems((int)pCallback.m_unNumResultsReturned);
             GetWorkshopItems(pCallback);
+            SteamUGC.ReleaseQueryUGCRequest(m_UGCQueryHandle);
         }
 
         void GetWorkshopItems(SteamUGCQueryCompleted_t pCallback)
@@ -73,11 +74,11 @@ namespace Assets.Scripts.Controllers.Engine
         void GetSubscribedItems(int max)
         {
             subscribedItems.Clear();
-            PublishedFileId_t[] pvecPublishedFileID = new PublishedFileId_t[max];
+            PublishedFileId_t[] pvecPublishedFileID = new PublishedFileId_t[SteamUGC.GetNumSubscribedItems()];
             uint cItems = SteamUGC.GetSubscribedItems(pvecPublishedFileID, (uint)pvecPublishedFileID.Length);
-            foreach (PublishedFileId_t itemId in pvecPublishedFileID)
+            for (uint i = 0; i < cItems && i < pvecPublishedFileID.Length; ++i)
             {
-                subscribedItems.Add(itemId);
+                subscribedItems.Add(pvecPublishedFileID[i]);
             }
         }
 
