@@ -15,7 +15,7 @@ namespace Assets.Scripts.Controllers.Game
 			dialogDictionary.Add("IMissYou", "I miss you!");
 			dialogDictionary.Add("WaitForMe", "Wait for me!");
 			dialogDictionary.Add("Why", "Why...");
-			dialogDictionary.Add("OhNo ", "Oh no...");
+			dialogDictionary.Add("OhNo", "Oh no...");
 			dialogDictionary.Add("IGotYou", "I got you!");
 			dialogDictionary.Add("YouAreFast", "You Are Fast");
 			dialogDictionary.Add("IAmSickOfYou", "I'm sick of you!");
