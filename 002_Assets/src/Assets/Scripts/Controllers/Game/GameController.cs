@@ -593,6 +593,7 @@ namespace Assets.Scripts.Controllers.Game
                 AppLoaderMainMenu.enterPoint.Level = SaveGameController.Instance.GetSaveGameData().GetLevel();
                 SaveGameController.Instance.Save();
                 QuitLevel(AppLoaderMainMenu.AppLoaderAction.OpenTitleMenu, "MainMenu");
+                return;
             }
 
             NpcController.CanPlayerControll(false);
@@ -937,6 +938,7 @@ namespace Assets.Scripts.Controllers.Game
                 AudioController.Instance.ResetController();
                 screenInventory.Destruct();
                 comboController.Destruct();
+                _bodiesToInvestigateList.Clear();
                 AreaManager.Destruct();
                 _instance.guiComboController.Destruct();
                 AppLoaderMainMenu.appLoaderAction = destination;
