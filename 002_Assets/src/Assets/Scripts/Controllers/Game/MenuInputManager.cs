@@ -285,7 +285,7 @@ namespace Assets.Scripts.Controllers.Game
 
         public void ObtainMenuActionFromRawInput()
         {
-            if (CheckGamepad() && Math.Abs(_gamepad.LeftStickX) < 0.2 && Math.Abs(_gamepad.LeftStickY) < 0.2)
+            if (CheckGamepad() && Math.Abs(_gamepad.LeftStickX) < 0.2 && Math.Abs(_gamepad.LeftStickY) < 0.2 && !_gamepad.DPad.Up && !_gamepad.DPad.Down && !_gamepad.DPad.Left && !_gamepad.DPad.Right)
                 canBeUpdated = true;
             if (!CheckGamepad())
                 canBeUpdated = true;
