@@ -150,6 +150,10 @@ namespace Assets.Scripts.Controllers.Game
                 _count++;
                 CameraShake(10, 5);
             }
+            else if (_playScore && _score != null)
+            {
+                ScoreAnimation(_score);
+            }
             else
             {
                 AddTimer(1, Oncomplete);
