@@ -225,6 +225,14 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return _gameObject == null ? default(T) : _gameObject.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            var found = new List<T>();
+            for (var t = transform; t != null; t = t.parent)
+                if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
+            return found.ToArray();
+        }
     }
 
     public class Behaviour : Component

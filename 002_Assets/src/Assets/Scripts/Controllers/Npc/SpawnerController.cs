@@ -73,7 +73,7 @@ namespace Assets.Scripts.Controllers.Npc
         {
             foreach (SpawnerJoint spawnerJoint in _instance._npcSpawnJointList)
             {
-                if (spawnerJoint.SpawnOnAwake)
+                if (spawnerJoint.SpawnOnAwake && !IsSpawnedByParentJoint(spawnerJoint))
                     spawnerJoint.ActivateSpawn();
             }
         }
@@ -106,6 +106,12 @@ namespace Assets.Scripts.Controllers.Npc
             _instance._npcSpawnersNpcList = _instance._spawnerContainer.GetComponentsInChildren<SpawnerNpc>().ToList();
             _instance._npcSpawnersObjectsList = _instance._spawnerContainer.GetComponentsInChildren<SpawnerObject>().ToList();
             _instance._npcVehicleSpawnerList = _instance._spawnerContainer.GetComponentsInChildren<SpawnerNpcVehicle>().ToList();
+        }
+
+        private static bool IsSpawnedByParentJoint(SpawnerJoint joint)
+        {
+            var parent = joint.transform.parent;
+            return parent != null && parent.GetComponentsInParent<SpawnerJoint>(true).Any(e => e.SpawnOnAwake);
         }
 
         public static void RefreshSpawnJointList()
@@ -156,7 +162,7 @@ namespace Assets.Scripts.Controllers.Npc
             {
                 foreach (var spawn in _instance._npcSpawnJointList)
                 {
-                    if (spawn.SpawnOnAwake)
+                    if (spawn.SpawnOnAwake && !IsSpawnedByParentJoint(spawn))
                         spawn.ActivateSpawn();
                 }
             }
