@@ -18,6 +18,8 @@ namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
         private static bool _animFinish = false;
         private static List<TimerCustom> _timerList = new List<TimerCustom>();
         private static bool _completed;
+        private static int _chain; // текущая цепочка таймеров анимации
+        private static List<TimerCustom> _doneTimers = new List<TimerCustom>();
         private static NeonDfController _ticker; // the one instance that advances the shared timers
 
         public void Start()
@@ -51,6 +53,7 @@ namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
         {
             Debug.Log("StopAnim " + frame);
             _pauseAnim = true;
+            _chain++;
             if (clear) NeonDfBox.Clear();
 
             AddTimer(frame, FinishPause);
@@ -66,7 +69,13 @@ namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
         public static void TurnOff(bool act)
         {
             NeonDfBox.TurnOff();
+            var resume = _pauseAnim && !act && _currAnim != null;
             _pauseAnim = act;
+            if (resume)
+            {
+                _chain++;
+                RunAnimation();
+            }
         }
 
         private static void Animate() // выбор и подготовка анимаций
@@ -126,11 +135,13 @@ namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
         private static void AddTimer(int cnt, Action onComplete, bool nullAfterComplete = true)
         {
             var tc = new TimerCustom();
+            var chain = _chain;
             tc.InitTimer(cnt, () =>
             {
-                if (onComplete != null)
+                if (onComplete != null && chain == _chain)
                     onComplete();
                 _completed = true;
+                if (nullAfterComplete) _doneTimers.Add(tc);
             }, nullAfterComplete);
 
             _timerList.Add(tc);
@@ -143,6 +154,12 @@ namespace Assets.Scripts.Controllers.Objects.NeonDancefloor
             for (int i = 0; i < _timerList.Count; i++)
             {
                 _timerList[i].ProcessTimer();
+            }
+
+            if (_doneTimers.Count > 0)
+            {
+                _timerList.RemoveAll(_doneTimers.Contains);
+                _doneTimers.Clear();
             }
         }
     }
