@@ -177,13 +177,14 @@ namespace Assets.Scripts.Controllers.UObjects
                     onComplete();
                 }
                 _completed = true;
+                _timerList.Remove(timer);
             }, nullAfterComplete);
             _timerList.Add(timer);
         }
 
         public void FixedUpdate()
         {
-            for (int i = 0; i < _timerList.Count; i++)
+            for (int i = _timerList.Count - 1; i >= 0; i--)
             {
                 _timerList[i].ProcessTimer();
             }
