@@ -50,7 +50,7 @@ namespace Assets.Scripts.Controllers.UObjects
         
         private bool _isInited;
         /// <summary>
-        /// Static and shared by all calls. Entries accumulate and are never removed in this class.
+        /// Static and shared by all calls. Holds the nodes locked by the latest LockBlockedNodes call.
         /// </summary>
         private static List<TargetMono> _blockedNoders = new List<TargetMono>();
 
@@ -382,6 +382,7 @@ namespace Assets.Scripts.Controllers.UObjects
         /// </summary>
         public static void LockBlockedNodes(UObjectBase obj)
         {
+            _blockedNoders.Clear();
             List<TargetMono> nodes = GetNodesInRange(obj, 2*obj.ActivationRadius);
             if (nodes.Count == 0)
             {
@@ -401,11 +402,11 @@ namespace Assets.Scripts.Controllers.UObjects
                 foreach (TargetMono targetMono in nodes)
                 {
                     // Bounds.Contains tests all three axes, so a node's z must also fall inside
-                    // the blocker's bounds. A node inside several blockers is added once per
-                    // blocker.
+                    // the blocker's bounds. A node inside several blockers is added once.
                     if (blocker.bounds.Contains(targetMono.transform.position))
                     {
-                        _blockedNoders.Add(targetMono);
+                        if (!_blockedNoders.Contains(targetMono))
+                            _blockedNoders.Add(targetMono);
                         targetMono.Masked(true);
                         targetMono.Locked = true;
                     }
@@ -429,7 +430,7 @@ namespace Assets.Scripts.Controllers.UObjects
         }
 
         /// <summary>
-        /// Walks every node collected by any LockBlockedNodes call so far, not only the latest one.
+        /// Walks the nodes collected by the latest LockBlockedNodes call.
         /// </summary>
         private static void ChangePathIfNodeBlocked()
         {
@@ -540,6 +541,7 @@ namespace Assets.Scripts.Controllers.UObjects
 
             _instance._teleportsToLockList.Clear();
             _instance.HideBodyList.Clear();
+            _blockedNoders.Clear();
         }
 
         /// <summary>
