@@ -44,9 +44,15 @@ namespace Assets.Scripts.Core.AlignManager
     /// Reference resolution the offsets were authored for. Relative offsets are scaled by the
     /// current display size divided by this, so it must be non-zero on each relative axis.
     /// </summary>
-    public Vector2 ScreenResolution = new Vector2(Screen.width, Screen.height);
+    public Vector2 ScreenResolution;
 
     public bool UpdateAligner = true;
+
+    private void Awake()
+    {
+      if (ScreenResolution == Vector2.zero)
+        ScreenResolution = new Vector2(Screen.width, Screen.height);
+    }
 
     private void Start()
     {
