@@ -62,8 +62,8 @@ namespace Assets.Scripts.Core.AlignManager
 
     private void UpdatePosition()
     {
-      // Re-layout happens only when neither screen dimension matches the cached size.
-      if (Screen.width == _screenWidth || Screen.height == _screenHeight) return;
+      // Re-layout happens when either screen dimension differs from the cached size.
+      if (Screen.width == _screenWidth && Screen.height == _screenHeight) return;
 
       // Factors are taken before UpdateScreenSize overwrites the cache, otherwise they would
       // always be 1. A zero cached size would divide by zero.
