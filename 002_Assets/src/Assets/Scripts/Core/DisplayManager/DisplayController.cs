@@ -136,9 +136,9 @@ namespace Assets.Scripts.Core.DisplayManager
             int horizontalOffset = 0;
             int verticalOffset = 0;
 
-            if (NeedVerticalLines())
+            if (CurrentDisplayType == DisplayType.Normal && _currentWidth > _maxNativeWidth)
             {
-                horizontalOffset = Mathf.CeilToInt((float)(Screen.width - _maxNativeWidth) / 2);
+                horizontalOffset = Mathf.CeilToInt((float)(_currentWidth - _maxNativeWidth) / 2);
             }
 
 
@@ -154,8 +154,6 @@ namespace Assets.Scripts.Core.DisplayManager
 
             _width = _maxX - _minX;
             _height = _maxY - _minY;
-
-            _isOverride = false;
 		}
 
 		public static float ValueToScreen(float value, int origScreen, int currScreen)
