@@ -367,7 +367,7 @@ namespace Assets.Scripts.Core.GameObjectManager
                 var col = obj.GetComponent<BoxCollider>();
                 if(col != null)
                 {
-                    col.active = state;
+                    col.enabled = state;
                 }
             }
         }
@@ -390,16 +390,25 @@ namespace Assets.Scripts.Core.GameObjectManager
         {
 
             Bounds bounds = new Bounds();
+            bool hasBounds = false;
             
             Renderer render = obj.transform.GetComponent<Renderer>();
             if(render != null)
             {
-                bounds.Encapsulate(render.bounds);
+                bounds = render.bounds;
+                hasBounds = true;
             }
             
             foreach(Transform child in obj.transform)
             {
-                bounds.Encapsulate(GOManager.GetBounds(child.gameObject));
+                Bounds childBounds = GOManager.GetBounds(child.gameObject);
+                if(childBounds.size == Vector3.zero && childBounds.center == Vector3.zero)
+                    continue;
+                if(hasBounds)
+                    bounds.Encapsulate(childBounds);
+                else
+                    bounds = childBounds;
+                hasBounds = true;
             }
             
             return bounds;
