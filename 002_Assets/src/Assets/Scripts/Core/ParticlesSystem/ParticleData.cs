@@ -154,6 +154,7 @@ namespace Assets.Scripts.Core.ParticlesSystem
             EmmiterStartRotation = data.EmmiterStartRotation;
             StartRotationType = data.StartRotationType;
             ParticleRandomStart = data.ParticleRandomStart;
+            LocalOffsetPosition = data.LocalOffsetPosition;
 
             ParticleRotationSpeed = data.ParticleRotationSpeed;
             ParticleScaleSpeed = data.ParticleScaleSpeed;
