@@ -37,7 +37,7 @@ namespace Assets.Scripts.Cutscene.Controllers
 			IsShowed = false;
 
 			var names = imgName.Split('\n', ',', ' ', '\t');
-			foreach(var emmiter in names.TakeWhile(emmiter => !string.IsNullOrEmpty(emmiter)))
+			foreach(var emmiter in names.Where(emmiter => !string.IsNullOrEmpty(emmiter)))
 			{
 				if (!Images.ContainsKey(emmiter))
 				{
@@ -90,8 +90,12 @@ namespace Assets.Scripts.Cutscene.Controllers
 
 				alpha.FadeOut(value, frame, delay);
 			} 
-			catch
+			catch (Exception e)
 			{
+				Debug.LogException(e);
+				if (onFadeIn != null) {
+					onFadeIn();
+				}
 			}
 		}
 
@@ -116,7 +120,13 @@ namespace Assets.Scripts.Cutscene.Controllers
 
 				alpha.FadeOut(value, frame, delay);
 			}
-			catch {}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+				if (onFadeOut != null) {
+					onFadeOut();
+				}
+			}
 		}
 		
 		public static void Destruct()
