@@ -35,11 +35,13 @@ namespace Assets.Scripts.Cutscene.Controllers
 			if (obj == null)
 			{
 				Debug.Log("<color=red>MoveObject not found: </color>" + objName);
+				MovementComplete();
 				return;
 			}
 			if (!MovePoints.ContainsKey(nodeName)) 
 			{
 				Debug.Log("<color=red>MovePoints not found: </color>" + nodeName);
+				MovementComplete();
 				return;
 			}
 
