@@ -83,12 +83,12 @@ namespace Assets.Scripts.Cutscene.Controllers
 
 		private static void TweenZoom()
 		{
-			Sequence sequence = new Sequence();
+			Sequence sequence = new Sequence(new SequenceParms().OnComplete(ZoomTweenComplete));
 
 			try
 			{
 				sequence.Insert(0, HOTween.To(_cameraZoom, _zoomDuration, new TweenParms().Prop("ZoomFactor", _zoom).Ease(_zoomEase)));
-				sequence.Insert(0, HOTween.To(_cameraZoom.transform, _moveDuration, new TweenParms().Prop("position", _loc).Ease(_zoomEase).OnComplete(ZoomTweenComplete)));
+				sequence.Insert(0, HOTween.To(_cameraZoom.transform, _moveDuration, new TweenParms().Prop("position", _loc).Ease(_zoomEase)));
 				sequence.Play();
 			}
 			catch 
