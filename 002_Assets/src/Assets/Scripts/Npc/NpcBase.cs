@@ -373,7 +373,7 @@ namespace Assets.Scripts.Npc
             if (_npcCompsData.CharController != null)
             {
                 _npcCompsData.CharController.center = _defaultCharControllPos;
-                _npcCompsData.Clip.transform.rotation = new Quaternion(_npcCompsData.Clip.transform.rotation.x, _npcCompsData.Clip.transform.rotation.y, 0, 0); 
+                _npcCompsData.Clip.transform.rotation = Quaternion.Euler(_npcCompsData.Clip.transform.eulerAngles.x, _npcCompsData.Clip.transform.eulerAngles.y, 0); 
             }
             return true;
         }
@@ -823,8 +823,11 @@ namespace Assets.Scripts.Npc
             }
             Vector2 target = new Vector2(_rayVisionTarget.transform.position.x, _rayVisionTarget.transform.position.y + 25);
             float dis = Vector2.Distance(_npcCompsData.SignAncor.transform.position, target);
-            _npcCompsData.RayToDeadBody.dimensions = new Vector2(dis, 1);
-            _npcCompsData.RayToDeadBody.transform.rotation = GOManager.FaceObject(_npcCompsData.SignAncor.transform.position, target, GOManager.FacingDirection.RIGHT);
+            if (_npcCompsData.RayToDeadBody != null)
+            {
+                _npcCompsData.RayToDeadBody.dimensions = new Vector2(dis, 1);
+                _npcCompsData.RayToDeadBody.transform.rotation = GOManager.FaceObject(_npcCompsData.SignAncor.transform.position, target, GOManager.FacingDirection.RIGHT);
+            }
             _rayVisionCnt++;
             if(_rayVisionCnt > 30)
             {
