@@ -228,7 +228,11 @@ namespace Assets.Scripts.SceneObjects
                 return;
             RemoveFromTimer(CheckDistance);
             VehiclePhase = DrivePhaseE.DrivingOut;
-            HOTween.To(this.gameObject.transform, 5f, new TweenParms().Prop("position", GetLeavePoint(), false).Ease(EaseType.EaseInOutSine).OnComplete(Reset));
+            HOTween.To(this.gameObject.transform, 5f, new TweenParms().Prop("position", GetLeavePoint(), false).Ease(EaseType.EaseInOutSine).OnComplete(() => {
+                Reset();
+                AddTimer(10, LightUpdate, false);
+                AddTimer(3, ScaleShadow, false);
+            }));
         }
     }
 }
