@@ -278,7 +278,6 @@ namespace Assets.Scripts.SceneObjects
         /// </summary>
         public void SetSpawnTargets(List<NpcAiController.NpcAiTypeE> spawnNpcTypes)
         {
-            SpawmNpcTypesList.Clear();
             SpawmNpcTypesList = spawnNpcTypes;
         }
 
