@@ -76,7 +76,12 @@ namespace Assets.Scripts.SceneObjects
                 AddTimer(20, LaunchAnimation, true);
             }
             else
+            {
                 NpcController.GetPlayer().GetDialogController().ShowDialogTextAndRemoveOnTimer(Lang.Transl("I need a victim"), 50);
+                Reactivate();
+                ActivateTrap();
+                return;
+            }
             AudioController.Instance.StopAudio(AudioController.Instance.S_FIRE);
         }
 
