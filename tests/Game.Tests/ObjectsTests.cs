@@ -146,6 +146,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RefrigeratorUsedWithNobodyInReachTakesTheGuestOnTheNextUse()
+        {
+            NewGameWithPlayerAndGuest();
+            _guest.SetPostion(new Vector3(200, 0, 90));
+            var fridge = Use("Refrigerator", Type.Refrigerator, 60);
+            Assert.False(_guest.StatusData.IsDead);
+            _guest.SetPostion(new Vector3(5, 0, 90));
+            _play.Frames(30).Key(KeyCode.Space, 200);
+            Assert.IsType<UObjKillAndHideBodyAi>(fridge);
+            Assert.Empty(_play.Errors);
+            Assert.True(_guest.StatusData.IsDead);
+        }
+
+        [Fact]
         public void ElectricBoxShocksTheGuestStandingOnItsFloor()
         {
             NewGameWithPlayerAndGuest();

@@ -80,6 +80,9 @@ namespace Assets.Scripts.SceneObjects
             {
                 Used.SetActive(false);
                 Normal.SetActive(true);
+
+                Reactivate();
+                AddTimer(RefreshRateSearch, SearchPlayerInRange, false);
             }
         }
 
