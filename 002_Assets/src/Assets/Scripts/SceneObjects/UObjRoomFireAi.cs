@@ -83,13 +83,21 @@ namespace Assets.Scripts.SceneObjects
         {
             // OnFadeIn is cleared first so the final fade-out does not restart the pulse; the new
             // OnFadeOut hides the flames and shows Used once the light has faded.
-            redLightAlpha.OnFadeIn = null;
-            redLightAlpha.OnFadeOut = () =>
+            if (redLightAlpha != null)
+            {
+                redLightAlpha.OnFadeIn = null;
+                redLightAlpha.OnFadeOut = () =>
+                {
+                    InProgress.SetActive(false);
+                    Used.SetActive(true);
+                };
+                redLightAlpha.FadeOut(0.0f, 10);
+            }
+            else
             {
                 InProgress.SetActive(false);
                 Used.SetActive(true);
-            };
-            redLightAlpha.FadeOut(0.0f, 10);
+            }
 
             Normal.SetActive(false);
             Active.SetActive(false);
