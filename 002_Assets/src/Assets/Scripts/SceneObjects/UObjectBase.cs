@@ -66,6 +66,7 @@ namespace Assets.Scripts.SceneObjects {
         public int SuspicionsValueAdd = 30;
         public string Tag = string.Empty;
         private bool reqItemHighlighted;
+        private Alpha _reqItemAlpha;
         private GameObject _signAnchor;
         protected ItemTemplate.ItemTidE spawnedItem;
         protected bool itemSpawner;
@@ -492,6 +493,7 @@ namespace Assets.Scripts.SceneObjects {
             if (RequiredItem && requiredItemGO != null) {
                 requiredItemGO.SetActive(false);
                 reqItemHighlighted = false;
+                _reqItemAlpha = null;
             }
         }
 
@@ -501,10 +503,12 @@ namespace Assets.Scripts.SceneObjects {
         /// </summary>
         private void FadeInRequiredItemHighLight() {
             Alpha alpha = new Alpha(requiredItemHighLight);
+            _reqItemAlpha = alpha;
             alpha.SetAlpha(0.5);
             requiredItemHighLight.SetActive(true);
             alpha.OnFadeOut = () => {
                 alpha.Destruct();
+                if (alpha != _reqItemAlpha) return;
                 FadeOutRequiredItemHighLight();
             };
             alpha.FadeOut(1, 50);
@@ -515,9 +519,11 @@ namespace Assets.Scripts.SceneObjects {
                 return;
             }
             Alpha alpha = new Alpha(requiredItemHighLight);
+            _reqItemAlpha = alpha;
             alpha.SetAlpha(1);
             alpha.OnFadeOut = () => {
                 alpha.Destruct();
+                if (alpha != _reqItemAlpha) return;
                 requiredItemHighLight.SetActive(false);
                 FadeInRequiredItemHighLight();
             };
@@ -540,6 +546,7 @@ namespace Assets.Scripts.SceneObjects {
                         OnDeadNearbyList.ForEach(e => e());
                         break;
                     }
+                    npc = null;
                 }
             }
             if (npc == null) {
@@ -559,6 +566,7 @@ namespace Assets.Scripts.SceneObjects {
                         OnLiveNearbyList.ForEach(e => e());
                         break;
                     }
+                    npc = null;
                 }
             }
             if (npc == null) {
@@ -582,6 +590,7 @@ namespace Assets.Scripts.SceneObjects {
                         OnLiveNearbyList.ForEach(e => e());
                         break;
                     }
+                    npc = null;
                 }
             }
             if (npc == null) {
