@@ -145,13 +145,14 @@ namespace Assets.Scripts.View.Interface
             progressPosition = 1.0f;//initial position
             delta = progressPosition / frames;
             changeTwitchAction = true;
-            Int32 sec = frames / 60;//how many seconds this should last            
+            Single sec = frames / 60f;//how many seconds this should last            
             ProgressBg.ClipRect = new Rect(0, 0, 1, 1);
             ProgressBarTweener = Holoville.HOTween.HOTween.To(ProgressBg, sec, new TweenParms().Prop("ClipRect", new Rect(0, 0, 0, 1),false).Ease(EaseType.Linear));
         }
 
         public void RestoreProgressBar()
         {
+            if (ProgressBarTweener != null) { ProgressBarTweener.Kill(); ProgressBarTweener = null; }
             ProgressBg.ClipRect = new Rect(0, 0, 1, 1);
             progressTime = 0;
             delta = 0;
@@ -186,6 +187,7 @@ namespace Assets.Scripts.View.Interface
         {
             if (!IsInit) { return; }
 
+            if (ProgressBarTweener != null) { ProgressBarTweener.Kill(); ProgressBarTweener = null; }
             Assets.Scripts.Core.GameObjectManager.GOManager.Destroy(this.gameObject);
             Assets.Scripts.Core.GameObjectManager.GOManager.Destroy(TwitchDisconectLogo);
             Assets.Scripts.Core.GameObjectManager.GOManager.Destroy(TwitchVoteLogo);
