@@ -46,6 +46,7 @@ namespace Assets.Scripts.Weapons
             else
             {
                 RemoveTrap();
+                return;
             }
 
             flashAnim.gameObject.SetActive(true);
