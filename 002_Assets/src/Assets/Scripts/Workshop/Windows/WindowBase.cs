@@ -129,6 +129,16 @@ namespace Assets.Scripts.Workshop.Windows
 					this._taskExecutor.AddInstantTask(new TaskAction(new Action(this.UpdatePhase)), false);
 				}
 			}
+			else if (this._currPhase == WindowBase.ShowPhaseE.ShowIn)
+			{
+				this.InvokePhaseAction();
+				this._currPhase = WindowBase.ShowPhaseE.Showed;
+			}
+			else if (this._currPhase == WindowBase.ShowPhaseE.HideOut)
+			{
+				this.InvokePhaseAction();
+				this._currPhase = WindowBase.ShowPhaseE.Hided;
+			}
 			else if (this._currPhase == WindowBase.ShowPhaseE.Showed)
 			{
 				this.Clip.alpha = 1f;
