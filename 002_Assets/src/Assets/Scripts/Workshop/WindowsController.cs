@@ -155,6 +155,7 @@ namespace Assets.Scripts.Workshop
 			{
 				e.Destruct();
 			});
+			WindowsController._instance._windowsList.Clear();
 		}
 	}
 }
