@@ -168,6 +168,7 @@ namespace Assets.Scripts.Workshop
 			Alpha alpha = new Alpha(WorkshopController.Instance.LogoBg);
 			alpha.SetAlpha(1.0);
 			WorkshopController.Instance.LogoBg.SetActive(true);
+			alpha.OnFadeOut = onFadeIn;
 			alpha.FadeOut(0.0, 20, 0);
 		}
 	}
