@@ -70,6 +70,9 @@ namespace Assets.Scripts.Workshop
 
         public void SetLabel(string label)
         {
+            if (!_isInit)
+                return;
+
             // maxChars is set to the label length so the whole text fits. Shadow and label stay
             // equal.
             _label.maxChars = label.Count();
