@@ -642,7 +642,7 @@ public class NpcBaseAi : MonoBehaviour
                 var nearByNpc = NpcController.GetNpcFromObject(col[i].gameObject);
                 if (NpcStatusDataController.CompareToStatus(nearByNpc, NpcStatusDataController.StatusE.CanBeFoundAsKiller) && RaycastHelper.RaycastPingOneObject(Npc.GetReyCastPosition(), nearByNpc.GetReyCastPosition(), col[i].transform, 6656))
                 {
-                    var distVal = Vector2.Distance(bodyCenter, Npc.GetReyCastPosition());
+                    var distVal = Vector2.Distance(bodyCenter, nearByNpc.GetReyCastPosition());
                     var bodyKillerDistVal = Vector2.Distance(bodyCenter, nearByNpc.GetReyCastPosition());
                     // A candidate must stand within 35 units of the body and must not be
                     // invisible.
