@@ -183,6 +183,7 @@ public class ScrollItemBase
         if (npc != null) subList.Add(NpcSpawnerToItem(npc));
 
 
+        subList.RemoveAll(e => e == null);
         if (setOffset) subList.ForEach(e => e.SetOffsetPos(-obj.transform.localPosition));
 
         list.AddRange(subList);
