@@ -26,7 +26,7 @@ namespace Assets.Scripts.SceneObjects
             base.Init(clip);
             Normal.SetActive(true);
             animationHighLight = GOManager.GetChildByName(gameObject, "HighLight").GetComponent<tk2dSpriteAnimator>();
-            aqr = GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
+            animationNormal = GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
             syncAnimHighLight = false;
             HighLight.SetActive(false);
             SetInfinityAmmount();

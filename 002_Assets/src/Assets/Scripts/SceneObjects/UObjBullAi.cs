@@ -21,7 +21,7 @@ namespace Assets.Scripts.SceneObjects
            
             SearchMask = Level.Mask.PlayerMask;
           
-            aqr = GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
+            animationNormal = GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
             _activeAnim = GOManager.GetChildByName(gameObject, "Active").GetComponent<tk2dSpriteAnimator>();
             _usedAnim = GOManager.GetChildByName(gameObject, "Used").GetComponent<tk2dSpriteAnimator>();
             StatusBarText = Core.Localization.Lang.Transl("make bull angry");
@@ -95,7 +95,7 @@ namespace Assets.Scripts.SceneObjects
 
         void PlayNormalAnim()
         {
-            aqr.Play();
+            animationNormal.Play();
         }
 
         void AnimRunFrameRate()

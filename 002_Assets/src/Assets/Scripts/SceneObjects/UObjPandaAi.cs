@@ -35,14 +35,14 @@ namespace Assets.Scripts.SceneObjects
             _weapon.SoundString = AudioController.Instance.S_PANDA;
             StatusBarText = Lang.Transl("throw person");
             _activeAnimation = GOManager.GetChildByName(gameObject, "Active").GetComponent<tk2dSpriteAnimator>();
-            aqr = GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
+            animationNormal = GOManager.GetChildByName(gameObject, "Normal").GetComponent<tk2dSpriteAnimator>();
             _cage = GOManager.GetChildByName(gameObject, "Cage");
             _cageWithBlood = GOManager.GetChildByName(gameObject, "CageWithBlood");
             SetScoreOnKill(23,
                 Lang.Transl("killing panda"));
             Normal.SetActive(true);
             SetUObjTypeAnimation(UObjTypeAnimationE.UObjTargetSign.ToString());
-            aqr.Play("Walk");
+            animationNormal.Play("Walk");
         }
 
         public override void Use()
@@ -95,13 +95,13 @@ namespace Assets.Scripts.SceneObjects
                 // After the kill animation the bloody cage stays shown, and Reactivate restores
                 // Walk and resets after 1000 units.
                 AddTimer(DELAY, Reactivate, true);
-                aqr.Play("Sleeping");
+                animationNormal.Play("Sleeping");
             };
         }
 
         private void Reactivate()
         {
-            aqr.Play("Walk");
+            animationNormal.Play("Walk");
             Reset();
         }
 

@@ -61,7 +61,6 @@ namespace Assets.Scripts.SceneObjects {
         private tk2dSpriteAnimator _uObjSignAnimation;
         protected tk2dSpriteAnimator animationHighLight;
         protected tk2dSpriteAnimator animationNormal;
-        protected tk2dSpriteAnimator aqr { get { return animationNormal; } set { animationNormal = value; } }
         private tk2dTextMesh _uObjSignText;
         public int SuspicionsValueAdd = 30;
         public string Tag = string.Empty;
