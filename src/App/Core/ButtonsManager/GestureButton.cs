@@ -79,8 +79,8 @@ namespace App.Core.ButtonsManager
 			Gestures.Add(_gesture);
 			_label = new TKText(GOManager.GetChildByName(_clip, "Label"));
 			_labelShadow = new TKText(GOManager.GetChildByName(_clip, "LabelShadow"));
-			var hm = _clip.AddComponent<MouseOverHandler>();
-			hm.Init(this);
+			var mouseOverHandler = _clip.AddComponent<MouseOverHandler>();
+			mouseOverHandler.Init(this);
 			GameObject uobj_sign = GOManager.GetChildByName(_clip, "UObjSign");
 			if (uobj_sign!=null)
 			{

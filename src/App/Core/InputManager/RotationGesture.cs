@@ -56,13 +56,13 @@ namespace App.Core.InputManager
 
 					if(this._reverce)
 					{
-						Vector3 nft = this._fingerPosition1;
+						Vector3 swap = this._fingerPosition1;
 						this._fingerPosition1 = this._fingerPosition2;
-						this._fingerPosition2 = nft;
+						this._fingerPosition2 = swap;
 						
-						nft = this._fingerCurrPosition1;
+						swap = this._fingerCurrPosition1;
 						this._fingerCurrPosition1 = this._fingerCurrPosition2;
-						this._fingerCurrPosition2 = nft;
+						this._fingerCurrPosition2 = swap;
 					}
 					
 					// Vector3.Angle is unsigned, 0 to 180, measured from +y. For fingers at (0,0)

@@ -54,10 +54,10 @@ namespace Assets.Scripts.SceneObjects
             Normal.SetActive(true);
             HighLight.SetActive(false);
 
-            var mar = NpcController.GetPlayer();
+            var player = NpcController.GetPlayer();
 
-            var distanceToPoint1 = Vector2.Distance(mar.GetNpcCompsData().Clip.transform.position, Point1.transform.position);
-            var distanceToPoint2 = Vector2.Distance(mar.GetNpcCompsData().Clip.transform.position, Point2.transform.position);
+            var distanceToPoint1 = Vector2.Distance(player.GetNpcCompsData().Clip.transform.position, Point1.transform.position);
+            var distanceToPoint2 = Vector2.Distance(player.GetNpcCompsData().Clip.transform.position, Point2.transform.position);
 
 
             // The farther point is taken as the other side. At 10 from Point1 and 40 from Point2

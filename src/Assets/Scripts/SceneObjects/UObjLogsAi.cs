@@ -62,7 +62,7 @@ namespace Assets.Scripts.SceneObjects
                 InflictDamage();
             };
 
-            _logsActiveComp.AnimationCompleted = (aaa, bbb) =>
+            _logsActiveComp.AnimationCompleted = (animator, clip) =>
             {
                 if (_weapon.LastVictim == null)
                 {

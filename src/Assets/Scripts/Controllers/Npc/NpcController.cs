@@ -761,8 +761,8 @@ namespace Assets.Scripts.Controllers.Npc
 
             foreach (var npc in _instance._npcDictionary.Values)
             {
-                var isIcl = NpcStatusDataController.CompareToStatus(npc, NpcStatusDataController.StatusE.CanSeeOtherNpc);
-                if (isIcl && npc.ClipNameStartsWith(namePart))
+                var canSeeOtherNpc = NpcStatusDataController.CompareToStatus(npc, NpcStatusDataController.StatusE.CanSeeOtherNpc);
+                if (canSeeOtherNpc && npc.ClipNameStartsWith(namePart))
                 {
                     result.Add(npc);
                 }

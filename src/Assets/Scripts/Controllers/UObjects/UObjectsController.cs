@@ -391,12 +391,12 @@ namespace Assets.Scripts.Controllers.UObjects
                 nodes = GetNodesInRange(obj, 150);
             }
             
-            GameObject maskl = GOManager.GetChildByName(obj.Clip, "Used");
+            GameObject used = GOManager.GetChildByName(obj.Clip, "Used");
             // Collider bounds are empty while the object is inactive, so "Used" is activated
             // before its bounds are read.
-            maskl.SetActive(true);
+            used.SetActive(true);
 
-            BoxCollider[] blockers = maskl.GetComponents<BoxCollider>();
+            BoxCollider[] blockers = used.GetComponents<BoxCollider>();
             foreach (BoxCollider blocker in blockers)
             {
                 foreach (TargetMono targetMono in nodes)
