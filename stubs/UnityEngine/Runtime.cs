@@ -407,7 +407,7 @@ namespace UnityEngine
                     Debug.LogError(e.Message);
                     return null;
                 }
-                result = type == typeof(GameObject) ? (Object)go : go?.GetComponent(type);
+                result = type == typeof(GameObject) ? go : go?.GetComponent(type);
             }
             else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract)
             {

@@ -182,7 +182,7 @@ public static class NGUITools
     /// <summary>An instance of the prefab under parent, at its origin, on the parent's layer.</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        var go = (GameObject)Object.Instantiate(prefab);
+        var go = Object.Instantiate(prefab);
         if (parent != null)
         {
             go.transform.SetParent(parent.transform, false);

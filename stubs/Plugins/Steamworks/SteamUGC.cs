@@ -302,7 +302,7 @@ namespace Steamworks
         public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries)
         {
             var ids = SubscribedIds();
-            uint count = (uint)Math.Min(Math.Min(ids.Count, (long)cMaxEntries), pvecPublishedFileID.Length);
+            uint count = (uint)Math.Min(Math.Min(ids.Count, cMaxEntries), pvecPublishedFileID.Length);
             for (int i = 0; i < count; i++) pvecPublishedFileID[i] = new PublishedFileId_t(ids[i]);
             return count;
         }

@@ -243,7 +243,7 @@ namespace UnityEngine.StandIn
                 if (!c.routine.MoveNext()) { Finish(c); return; }
                 var y = c.routine.Current;
                 var w = y as WaitForSeconds;
-                c.waitingOn = w != null ? (object)(Time.time + w.seconds) : y;
+                c.waitingOn = w != null ? Time.time + w.seconds : y;
             }
             catch (Exception e)
             {
