@@ -136,7 +136,7 @@ namespace Assets.Scripts.Core.DisplayManager
             int horizontalOffset = 0;
             int verticalOffset = 0;
 
-            if (CurrentDisplayType == DisplayType.Normal && _currentWidth > _maxNativeWidth)
+            if (NeedVerticalLines())
             {
                 horizontalOffset = Mathf.CeilToInt((float)(_currentWidth - _maxNativeWidth) / 2);
             }
@@ -217,7 +217,7 @@ namespace Assets.Scripts.Core.DisplayManager
 
         public static bool NeedVerticalLines()
         {
-            return CurrentDisplayType == DisplayType.Normal && Screen.width > _maxNativeWidth;
+            return CurrentDisplayType == DisplayType.Normal && _currentWidth > _maxNativeWidth;
         }
 	}
 }
