@@ -37,7 +37,7 @@ namespace Assets.Scripts.Controllers.Engine
         {
             Debug.Log("[" + SteamUGCQueryCompleted_t.k_iCallback + " - SteamUGCQueryCompleted_t] - " + pCallback.m_handle + " -- " + pCallback.m_eResult + " -- " + pCallback.m_unNumResultsReturned + " -- " + pCallback.m_unTotalMatchingResults + " -- " + pCallback.m_bCachedData);
 
-            GetSubscribedItems((int)pCallback.m_unNumResultsReturned);
+            GetSubscribedItems();
             GetWorkshopItems(pCallback);
             SteamUGC.ReleaseQueryUGCRequest(m_UGCQueryHandle);
         }
@@ -71,7 +71,7 @@ namespace Assets.Scripts.Controllers.Engine
             }
         }
 
-        void GetSubscribedItems(int max)
+        void GetSubscribedItems()
         {
             subscribedItems.Clear();
             PublishedFileId_t[] pvecPublishedFileID = new PublishedFileId_t[SteamUGC.GetNumSubscribedItems()];
