@@ -356,6 +356,30 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void MultipleKillCombosKeepTheirLongTimeAfterALapseAndAfterACombo()
+        {
+            var play = Level();
+            {
+                // as DamageController reports a weapon that kills two or more at once
+                var combos = GameController.Instance.GetComboController();
+                var multipleKill = Assets.Scripts.Controllers.Game.Combo.ComboBase.ComboTypeE.MultipleKill;
+                combos.UpdateCombo(multipleKill);
+                play.Frames(2010); // a lone one lapses after its 2000 frames
+                combos.UpdateCombo(multipleKill);
+                play.Frames(1990);
+                combos.UpdateCombo(multipleKill);
+                Assert.Equal("2X", play.Text("ComboMult/Score/ScoreText"));
+                play.Frames(1990);
+                Assert.Equal(100, GameController.Instance.ScoreCombo);
+                combos.UpdateCombo(multipleKill);
+                play.Frames(150);
+                combos.UpdateCombo(multipleKill);
+                Assert.Equal("2X", play.Text("ComboMult/Score/ScoreText"));
+                Assert.Empty(play.Errors);
+            }
+        }
+
         [Theory]
         [InlineData(NpcAiController.NpcAiTypeE.Normal, false, false)]
         [InlineData(NpcAiController.NpcAiTypeE.Cop, true, false)]

@@ -66,6 +66,7 @@ namespace Assets.Scripts.Controllers.Game.Combo
 			if (killCount <= 1)
 			{
 				killCount = 0;
+				timerDuration = DEFAULT_TIMER_DURATION;
 				return;
 			}
 			var addScore = points * killCount;
