@@ -150,11 +150,11 @@ namespace Assets.Scripts.Core.GameObjectManager
         /// <summary>
         /// The value is subtracted from the direction angle in FaceObject.
         /// </summary>
-        public enum FacingDirection{ UP = 270, RIGHT = 0, DOWN = 90, LEFT = 180 }
+        public enum FacingDirection{ UP = 90, RIGHT = 0, DOWN = 270, LEFT = 180 }
 
         /// <summary>
         /// Rotates about the z axis. For a target directly to the right with RIGHT, the angle is 0
-        /// - 0 = 0. For a target directly above with DOWN, it is 90 - 90 = 0.
+        /// - 0 = 0. For a target directly above with UP, it is 90 - 90 = 0.
         /// </summary>
         public static Quaternion FaceObject(Vector2 startingPosition, Vector2 targetPosition, FacingDirection facing)
         {
