@@ -42,6 +42,7 @@ namespace App.View.Interface
         GameObject clearedSign;
 
         GameObject[] lensFlares;
+        Alpha[] lensFlareAlphas = new Alpha[3];
 
         GameObject[] scores;
         tk2dTextMesh[] scoreLabel;
@@ -203,6 +204,19 @@ namespace App.View.Interface
         protected override void OnHide()
         {
             RestoreDefaultPosition();
+
+            foreach (var lensFlare in lensFlares)
+            {
+                HOTween.Kill(lensFlare.transform);
+            }
+
+            foreach (var alpha in lensFlareAlphas)
+            {
+                if (alpha != null)
+                {
+                    alpha.Destruct();
+                }
+            }
         }
 
         public void StopAll()
@@ -320,7 +334,7 @@ namespace App.View.Interface
             HOTween.To(lensFlares[5].transform, 50.0f, new TweenParms().Prop("position", lensFlares[5].GetComponent<HOPath>().MakePlugVector3Path()).Ease(EaseType.Linear).Loops(-1, LoopType.Restart).Delay(0.0f));
             HOTween.To(lensFlares[6].transform, 60.0f, new TweenParms().Prop("position", lensFlares[6].GetComponent<HOPath>().MakePlugVector3Path()).Ease(EaseType.Linear).Loops(-1, LoopType.Restart).Delay(0.0f));
 
-            Alpha alpha1 = new Alpha(lensFlares[1]);
+            Alpha alpha1 = lensFlareAlphas[0] = new Alpha(lensFlares[1]);
             alpha1.OnFadeIn = () =>
             {
                 alpha1.FadeOut(0.5, 10);
@@ -333,7 +347,7 @@ namespace App.View.Interface
 
             alpha1.FadeIn(1, 5, true);
 
-            Alpha alpha2 = new Alpha(lensFlares[2]);
+            Alpha alpha2 = lensFlareAlphas[1] = new Alpha(lensFlares[2]);
             alpha2.OnFadeIn = () =>
             {
                 alpha2.FadeOut(0.5, 10);
@@ -344,7 +358,7 @@ namespace App.View.Interface
             };
             alpha2.FadeIn(1, 5, true);
 
-            Alpha alpha3 = new Alpha(lensFlares[4]);
+            Alpha alpha3 = lensFlareAlphas[2] = new Alpha(lensFlares[4]);
             alpha3.OnFadeIn = () =>
             {
                 alpha3.FadeOut(0.5, 10);
