@@ -134,33 +134,39 @@ namespace Assets.Scripts.Controllers.Game
             if (count > 0)
             {
                 var str = count.ToString();
-                switch (str.Length)
+                if (countDigits != null)
                 {
-                    case 1:
-                        countDigits[1].SetSprite((int)str[0]);
-                        break;
-                    case 2:
-                        countDigits[0].SetSprite((int)str[0]);
-                        countDigits[1].SetSprite((int)str[1]);
-                        break;
+                    switch (str.Length)
+                    {
+                        case 1:
+                            countDigits[1].SetSprite((int)str[0]);
+                            break;
+                        case 2:
+                            countDigits[0].SetSprite((int)str[0]);
+                            countDigits[1].SetSprite((int)str[1]);
+                            break;
+                    }
                 }
                 SetKills(str);
             }
             if (all > 0)
             {
                 var str = all.ToString();
-                switch (all.ToString().Length)
+                if (countDigits != null)
                 {
-                    case 1:
-                        countDigits[4].SetSprite((int)str[0]);
-                        break;
-                    case 2:
-                        countDigits[3].SetSprite((int)str[0]);
-                        if (str.Length >= 2)
-                        {
-                            countDigits[4].SetSprite((int)str[1]);
-                        }
-                        break;
+                    switch (all.ToString().Length)
+                    {
+                        case 1:
+                            countDigits[4].SetSprite((int)str[0]);
+                            break;
+                        case 2:
+                            countDigits[3].SetSprite((int)str[0]);
+                            if (str.Length >= 2)
+                            {
+                                countDigits[4].SetSprite((int)str[1]);
+                            }
+                            break;
+                    }
                 }
                 SetMax(all.ToString());
             }
